@@ -1,0 +1,60 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+using PriviNor.Utilities;
+// ReSharper disable DoNotCallOverridableMethodsInConstructor
+// ReSharper disable VirtualMemberCallInConstructor
+
+namespace PriviNor.ConnectionHandling.Scan
+{
+    /// <summary>
+    /// This class can be used to scan for devices over UDP
+    /// </summary>
+    public partial class UDPScanner : IScanner, IDisposable
+    {
+        internal unsafe UDPScannerNativeExternal* m_data;
+
+        
+		/// <summary>
+        /// This method can be used to overload the default scan acceptor with a custom scan acceptor.
+        /// </summary>
+        /// <param name="scanAcceptor">The scan acceptor.</param>
+        public unsafe void SetScanAcceptor(IScanAcceptor scanAcceptor) 
+		{
+			// Passes the address 4 bytes into the acceptor's native block alongside this scanner's
+			// handle; a null scanAcceptor throws NullReferenceException before the native call.
+			ScanNativeExternal.SetScanAcceptor(*(int*)((byte*)m_data + 4), (boost.ScanAcceptorPtr*)((byte*)scanAcceptor.m_data + 4));
+		}
+		
+		private void Destroy(){
+            Dispose_ManagedClasses();
+        }
+
+        ~UDPScanner()
+        {
+            Dispose(false);
+        }
+        
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool isDisposing)
+        {
+            // Both branches do the same work, so disposal and finalization clean up alike.
+            if (isDisposing)
+            {
+                Dispose_ManagedClasses();
+            }
+            else
+            {
+                Dispose_ManagedClasses();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            // Keeps the finalizer from running again.
+            GC.SuppressFinalize(this);
+        }
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace Calrito.PDUAPI.ConfigData
+{
+    class EDIC
+    {
+    }
+}

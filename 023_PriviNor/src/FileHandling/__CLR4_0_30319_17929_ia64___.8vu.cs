@@ -1,0 +1,44 @@
+namespace PriviNor.FileHandling
+{
+    using System.Runtime.ExceptionServices;
+    using System.Runtime.InteropServices;
+
+    public partial class Directory : FileSystemEntry
+    {
+        internal unsafe NativeDirectory* m_data;
+
+        private void ReleaseManaged()
+        {
+            ReleaseNative();
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        {
+            if (A_0)
+            {
+                // The finally still runs base.Dispose(true) if ReleaseManaged throws, so the
+                // FileSystemEntry base is disposed as well.
+                try
+                {
+                    this.ReleaseManaged();
+                    return;
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            // When A_0 is false, this releases native data only, then disposes the base with
+            // false.
+            try
+            {
+                this.ReleaseNative();
+            }
+            finally
+            {
+                base.Dispose(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,274 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using PriviNor;
+
+namespace PriviNor.FirmwareHandling
+{
+    public abstract partial class BasicPolicy : IDisposable
+    {
+        internal unsafe ap* m_data;
+        
+        public abstract void PolicyFulfilled(BasicUpdater updater);
+        
+        public abstract void UpdatePart(PolicyUpdatePart part, BasicUpdater updater);
+        
+        ~BasicPolicy()
+        {
+            this.Destruct();
+        }
+        
+        private void Destruct()
+        {
+            this.ReleaseNative();
+        }
+        
+        /// <summary>
+        /// This lets the method's handlers see corrupted-state exceptions, such as access
+        /// violations raised during native release.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            // Both branches release, because native memory must be freed on the finalizer path as
+            // well.
+            if (disposing)
+            {
+                this.Destruct();
+            }
+            else
+            {
+                this.Destruct();
+            }
+        }
+        
+        public void Dispose()
+        {
+            this.Dispose(true);
+            // This is skipped if Dispose throws, so the finalizer still gets a chance to release.
+            GC.SuppressFinalize((object)this);
+        }
+    }
+    public partial class BasicUpdater : IDisposable
+    {
+        internal unsafe jh* m_data;
+        
+        ~BasicUpdater()
+        {
+            this.Destruct();
+        }
+        
+        private void Destruct()
+        {
+            this.ReleaseNative();
+        }
+        
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                this.Destruct();
+            }
+            else
+            {
+                this.Destruct();
+            }
+        }
+        
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize((object)this);
+        }
+    }
+    public enum PolicyUpdatePart
+    {
+        /// <summary>
+        /// Members take the implicit values 0 to 4 in this order, so inserting or reordering
+        /// members changes them.
+        /// </summary>
+        POLICY_UPDATE_PART_PARTITION_TABLE,
+        POLICY_UPDATE_PART_BOOTLOADER,
+        POLICY_UPDATE_PART_OPERATING_SYSTEM,
+        POLICY_UPDATE_PART_FIRMWARE_APPLICATION,
+        POLICY_UPDATE_PART_COPROCESSOR_APPLICATION,
+    }
+    public partial class UpdatePolicyIfNew : BasicPolicy
+    {
+        private unsafe km* m_data;
+        
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+             if (disposing)
+            {
+                // This level's native data is released before the base's, and the finally block
+                // still releases the base's if that step throws.
+                try
+                {
+                    this.Destruct();
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                // ReleaseNative is all that Destruct does, so this branch does the same work as
+                // the disposing one.
+                try
+                {
+                    this.ReleaseNative();
+                }
+                finally
+                {
+                    base.Dispose(false);
+                }
+            }
+        }
+        
+        ~UpdatePolicyIfNew()
+        {
+            // C# chains finalizers, so ~BasicPolicy runs after this one and releases the base's
+            // native data.
+            this.Destruct();
+        }
+        
+        private void Destruct()
+        {
+            this.ReleaseNative();
+        }
+    }
+    public partial class UpdatePolicyAlways : BasicPolicy
+    {
+        private unsafe kn* m_data;
+        
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+             if (disposing)
+            {
+                try
+                {
+                    this.Destruct();
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                try
+                {
+                    this.ReleaseNative();
+                }
+                finally
+                {
+                    base.Dispose(false);
+                }
+            }
+        }
+        
+        ~UpdatePolicyAlways()
+        {
+            this.Destruct();
+        }
+        
+        private void Destruct()
+        {
+            this.ReleaseNative();
+        }
+    }
+    public partial class Comfort : global::PriviNor.CommandProcessor.Comfort
+    {
+        /// <summary>
+        /// This hides the inherited m_data, so this.m_data in SetUpdatePolicy means this kq*
+        /// pointer.
+        /// </summary>
+        private unsafe kq* m_data;
+        
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+             if (disposing)
+            {
+                try
+                {
+                    this.Destruct();
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                try
+                {
+                    this.ReleaseNative();
+                }
+                finally
+                {
+                    base.Dispose(false);
+                }
+            }
+        }
+        
+        ~Comfort()
+        {
+            this.Destruct();
+        }
+        
+        public unsafe void SetUpdatePolicy(BasicPolicy policy)
+        {
+            // The policy is read through BasicPolicy.m_data, because each derived policy's own
+            // m_data is private and hidden. A null policy throws NullReferenceException before the
+            // native call. The call gets the int stored 8 bytes into this object's native data and
+            // an address 4 bytes into the policy's, so both objects still need their native data
+            // here.
+            global::Module1.bil(*(int*)((byte*)this.m_data + 8), (boost.eq*)((byte*)policy.m_data + 4));
+        }
+        
+        private void Destruct()
+        {
+            this.ReleaseNative();
+        }
+    }
+    public partial class FirmwareHandling : IDisposable
+    {
+        private unsafe mn* m_data;
+        
+        ~FirmwareHandling()
+        {
+            this.Destruct();
+        }
+        
+        private void Destruct()
+        {
+            this.ReleaseNative();
+        }
+        
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                this.Destruct();
+            }
+            else
+            {
+                this.Destruct();
+            }
+        }
+        
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize((object)this);
+        }
+    }
+}

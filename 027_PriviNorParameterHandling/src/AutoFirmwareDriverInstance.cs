@@ -1,0 +1,44 @@
+using System;
+using PriviNor.ParameterHandling;
+
+namespace PriviNor.ParameterHandling
+{
+    public partial class AutoFirmwareDriverInstance : IDisposable
+    {
+        #pragma warning disable
+        private unsafe CcA2lParameterManager* m_data;
+        #pragma warning restore
+
+        private void Destroy()
+        {
+            m_my_Dispose();
+        }
+
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] System.Boolean disposing)
+        {
+            // Both branches release through the same routine, so explicit disposal and
+            // finalization clean up identically.
+            if (disposing)
+            {
+                m_my_Dispose();
+            }
+            else
+            {
+                m_my_Dispose();
+            }
+        }
+
+        #region IDisposable overrides
+
+        public void Dispose()
+        {
+            Dispose(true);
+            // Called after cleanup, so if cleanup throws, the object stays registered for
+            // finalization.
+            GC.SuppressFinalize(this);
+
+        }
+        #endregion
+    }
+}
