@@ -5,9 +5,6 @@ using System.IO;
 
 // PDU Library namespaces
 using Calrito.PDUAPI;
-using Calrito.PDUAPI.ComParameter;
-using Calrito.PDUAPI.Jobs;
-using Calrito.VCI;
 
 namespace Calrito.PDUAPI.InstTest
 {
@@ -23,7 +20,7 @@ namespace Calrito.PDUAPI.InstTest
         static bool debugBuild_ = false;   // cache the config info.
 
         /// <summary>
-        /// Returns 50 when no module is given, otherwise the RETURNCODE of the test as an int.
+        /// Returns 50 when no module is given, otherwise the eTestResult of the test as an int.
         /// </summary>
         public static int Main(string[] args)
         {
@@ -34,7 +31,7 @@ namespace Calrito.PDUAPI.InstTest
             // The command-line entry always runs with an empty category path. Only PerformTest
             // supplies one.
             InstTest run = new InstTest(string.Empty, vendorModuleName_);
-            RETURNCODE retVal = run.Run();  // do it!
+            eTestResult retVal = run.Run();  // do it!
 
             return (int) retVal;
         }
@@ -56,7 +53,7 @@ namespace Calrito.PDUAPI.InstTest
                 return 50;   // not enough arguments :-(
 
             InstTest run = new InstTest(path_, vendorModuleName_);
-            RETURNCODE retVal = run.Run();  // do it!
+            eTestResult retVal = run.Run();  // do it!
 
             return (int) retVal;
         }

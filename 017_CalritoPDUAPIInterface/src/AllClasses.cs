@@ -31,6 +31,7 @@ namespace Calrito.PDUAPI.Interface
         PDU_ERR_RESOURCE_BUSY = 0x30,              //<Device is busy with another operation
         PDU_ERR_RESOURCE_TABLE_CHANGED = 0x31,     //<Protocol module status changed
         PDU_ERR_RESOURCE_ERROR = 0x32,             //<Failure to load or access a protocol module
+        PDU_ERR_RESOURCE_OCCUPIED = 0x33,          //<Resource is occupied by another ComLogicalLink
         PDU_ERR_CLL_NOT_CONNECTED = 0x40,          //<Connect has not been called
         PDU_ERR_CLL_NOT_STARTED = 0x41,            //<Communications has not been started
         PDU_ERR_INVALID_PARAMETERS = 0x50,         //<Invalid parameters; PDU or other
@@ -194,6 +195,7 @@ namespace Calrito.PDUAPI.Interface
         RX_BREAK           = 1 << 26,  // old PASSTHRU_MSG_RX_BREAK - break signal received
         START_OF_MESSAGE   = 1 << 25,  // old PASSTHRU_MSG_START_OF_MESSAGE - start of logical msg, not a frame
         TX_MSG_TYPE        = 1 << 24,  // old PASSTHRU_MSG_TX_INDICATION mask - what kind of tx indication is this?
+        PDU_RX_RESULT_READY = 1 << 0,  // the result is complete: the response of the ECU to the request
     }
 
     public enum T_PDU_STATUS
@@ -216,6 +218,22 @@ namespace Calrito.PDUAPI.Interface
         PDU_MODST_AVAIL = 0x8063,       //<Module status: available
     }
 
+    /// <summary>
+    /// ComPrimitive types.
+    /// </summary>
+    public enum T_PDU_COPT
+    {
+        PDU_COPT_STARTCOMM = 0x8001,   //<Start communication with the ECU
+        PDU_COPT_UPDATEPARAM = 0x8003, //<Copy the ComParams of the link to the working buffer
+        PDU_COPT_SENDRECV = 0x8004,    //<Send a request, receive the responses
+    }
+
+    public enum PDU_EXP_RESPONSE_TYPE
+    {
+        EXP_POSITIVE = 0,
+        EXP_NEGATIVE = 1,
+    }
+
     [System.Flags]
     public enum T_PDU_TIMESTAMP_FLAG : uint
     {
@@ -235,6 +253,8 @@ namespace Calrito.PDUAPI.Interface
         /// ISO15765_ADDR_TYPE bit 31 in both) but are a separate type, so a cast between them only
         /// lines up for the bits both define.
         /// </summary>
+        PDU_TX_NO_FLAGS = 0,
+        PDU_TX_COPY_TO_TESTER = ( 1 << 7 ), // echo the transmitted request as a Tx indication result
         SUPPRESS_POS_RESP = ( 1 << 6 ), // OBD2 mode only, Write request, no read act.
         ENABLE_EXTRA_INFO = ( 1 << 5 ),
 

@@ -220,9 +220,8 @@ namespace Calrito.PDUAPI.Interface
                 param.ParamMaxLen = (uint)dataArray_.Length;
                 param.ParamActLen = actLen_;
                 // The payload is placed directly after the header in the same buffer; with a
-                // 12-byte header at address 1000 it starts at 1012. ToInt32 limits the address to
-                // 32 bits.
-                param.pDataArray = new IntPtr(intPtr.ToInt32() + dataOffsetInBytes);
+                // 12-byte header at address 1000 it starts at 1012.
+                param.pDataArray = new IntPtr(intPtr.ToInt64() + dataOffsetInBytes);
                 // copy the managed array to the unmanaged buffer
                 System.Runtime.InteropServices.Marshal.Copy(dataArray_, 0, param.pDataArray, (actLen_ <= dataArray_.Length) ? (int)actLen_ : dataArray_.Length);
             }

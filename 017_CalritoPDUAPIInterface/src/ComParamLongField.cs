@@ -225,9 +225,8 @@ namespace Calrito.PDUAPI.Interface
             {
                 param.ParamMaxLen = (uint)dataArray_.Length;
                 param.ParamActLen = actLen_;
-                // The element array follows the header in the same buffer; the address is computed
-                // as a 32-bit integer.
-                param.pDataArray = new IntPtr(intPtr.ToInt32() + dataOffsetInBytes);
+                // The element array follows the header in the same buffer.
+                param.pDataArray = new IntPtr(intPtr.ToInt64() + dataOffsetInBytes);
                 // copy the managed array to the unmanaged buffer
                 System.Runtime.InteropServices.Marshal.Copy((int[])(object)dataArray_, 0, param.pDataArray, (actLen_ <= dataArray_.Length) ? (int)actLen_ : dataArray_.Length);
             }

@@ -194,7 +194,7 @@ namespace Calrito.PDUAPI.Interface
 			try
 			{
 				int rawSize = Marshal.SizeOf(typeof(PDU_EXP_RESP_DATA));
-				int itemPtr = expRspArray.ToInt32();
+				long itemPtr = expRspArray.ToInt64();
 				for (int i = 0; i < numItems; i++)
 				{
 					PDU_EXP_RESP_DATA rawData = (PDU_EXP_RESP_DATA)Marshal.PtrToStructure(new IntPtr(itemPtr), typeof(PDU_EXP_RESP_DATA));
@@ -312,7 +312,7 @@ namespace Calrito.PDUAPI.Interface
                 if (null != expResponseList && 0 < expResponseList.Count)
                 {
                     expRps = Marshal.AllocHGlobal(rawSize * expResponseList.Count);
-                    int itemPtr = expRps.ToInt32();
+                    long itemPtr = expRps.ToInt64();
                     
                     foreach (ExpectedResponse er in expResponseList)
                     {

@@ -86,7 +86,7 @@ namespace Calrito.PDUAPI.Interface
 
             for (int i = 0; i < testUridTable.NumEntries; i++)
             {
-                testUridData[i] = (PDU_ECU_UNIQUE_RESP_DATA)Marshal.PtrToStructure(new IntPtr(testUridTable.pUniqueData.ToInt32() + i * Marshal.SizeOf(typeof(PDU_ECU_UNIQUE_RESP_DATA))), typeof(PDU_ECU_UNIQUE_RESP_DATA));
+                testUridData[i] = (PDU_ECU_UNIQUE_RESP_DATA)Marshal.PtrToStructure(new IntPtr(testUridTable.pUniqueData.ToInt64() + i * Marshal.SizeOf(typeof(PDU_ECU_UNIQUE_RESP_DATA))), typeof(PDU_ECU_UNIQUE_RESP_DATA));
                 testUridData[i].NumParamItems = 1;
                 // Every entry gets unique response identifier 1.
                 testUridData[i].UniqueRespIdentifier = 1;
@@ -96,7 +96,7 @@ namespace Calrito.PDUAPI.Interface
                 testRidParams = new PDU_PARAM_ITEM[testUridData[i].NumParamItems];
                 for (int j = 0; j < testUridData[i].NumParamItems; j++)
                 {
-                    testRidParams[j] = (PDU_PARAM_ITEM)Marshal.PtrToStructure(new IntPtr(testUridData[i].pParams.ToInt32() + j * Marshal.SizeOf(typeof(PDU_PARAM_ITEM))), typeof(PDU_PARAM_ITEM));
+                    testRidParams[j] = (PDU_PARAM_ITEM)Marshal.PtrToStructure(new IntPtr(testUridData[i].pParams.ToInt64() + j * Marshal.SizeOf(typeof(PDU_PARAM_ITEM))), typeof(PDU_PARAM_ITEM));
                     // Looks up the id by short name through the loaded API, so Init must have
                     // succeeded first.
                     testRidParams[j].ComParamId = pduapi_.GetObjectId(T_PDU_OBJT.PDU_OBJT_COMPARAM, pShortName);
@@ -109,10 +109,10 @@ namespace Calrito.PDUAPI.Interface
                     // Fixed value written as 4 bytes to match the UNUM32 type set above.
                     Marshal.WriteInt32(testRidParams[j].pComParamData, 50);
                     // Writes the record back to the slot it was read from.
-                    Marshal.StructureToPtr(testRidParams[j], new IntPtr(testUridData[i].pParams.ToInt32() + j * Marshal.SizeOf(typeof(PDU_PARAM_ITEM))), false);
+                    Marshal.StructureToPtr(testRidParams[j], new IntPtr(testUridData[i].pParams.ToInt64() + j * Marshal.SizeOf(typeof(PDU_PARAM_ITEM))), false);
                 }
 
-                Marshal.StructureToPtr(testUridData[i], new IntPtr(testUridTable.pUniqueData.ToInt32() + i * Marshal.SizeOf(typeof(PDU_ECU_UNIQUE_RESP_DATA))), false);
+                Marshal.StructureToPtr(testUridData[i], new IntPtr(testUridTable.pUniqueData.ToInt64() + i * Marshal.SizeOf(typeof(PDU_ECU_UNIQUE_RESP_DATA))), false);
             }
 
             // The filled header is copied back into the caller's buffer.

@@ -456,7 +456,7 @@ namespace Calrito.PDUAPI.Interface
                     // Entry nI lies at pModuleData + nI * sizeof(PDU_MODULE_DATA); if the entry
                     // marshals to 16 bytes, entry 3 starts 48 bytes in.
                     PDU_MODULE_DATA itemData = (PDU_MODULE_DATA)Marshal.PtrToStructure(
-                            new IntPtr(((IntPtr)moduleItem.pModuleData).ToInt32() + nI * Marshal.SizeOf(typeof(PDU_MODULE_DATA))),
+                            new IntPtr(((IntPtr)moduleItem.pModuleData).ToInt64() + nI * Marshal.SizeOf(typeof(PDU_MODULE_DATA))),
                             typeof(PDU_MODULE_DATA)
                             );
                     // log module data
@@ -671,7 +671,7 @@ namespace Calrito.PDUAPI.Interface
                 //allocate memory for the input ResourceStatusData array
                 pRscStatusItem.pResourceStatusData = Marshal.AllocHGlobal(pRscStatusDataElements * pRscStatusDataSize);
                 // copy the input data into the array
-                int pRscStatusDataArray = ((IntPtr)pRscStatusItem.pResourceStatusData).ToInt32();
+                long pRscStatusDataArray = ((IntPtr)pRscStatusItem.pResourceStatusData).ToInt64();
                 for (int i = 0; i < pRscStatusDataElements; i++)
                 {
                     PDU_RSC_STATUS_DATA itemData = new PDU_RSC_STATUS_DATA();
@@ -1131,7 +1131,7 @@ namespace Calrito.PDUAPI.Interface
                 PDU_UNIQUE_RESP_ID_TABLE_ITEM uriTabItem =
                     (PDU_UNIQUE_RESP_ID_TABLE_ITEM)Marshal.PtrToStructure(pDummyUriItem, typeof(PDU_UNIQUE_RESP_ID_TABLE_ITEM));
 
-                Int32 pUriItemArray = ((IntPtr)uriTabItem.pUniqueData).ToInt32();
+                Int64 pUriItemArray = ((IntPtr)uriTabItem.pUniqueData).ToInt64();
 
                 for (int i = 0; i < uriTabItem.NumEntries; i++)
                 {
@@ -1355,7 +1355,7 @@ namespace Calrito.PDUAPI.Interface
                     pUniqueRespIdTable.NumEntries = (uint)uridTab.Count;
 
                     // arrayied structure
-                    int uridIdx = pUniqueRespIdTableItem.ToInt32() + itemTypeSize;
+                    long uridIdx = pUniqueRespIdTableItem.ToInt64() + itemTypeSize;
                     // pUniqueData points into the same block, just past the padded header, so the
                     // table needs no second allocation.
                     pUniqueRespIdTable.pUniqueData = new IntPtr(uridIdx);

@@ -90,8 +90,8 @@ namespace Calrito.PDUAPI.InstTest
                 // The waiter must be installed before Connect is called, because the status event
                 // can arrive on the EventReader thread before Connect returns.
                 waitHandler_ = new Waiter(
-                        delegate(T_PDU_STATUS status) { return (T_PDU_STATUS.PDU_CLLS_CONNECTED == status); },
-                        delegate(T_PDU_ERR_EVT errorCodeId) { return T_PDU_ERR_EVT.PDU_EE_NO_ERROR != errorCodeId; });
+                        delegate(T_PDU_STATUS status) { return (T_PDU_STATUS.PDU_CLLST_ONLINE == status); },
+                        delegate(T_PDU_ERR_EVT errorCodeId) { return T_PDU_ERR_EVT.PDU_ERR_EVT_NOERROR != errorCodeId; });
                 waitHandler_.WaitTimeout = (InstTest.IsDebugBuild) ? System.Threading.Timeout.Infinite : (5 * 1000); // 5 seconds timeout in release
                 api_.Connect(module_.hMod, hCll_);
                 // A timeout and an error event are reported separately; only the error case
@@ -187,7 +187,7 @@ namespace Calrito.PDUAPI.InstTest
         #endregion methods
         #region members
         protected uint hCll_ = UInt32.MaxValue;
-        protected T_PDU_STATUS status_ = T_PDU_STATUS.PDU_CLLS_CREATED;
+        protected T_PDU_STATUS status_ = T_PDU_STATUS.PDU_CLLST_OFFLINE;
         protected readonly object statusErrorLock_ = new object();
         protected string protocol_ = "";
         /// <summary>
@@ -380,8 +380,8 @@ namespace Calrito.PDUAPI.InstTest
             log_.FunctionCallLog("InitAndCreateOnModule");
 
             // get protocol's and bus type's resource id
-            protocolId_ = api_.GetObjectId(T_PDU_OBJT.PDU_OT_PROTOCOL, protocol_);
-            busTypeId_ = api_.GetObjectId(T_PDU_OBJT.PDU_OT_BUS_TYPE, busType_);
+            protocolId_ = api_.GetObjectId(T_PDU_OBJT.PDU_OBJT_PROTOCOL, protocol_);
+            busTypeId_ = api_.GetObjectId(T_PDU_OBJT.PDU_OBJT_BUSTYPE, busType_);
 
             // get pins' ids
             int i;
@@ -463,22 +463,22 @@ namespace Calrito.PDUAPI.InstTest
         }
 
         /// <summary>
-        /// Treats every status other than CREATED as connected, including CLOSED. A status outside
-        /// CREATED..CLOSED is an API failure.
+        /// Treats every status other than OFFLINE as connected, including COMM_STARTED. A status
+        /// outside OFFLINE..COMM_STARTED is an API failure.
         /// </summary>
         private bool isConnected()
         {
             T_PDU_STATUS status;
             uint hClx, state;
             api_.GetStatus(module_.hMod, hCll_, uint.MaxValue, out status, out hClx, out state);
-            if ((((int)T_PDU_STATUS.PDU_CLLS_CREATED > (int)status) || ((int)T_PDU_STATUS.PDU_CLLS_CLOSED < (int)status)))
+            if ((((int)T_PDU_STATUS.PDU_CLLST_OFFLINE > (int)status) || ((int)T_PDU_STATUS.PDU_CLLST_COMM_STARTED < (int)status)))
                 throw new InstTestException(ToString() + "::isConnected() - PDUGetStatus returned unexpected status", eInternalTestResult.FailureInDPDUapiCall);
             lock (statusErrorLock_)
             {
                 // The polled status overwrites any status received from events.
                 status_ = status; // may not meet current state, but not resetting Waiter means (new) error condition
 
-                return (T_PDU_STATUS.PDU_CLLS_CREATED != status_);
+                return (T_PDU_STATUS.PDU_CLLST_OFFLINE != status_);
             }
         }
 
@@ -527,7 +527,7 @@ namespace Calrito.PDUAPI.InstTest
         protected PDUAPI_LOG log_;
         protected Module module_;
         protected uint cLLTag_;
-        protected T_PDU_ERR_EVT errevent_ = T_PDU_ERR_EVT.PDU_EE_NO_ERROR;
+        protected T_PDU_ERR_EVT errevent_ = T_PDU_ERR_EVT.PDU_ERR_EVT_NOERROR;
         protected uint extraErrorInfo_ = 0;
         protected Waiter waitHandler_;
         protected PinData[] pins_;

@@ -136,7 +136,7 @@ namespace Calrito.PDUAPI.InstTest
         protected T_PDU_ERR_EVT errorCodeId_;
         protected uint extraErrorInfo_;
         protected Queue<Waiter> waitHandlerQueue_;
-        protected T_PDU_STATUS status_ = T_PDU_STATUS.PDU_COPS_CREATED;
+        protected T_PDU_STATUS status_ = T_PDU_STATUS.PDU_COPST_IDLE;
         protected uint hdl_ = uint.MaxValue;
         protected SafeResultQueue results_ = new SafeResultQueue();
         #endregion protected
@@ -202,13 +202,13 @@ namespace Calrito.PDUAPI.InstTest
         {
             status_ = status;
 
-            if (T_PDU_STATUS.PDU_COPS_FINISHED == status && null != OnCoPFinished)
+            if (T_PDU_STATUS.PDU_COPST_FINISHED == status && null != OnCoPFinished)
                 OnCoPFinished(hdl_);
-            else if (T_PDU_STATUS.PDU_COPS_CANCELLED == status && null != OnCoPCancelled)
+            else if (T_PDU_STATUS.PDU_COPST_CANCELLED == status && null != OnCoPCancelled)
                 OnCoPCancelled(hdl_);
-            else if (T_PDU_STATUS.PDU_COPS_EXECUTING == status && null != OnCoPExecuting)
+            else if (T_PDU_STATUS.PDU_COPST_EXECUTING == status && null != OnCoPExecuting)
                 OnCoPExecuting(hdl_);
-            else if (T_PDU_STATUS.PDU_COPS_WAITING == status && null != OnCoPWaiting)
+            else if (T_PDU_STATUS.PDU_COPST_WAITING == status && null != OnCoPWaiting)
                 OnCoPWaiting(hdl_);
             else // unknown state, status change not handled!
                 return false;

@@ -1,4 +1,3 @@
-using Calrito.ComEventHelper;
 using Calrito.PDUAPI.Interface;
 using System;
 
@@ -118,7 +117,7 @@ namespace Calrito.PDUAPI.InstTest
 				new ExpectedResponse( 0x01, PDU_EXP_RESPONSE_TYPE.EXP_POSITIVE, new byte[]{0xFF}, new byte[]{0x41}, null),
 				new ExpectedResponse( 0x02, PDU_EXP_RESPONSE_TYPE.EXP_NEGATIVE, new byte[]{0xFF,0xFF}, new byte[]{0x7F,0x01}, null) };
 			// Waiter for startComCOP
-			Waiter StartComWaiter = new Waiter(rxFlags =>
+			Waiter StartComWaiter = new Waiter((T_PDU_RX_FLAG rxFlags) =>
 				{
 					// Fires only when the RESULT_READY bit is set; other rxFlags bits are ignored.
 					return (int)T_PDU_RX_FLAG.PDU_RX_RESULT_READY == ((int)rxFlags & (int)T_PDU_RX_FLAG.PDU_RX_RESULT_READY);

@@ -79,7 +79,7 @@ namespace Calrito.PDUAPI.InstTest
 
 			// Connects only when the status is AVAIL. NOT_AVAIL throws, and any other status is
 			// reported as already in use.
-			if ((UInt16)T_MODULE_STATUS.PDU_MODST_AVAIL == selFirstMD.ModuleStatus)
+			if (T_PDU_STATUS.PDU_MODST_AVAIL == selFirstMD.ModuleStatus)
 			{
 				log_.Log("Given protocol module available - try to connect...");
 				api_.ModuleConnect(selFirstMD.hMod);
@@ -87,7 +87,7 @@ namespace Calrito.PDUAPI.InstTest
 				md_ = selFirstMD;
 
 			}
-			else if ((UInt16)T_MODULE_STATUS.PDU_MODST_NOT_AVAIL == selFirstMD.ModuleStatus)
+			else if (T_PDU_STATUS.PDU_MODST_NOT_AVAIL == selFirstMD.ModuleStatus)
 			{
 				throw new InstTestException("Given protocol module not available.", eInternalTestResult.ProtocolModuleNotAvailable);
 			}

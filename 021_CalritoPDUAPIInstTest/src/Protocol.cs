@@ -114,7 +114,7 @@ namespace Calrito.PDUAPI.InstTest
                 {
                     // A status change ends the loop: cancel or error throws, otherwise remaining
                     // results are drained.
-                    if ((UInt16)T_PDU_COPS.PDU_COPST_CANCELLED == StartComCoP_.Status)
+                    if (T_PDU_STATUS.PDU_COPST_CANCELLED == StartComCoP_.Status)
                     {
                         throw new InstTestException(this.ToString() + ".StartCommunication( ) - CoP cancelled",
                                         eInternalTestResult.NoResponseFromProtocolModule);
