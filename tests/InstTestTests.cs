@@ -44,6 +44,7 @@ namespace Tests
             }
             finally
             {
+                PduApiStandIn.UseDefaultSettings();
                 PduApiStandIn.GrantLicence(false);
                 Console.SetOut(console);
                 output = trace.ToString();

@@ -44,5 +44,13 @@ namespace Tests
             File.WriteAllText(path, text);
             Environment.SetEnvironmentVariable("PDUAPI_STANDIN_SETTINGS", path);
         }
+
+        /// <summary>
+        /// Back to the settings file beside the stand-in.
+        /// </summary>
+        internal static void UseDefaultSettings()
+        {
+            Environment.SetEnvironmentVariable("PDUAPI_STANDIN_SETTINGS", null);
+        }
     }
 }

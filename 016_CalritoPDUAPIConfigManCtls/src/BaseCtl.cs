@@ -129,7 +129,11 @@ namespace Calrito.PDUAPI.ConfigManCtls
             Add,
             InfoEdit,
             Remove,
-            Refresh
+            Refresh,
+            LocalUpdate,
+            ShowDetailList,
+            RemoteUpdate,
+            Apply
         };
 
 

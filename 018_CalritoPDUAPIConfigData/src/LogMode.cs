@@ -182,6 +182,11 @@ namespace Calrito.PDUAPI.ConfigData
 				return;
 			}
 
+			// The ini is read first when nothing has read it yet, or an empty file would be saved.
+			if( ! IniFile.initialized_ )
+			{
+				IniFile.Init();
+			}
 			List<string>	config = IniFile.PersistentContent;
 
 			using( StreamReader reader = new StreamReader( templateFile, encoding_ ) )

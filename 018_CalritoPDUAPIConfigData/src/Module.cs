@@ -155,7 +155,7 @@ namespace Calrito.PDUAPI.ConfigData
                 if ((null != moduleData_) && !moduleData_.hMod.Equals(uint.MaxValue))
                 {
                     log_.Log("Connect a prepared MVCI protocol module.");
-                    if (!moduleData_.ModuleStatus.Equals(T_PDU_STATUS.AVAILABLE))
+                    if (!moduleData_.ModuleStatus.Equals(T_PDU_STATUS.PDU_MODST_AVAIL))
                     {
                         throw (new PDUAPIModuleException("Prepared protocol module is not available.", moduleData_));
                     }
@@ -181,7 +181,7 @@ namespace Calrito.PDUAPI.ConfigData
 
                     if (null != foundModule)
                     {
-                        if ((int)T_PDU_STATUS.AVAILABLE == (int)foundModule.ModuleStatus)
+                        if ((int)T_PDU_STATUS.PDU_MODST_AVAIL == (int)foundModule.ModuleStatus)
                         {
                             log_.Log("Given protocol module available - try to connect...");
                             api_.ModuleConnect(foundModule.hMod);
@@ -189,7 +189,7 @@ namespace Calrito.PDUAPI.ConfigData
                             // connect leaves the module marked as not connected.
                             moduleData_ = foundModule;
                         }
-                        else if ((int)T_PDU_STATUS.NOT_AVAILABLE == (int)foundModule.ModuleStatus)
+                        else if ((int)T_PDU_STATUS.PDU_MODST_NOT_AVAIL == (int)foundModule.ModuleStatus)
                         {
                             throw (new PDUAPIModuleException("Given protocol module not available.", foundModule));
                         }

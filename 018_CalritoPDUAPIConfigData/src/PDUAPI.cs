@@ -172,19 +172,20 @@ namespace Calrito.PDUAPI.ConfigData
 
                 try
                 {
-                    // GetVersion catches its own failures. A null or invalid version string makes
-                    // Path.Combine throw, which falls back to %TEMP%.
+                    // GetVersion catches its own failures. An invalid version string, or a folder
+                    // that can't be created, falls back to the temp directory.
                     string version = GetVersion();
                     path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                     path = Path.Combine(path, "Calrito");
                     path = Path.Combine(path, "D-PDU API");
                     path = Path.Combine(path, version);
+                    Directory.CreateDirectory(path);
                     logPath_ = path;
                 }
                 catch (Exception)
                 {
                     // use temp directory instead
-                    path = Environment.ExpandEnvironmentVariables("%TEMP%");
+                    path = Path.GetTempPath();
                     logPath_ = path;
                 }
 
@@ -458,8 +459,12 @@ namespace Calrito.PDUAPI.ConfigData
                 string libraryPath = CreateLibraryPath();
                 if (File.Exists(libraryPath))
                 {
+                    // A library without a version resource keeps the default.
                     FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(libraryPath);
-                    version = versionInfo.ProductVersion;
+                    if (!string.IsNullOrEmpty(versionInfo.ProductVersion))
+                    {
+                        version = versionInfo.ProductVersion;
+                    }
                     return version;
                 }
 
@@ -533,7 +538,7 @@ namespace Calrito.PDUAPI.ConfigData
                 // Entry addresses are base plus index times the struct size. With a size of 12,
                 // entry 1 starts 12 bytes after base.
                 array[index] = (Calrito.PDUAPI.Interface.PDU_ECU_UNIQUE_RESP_DATA)Marshal.PtrToStructure(
-                      new IntPtr((tableItem.pUniqueData.ToInt32() + index * Marshal.SizeOf(typeof(Calrito.PDUAPI.Interface.PDU_ECU_UNIQUE_RESP_DATA))))
+                      new IntPtr((tableItem.pUniqueData.ToInt64() + index * Marshal.SizeOf(typeof(Calrito.PDUAPI.Interface.PDU_ECU_UNIQUE_RESP_DATA))))
                     , typeof(Calrito.PDUAPI.Interface.PDU_ECU_UNIQUE_RESP_DATA));
                 
                 array[index].NumParamItems = 1;
@@ -545,7 +550,7 @@ namespace Calrito.PDUAPI.ConfigData
                 for (int j = 0; j < (uint)array[index].NumParamItems; ++j)
                 {
                     param[j] = (Calrito.PDUAPI.Interface.PDU_PARAM_ITEM)Marshal.PtrToStructure(
-                          new IntPtr((array[index].pParams.ToInt32() + j * Marshal.SizeOf(typeof(Calrito.PDUAPI.Interface.PDU_PARAM_ITEM))))
+                          new IntPtr((array[index].pParams.ToInt64() + j * Marshal.SizeOf(typeof(Calrito.PDUAPI.Interface.PDU_PARAM_ITEM))))
                         , typeof(Calrito.PDUAPI.Interface.PDU_PARAM_ITEM));
 
                     uint reqId = pduapi_.GetObjectId(Calrito.PDUAPI.Interface.T_PDU_OBJT.PDU_OBJT_COMPARAM, pShortName);
@@ -561,10 +566,10 @@ namespace Calrito.PDUAPI.ConfigData
 
                     // fDeleteOld is false because the target block is freshly allocated. Passing
                     // true would try to free pointers read from uninitialized memory.
-                    Marshal.StructureToPtr(param[j], new IntPtr((array[index].pParams.ToInt32() + j * Marshal.SizeOf(typeof(Calrito.PDUAPI.Interface.PDU_PARAM_ITEM)))), false);
+                    Marshal.StructureToPtr(param[j], new IntPtr((array[index].pParams.ToInt64() + j * Marshal.SizeOf(typeof(Calrito.PDUAPI.Interface.PDU_PARAM_ITEM)))), false);
                 }
                 // Written after the inner loop so that the stored copy already carries pParams.
-                Marshal.StructureToPtr(array[index], new IntPtr((tableItem.pUniqueData.ToInt32() + index * Marshal.SizeOf(typeof(Calrito.PDUAPI.Interface.PDU_ECU_UNIQUE_RESP_DATA)))), false);
+                Marshal.StructureToPtr(array[index], new IntPtr((tableItem.pUniqueData.ToInt64() + index * Marshal.SizeOf(typeof(Calrito.PDUAPI.Interface.PDU_ECU_UNIQUE_RESP_DATA)))), false);
             }
             // The managed structs are copies, so nothing reaches the caller's block until this
             // final write.
