@@ -3,12 +3,24 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Security;
 using PriviNor;
+using PriviNor.ConnectionHandling;
 
 namespace PriviNor.FirmwareHandling
 {
     public abstract partial class BasicPolicy : IDisposable
     {
         internal unsafe ap* m_data;
+
+        protected unsafe BasicPolicy()
+        {
+            m_data = FirmwareHandlingNativeExternal.NewPolicy(this);
+        }
+
+        private unsafe void ReleaseNative()
+        {
+            FirmwareHandlingNativeExternal.DeleteObject(m_data);
+            m_data = null;
+        }
         
         public abstract void PolicyFulfilled(BasicUpdater updater);
         
@@ -53,6 +65,57 @@ namespace PriviNor.FirmwareHandling
     public partial class BasicUpdater : IDisposable
     {
         internal unsafe jh* m_data;
+
+        /// <summary>
+        /// The native side creates the updater of a flash and hands it to the policy.
+        /// </summary>
+        internal unsafe BasicUpdater(jh* data)
+        {
+            m_data = data;
+        }
+
+        private unsafe int Handle
+        {
+            get { return *(int*)((byte*)m_data + 4); }
+        }
+
+        /// <summary>
+        /// How many parts the image being flashed holds.
+        /// </summary>
+        public int PartCount
+        {
+            get { return FirmwareHandlingNativeExternal.UpdaterPartCount(Handle); }
+        }
+
+        /// <summary>
+        /// Whether the image holds a newer version of the part than the VCI.
+        /// </summary>
+        public bool IsNewer(PolicyUpdatePart part)
+        {
+            return FirmwareHandlingNativeExternal.UpdaterIsNewer(Handle, part);
+        }
+
+        /// <summary>
+        /// Writes the part of the image into the VCI.
+        /// </summary>
+        public void Update(PolicyUpdatePart part)
+        {
+            FirmwareHandlingNativeExternal.UpdaterUpdate(Handle, part);
+        }
+
+        /// <summary>
+        /// Ends the flash; a VCI that got new parts restarts.
+        /// </summary>
+        public void Finish()
+        {
+            FirmwareHandlingNativeExternal.UpdaterFinish(Handle);
+        }
+
+        private unsafe void ReleaseNative()
+        {
+            FirmwareHandlingNativeExternal.DeleteObject(m_data);
+            m_data = null;
+        }
         
         ~BasicUpdater()
         {
@@ -98,6 +161,35 @@ namespace PriviNor.FirmwareHandling
     public partial class UpdatePolicyIfNew : BasicPolicy
     {
         private unsafe km* m_data;
+
+        public unsafe UpdatePolicyIfNew()
+        {
+            m_data = (km*)base.m_data;
+        }
+
+        /// <summary>
+        /// The policy's native object belongs to BasicPolicy, which frees it.
+        /// </summary>
+        private unsafe void ReleaseNative()
+        {
+            m_data = null;
+        }
+
+        /// <summary>
+        /// A part is written only when the image holds a newer version than the VCI.
+        /// </summary>
+        public override void UpdatePart(PolicyUpdatePart part, BasicUpdater updater)
+        {
+            if (updater.IsNewer(part))
+            {
+                updater.Update(part);
+            }
+        }
+
+        public override void PolicyFulfilled(BasicUpdater updater)
+        {
+            updater.Finish();
+        }
         
         [HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -145,6 +237,32 @@ namespace PriviNor.FirmwareHandling
     public partial class UpdatePolicyAlways : BasicPolicy
     {
         private unsafe kn* m_data;
+
+        public unsafe UpdatePolicyAlways()
+        {
+            m_data = (kn*)base.m_data;
+        }
+
+        /// <summary>
+        /// The policy's native object belongs to BasicPolicy, which frees it.
+        /// </summary>
+        private unsafe void ReleaseNative()
+        {
+            m_data = null;
+        }
+
+        /// <summary>
+        /// Every part of the image is written.
+        /// </summary>
+        public override void UpdatePart(PolicyUpdatePart part, BasicUpdater updater)
+        {
+            updater.Update(part);
+        }
+
+        public override void PolicyFulfilled(BasicUpdater updater)
+        {
+            updater.Finish();
+        }
         
         [HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -190,6 +308,30 @@ namespace PriviNor.FirmwareHandling
         /// pointer.
         /// </summary>
         private unsafe kq* m_data;
+
+        /// <summary>
+        /// Flashes firmware into the VCI the open connection leads to, under an update policy.
+        /// </summary>
+        public unsafe Comfort(Connection connection)
+            : base(connection)
+        {
+            m_data = FirmwareHandlingNativeExternal.NewComfort(connection.NativeHandle);
+        }
+
+        /// <summary>
+        /// Flashes the image: the policy set with SetUpdatePolicy gets every part and decides
+        /// which to write. False without a policy.
+        /// </summary>
+        public unsafe bool Flash(FirmwareHandling image)
+        {
+            return FirmwareHandlingNativeExternal.Flash(*(int*)((byte*)this.m_data + 8), image.Handle);
+        }
+
+        private unsafe void ReleaseNative()
+        {
+            FirmwareHandlingNativeExternal.DeleteObject(m_data);
+            m_data = null;
+        }
         
         [HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -241,6 +383,35 @@ namespace PriviNor.FirmwareHandling
     public partial class FirmwareHandling : IDisposable
     {
         private unsafe mn* m_data;
+
+        /// <summary>
+        /// A firmware image (*.sfh) and the parts it holds.
+        /// </summary>
+        public unsafe FirmwareHandling(string imageFile)
+        {
+            m_data = FirmwareHandlingNativeExternal.NewImage(imageFile);
+        }
+
+        internal unsafe int Handle
+        {
+            get { return *(int*)((byte*)m_data + 4); }
+        }
+
+        public PolicyUpdatePart[] Parts
+        {
+            get { return FirmwareHandlingNativeExternal.ImageParts(Handle); }
+        }
+
+        public string GetVersion(PolicyUpdatePart part)
+        {
+            return FirmwareHandlingNativeExternal.ImageVersion(Handle, part);
+        }
+
+        private unsafe void ReleaseNative()
+        {
+            FirmwareHandlingNativeExternal.DeleteObject(m_data);
+            m_data = null;
+        }
         
         ~FirmwareHandling()
         {

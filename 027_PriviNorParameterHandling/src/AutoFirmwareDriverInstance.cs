@@ -9,6 +9,17 @@ namespace PriviNor.ParameterHandling
         private unsafe CcA2lParameterManager* m_data;
         #pragma warning restore
 
+        public unsafe AutoFirmwareDriverInstance()
+        {
+            m_data = PriviNor.ParameterHandling.NativeMethods.AutoFirmwareDriverInstance_New();
+        }
+
+        private unsafe void m_my_Dispose()
+        {
+            PriviNor.ParameterHandling.NativeMethods.AutoFirmwareDriverInstance_Del(m_data);
+            m_data = null;
+        }
+
         private void Destroy()
         {
             m_my_Dispose();

@@ -18,6 +18,14 @@ namespace PriviNor.ParameterHandling
         /// </summary>
         unsafe internal ExtensionBoardParametersNative* m_data;
 
+        /// <summary>
+        /// The parameters of the VCI's extension board.
+        /// </summary>
+        unsafe public ExtensionBoardParameters(ParameterHandling parameterHandling)
+        {
+            m_data = PriviNor.ParameterHandling.NativeMethods.ExtensionBoardParameters_New(parameterHandling.m_data);
+        }
+
         /// <summary>  
         /// Destructor of ExtensionBoardParameters which invokes the destructors of the members
         ///

@@ -21,6 +21,14 @@ namespace PriviNor.ParameterHandling
         /// of the vehicle related parameter read from the ECU file
         unsafe private InterfaceParametersNative* m_data;
 
+        /// <summary>
+        /// The parameters of the VCI itself.
+        /// </summary>
+        unsafe public InterfaceParameters(ParameterHandling parameterHandling)
+        {
+            m_data = PriviNor.ParameterHandling.NativeMethods.InterfaceParameters_New(parameterHandling.m_data);
+        }
+
         /// <summary>  
         /// Destructor of InterfaceParameters which invokes the destructors of the members
         ///

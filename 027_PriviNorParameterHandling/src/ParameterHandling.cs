@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using PriviNor.ConnectionHandling;
 using PriviNor.Utilities;
 
 
@@ -32,6 +34,79 @@ namespace PriviNor.ParameterHandling
         /// </summary>
         /// 
         internal unsafe VCIParameterNative* m_data;
+
+        /// <summary>
+        /// A working copy of one VCI parameter, as ParameterHandling.ReadParameters gives it.
+        /// </summary>
+        internal unsafe VCIParameter(VCIParameterNative* data)
+        {
+            m_data = data;
+        }
+
+        unsafe public uint Id
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_Id(m_data); }
+        }
+
+        unsafe public VCIParameterType Type
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_Type(m_data); }
+        }
+
+        /// <summary>
+        /// The parameter's attribute flags (read-only, hidden, ...).
+        /// </summary>
+        unsafe public uint Attribute
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_Attribute(m_data); }
+        }
+
+        /// <summary>
+        /// The lower limit: a number's, or a string's length. Signed types keep a negative limit
+        /// as its two's complement.
+        /// </summary>
+        unsafe public uint MinValue
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_MinValue(m_data); }
+        }
+
+        unsafe public uint MaxValue
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_MaxValue(m_data); }
+        }
+
+        /// <summary>
+        /// The size of one value in bytes.
+        /// </summary>
+        unsafe public int Size
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_Size(m_data); }
+        }
+
+        unsafe public bool OnlyUseValuesFromList
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_OnlyUseValuesFromList(m_data); }
+        }
+
+        unsafe public object[] ValueList
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_ValueList(m_data); }
+        }
+
+        unsafe public object[] DefaultValues
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_DefaultValues(m_data); }
+        }
+
+        /// <summary>
+        /// The values (one for a plain parameter), of the type Type gives: bool, sbyte, byte,
+        /// short, ushort, int, uint (also for an enumeration), string or byte[].
+        /// </summary>
+        unsafe public object[] Values
+        {
+            get { return PriviNor.ParameterHandling.NativeMethods.VCIParameter_GetValues(m_data); }
+            set { PriviNor.ParameterHandling.NativeMethods.VCIParameter_SetValues(m_data, value); }
+        }
 
 
         /// <summary>  
@@ -254,6 +329,35 @@ namespace PriviNor.ParameterHandling
         /// </summary>
         /// 
         unsafe internal ParameterHandlingNative* m_data;
+
+        /// <summary>
+        /// The parameters of the VCI the open connection leads to.
+        /// </summary>
+        unsafe public ParameterHandling(Connection connection)
+        {
+            m_data = PriviNor.ParameterHandling.NativeMethods.ParameterHandling_New(connection.NativeHandle);
+        }
+
+        /// <summary>
+        /// Reads all the VCI's parameters as working copies.
+        /// </summary>
+        unsafe public List<VCIParameter> ReadParameters()
+        {
+            List<VCIParameter> parameters = new List<VCIParameter>();
+            foreach (IntPtr parameter in PriviNor.ParameterHandling.NativeMethods.ParameterHandling_Read(m_data))
+            {
+                parameters.Add(new VCIParameter((VCIParameterNative*)parameter));
+            }
+            return parameters;
+        }
+
+        /// <summary>
+        /// Writes the working copy's values to the VCI; false when the VCI refuses them.
+        /// </summary>
+        unsafe public bool WriteParameter(VCIParameter parameter)
+        {
+            return PriviNor.ParameterHandling.NativeMethods.ParameterHandling_Write(m_data, parameter.m_data);
+        }
 
 
         /// <summary>  

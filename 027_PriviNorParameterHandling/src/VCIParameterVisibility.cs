@@ -15,6 +15,14 @@ namespace PriviNor.ParameterHandling
         /// 
         unsafe internal VCIParameterVisibilityNative* m_data;
 
+        /// <summary>
+        /// The visibility of the parameter.
+        /// </summary>
+        unsafe public VCIParameterVisibility(VCIParameter parameter)
+        {
+            m_data = PriviNor.ParameterHandling.NativeMethods.VCIParameterVisibility_New(parameter.m_data);
+        }
+
 
         /// <summary>  
         /// Destructor of VCIParameterVisibility which invokes the destructors of the members

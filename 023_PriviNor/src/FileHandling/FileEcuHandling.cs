@@ -9,6 +9,20 @@ namespace PriviNor.FileHandling
 	{
 		private unsafe NativeFileEcuHandling* m_data;
 
+		/// <summary>
+		/// The exchange of files between the VCI and its ECUs over the connection.
+		/// </summary>
+		public unsafe FileEcuHandling(PriviNor.ConnectionHandling.Connection connection)
+		{
+			m_data = FileHandlingNativeExternal.NewFileEcuHandling(connection.NativeHandle);
+		}
+
+		private unsafe void ReleaseNative()
+		{
+			FileHandlingNativeExternal.DeleteObject(m_data);
+			m_data = null;
+		}
+
 		private void ReleaseManaged()
 		{
 			this.ReleaseNative();

@@ -8,6 +8,38 @@ namespace PriviNor.FileHandling
 	{
 		private unsafe NativeFileSystemEntry* m_data;
 
+		internal unsafe FileSystemEntry(NativeFileSystemEntry* data)
+		{
+			m_data = data;
+		}
+
+		internal unsafe int Handle
+		{
+			get { return *(int*)((byte*)m_data + 4); }
+		}
+
+		/// <summary>
+		/// The entry's name in its directory.
+		/// </summary>
+		public string Name
+		{
+			get { return FileHandlingNativeExternal.EntryName(Handle); }
+		}
+
+		/// <summary>
+		/// The size in bytes of a file; 0 for a directory.
+		/// </summary>
+		public uint Size
+		{
+			get { return FileHandlingNativeExternal.EntrySize(Handle); }
+		}
+
+		private unsafe void ReleaseNative()
+		{
+			FileHandlingNativeExternal.DeleteObject(m_data);
+			m_data = null;
+		}
+
 		private void ReleaseManaged()
 		{
 			this.ReleaseNative();

@@ -7,6 +7,20 @@ namespace PriviNor.FileHandling
     {
         internal unsafe NativeDirectory* m_data;
 
+        internal unsafe Directory(NativeFileSystemEntry* data)
+            : base(data)
+        {
+            m_data = (NativeDirectory*)data;
+        }
+
+        /// <summary>
+        /// The entry's native object belongs to FileSystemEntry, which frees it.
+        /// </summary>
+        private unsafe void ReleaseNative()
+        {
+            m_data = null;
+        }
+
         private void ReleaseManaged()
         {
             ReleaseNative();

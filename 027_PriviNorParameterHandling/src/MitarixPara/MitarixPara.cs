@@ -19,6 +19,15 @@ namespace PriviNor.ParameterHandling.MitarixPara
         unsafe private MitarixParaNative* m_data;
 
         /// <summary>
+        /// An empty parameter description; sets, groups, tables and parameters are added
+        /// top-down, each under the last node added of a level above.
+        /// </summary>
+        unsafe public MitarixPara()
+        {
+            m_data = PriviNor.ParameterHandling.NativeMethods.MitarixPara_New();
+        }
+
+        /// <summary>
         /// Runs only when Dispose was not called, because Dispose suppresses finalization.
         /// </summary>
         ~MitarixPara()

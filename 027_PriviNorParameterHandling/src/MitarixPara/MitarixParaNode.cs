@@ -16,6 +16,14 @@ namespace PriviNor.ParameterHandling.MitarixPara
         /// 
         unsafe internal MitarixParaNodeNative* m_data;
 
+        /// <summary>
+        /// A node of a parameter description, by its id.
+        /// </summary>
+        unsafe public MitarixParaNode(uint id)
+        {
+            m_data = PriviNor.ParameterHandling.NativeMethods.MitarixParaNode_New(id);
+        }
+
 
         /// <summary>  
         /// Destructor of MitarixParaNode which invokes the destructors of the members

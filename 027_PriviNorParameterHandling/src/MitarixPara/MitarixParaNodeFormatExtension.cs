@@ -19,6 +19,11 @@ namespace PriviNor.ParameterHandling.MitarixPara
 
         unsafe private MitarixParaNodeFormatExtensionNative* m_data;
 
+        unsafe public MitarixParaNodeFormatExtension()
+        {
+            m_data = PriviNor.ParameterHandling.NativeMethods.MitarixParaNodeFormatExtension_New();
+        }
+
         /// <summary>  
         /// Destructor of MitarixParaNodeFormatExtension which invokes the destructors of the members
         ///

@@ -22,6 +22,11 @@ namespace PriviNor.ParameterHandling.MitarixPara
 
         unsafe private MitarixParaNodeNameExtensionNative* m_data;
 
+        unsafe public MitarixParaNodeNameExtension()
+        {
+            m_data = PriviNor.ParameterHandling.NativeMethods.MitarixParaNodeNameExtension_New();
+        }
+
         /// <summary>  
         /// Destructor of MitarixParaNodeNameExtension which invokes the destructors of the members
         ///

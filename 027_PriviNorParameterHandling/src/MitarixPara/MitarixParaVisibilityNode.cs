@@ -22,6 +22,15 @@ namespace PriviNor.ParameterHandling.MitarixPara
         /// </summary>
         MitarixParaVisibilityNodeType m_type = MitarixParaVisibilityNodeType.MitarixParaVisibilityNodeTypeUnknown;
 
+        /// <summary>
+        /// A node of a visibility tree: of its type, on a parameter and a value.
+        /// </summary>
+        unsafe public MitarixParaVisibilityNode(MitarixParaVisibilityNodeType type, uint parameterId, uint value)
+        {
+            m_type = type;
+            m_data = PriviNor.ParameterHandling.NativeMethods.MitarixParaVisibilityNode_New(type, parameterId, value);
+        }
+
         /// <summary>  
         /// Destructor of MitarixParaVisibilityNode which invokes the destructors of the members
         ///

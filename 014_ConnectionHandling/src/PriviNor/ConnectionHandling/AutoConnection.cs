@@ -11,6 +11,20 @@ namespace PriviNor.ConnectionHandling
 
 		#region Ctor, Dtor ...
 
+		/// <summary>
+		/// Connects automatically to the VCI that the selector picks.
+		/// </summary>
+		public unsafe AutoConnection(ComfortDeviceSelector selector)
+		{
+			m_data = ConnectionHandlingNativeExternal.NewAutoConnection(*(int*)((byte*)selector.m_data + 4));
+		}
+
+		private unsafe void DisposeNative()
+		{
+			ConnectionHandlingNativeExternal.DeleteObject(m_data);
+			m_data = null;
+		}
+
 		#region NativeMethods
 
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

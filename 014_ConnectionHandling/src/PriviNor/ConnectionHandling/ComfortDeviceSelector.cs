@@ -19,6 +19,17 @@ namespace PriviNor.ConnectionHandling
          /// implementation must cope with repeated calls.
          /// </summary>
          internal unsafe VCFUSBConfigNativeExternal* m_data;
+
+        protected unsafe ComfortDeviceSelector()
+        {
+            m_data = ConnectionHandlingNativeExternal.NewDeviceSelector(this);
+        }
+
+        private unsafe void Dispose_ManagedClasses()
+        {
+            ConnectionHandlingNativeExternal.DeleteDeviceSelector(m_data);
+            m_data = null;
+        }
 	
         /// <summary>
         /// Selects the device. This method is called if a device was connected.

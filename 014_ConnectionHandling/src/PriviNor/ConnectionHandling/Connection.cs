@@ -249,6 +249,63 @@ namespace PriviNor.ConnectionHandling
         /// </summary>
         unsafe private ConnectionNativeExternal* m_data;
 
+        /// <summary>
+        /// A connection to the VCI with the given serial number over the given network or USB
+        /// connection; Connect opens it.
+        /// </summary>
+        public unsafe Connection(uint serialNumber, VCIConnectionInformation connection)
+        {
+            m_data = ConnectionHandlingNativeExternal.NewConnection(this, serialNumber, connection.Type, connection.Address);
+        }
+
+        /// <summary>
+        /// The handle of the native connection, for the wrappers that work through it.
+        /// </summary>
+        internal unsafe int NativeHandle
+        {
+            get { return *(int*)((byte*)m_data + 8); }
+        }
+
+        /// <summary>
+        /// Opens the connection; Connected is raised when it is up.
+        /// </summary>
+        /// <param name="unlockDevice">take the VCI over even when another host is connected to it</param>
+        /// <returns>true if the connection is open</returns>
+        public bool Connect(bool unlockDevice)
+        {
+            return ConnectionHandlingNativeExternal.Connect(NativeHandle, unlockDevice);
+        }
+
+        /// <summary>
+        /// Closes the connection; ConnectionLost is raised.
+        /// </summary>
+        public void Disconnect()
+        {
+            ConnectionHandlingNativeExternal.Disconnect(NativeHandle);
+        }
+
+        /// <summary>
+        /// Reads the VCI's information (versions, description) over the open connection.
+        /// </summary>
+        public VCIDeviceInformation ReadDeviceInformation()
+        {
+            return ConnectionHandlingNativeExternal.ReadDeviceInformation(NativeHandle);
+        }
+
+        /// <summary>
+        /// Restarts the VCI; the connection is lost and must be opened again.
+        /// </summary>
+        public bool ResetDevice()
+        {
+            return ConnectionHandlingNativeExternal.ResetDevice(NativeHandle);
+        }
+
+        private unsafe void Dispose_ManagedClasses()
+        {
+            ConnectionHandlingNativeExternal.DeleteConnection(m_data);
+            m_data = null;
+        }
+
         private void Destroy(){
             Dispose_ManagedClasses();
         }

@@ -18,6 +18,20 @@ namespace PriviNor.ConnectionHandling
         /// </summary>
         internal unsafe ConnectionObserverNativeExternal* m_data;
 
+        /// <summary>
+        /// Observes the connection: its state changes reach OnConnectionStateChanged.
+        /// </summary>
+        public unsafe ConnectionObserver(Connection connection)
+        {
+            m_data = ConnectionHandlingNativeExternal.NewObserver(this, connection.NativeHandle);
+        }
+
+        private unsafe void Dispose_ManagedClasses()
+        {
+            ConnectionHandlingNativeExternal.DeleteObserver(m_data);
+            m_data = null;
+        }
+
         private void Destroy(){
             Dispose_ManagedClasses();
         }

@@ -10,6 +10,20 @@ namespace PriviNor.ConnectionHandling
 
 		#region Ctor, Dtor ...
 
+		/// <summary>
+		/// A waiter on the observations of the given observer.
+		/// </summary>
+		public unsafe IConnectionObserverWaiter(ConnectionObserver observer)
+		{
+			m_data = ConnectionHandlingNativeExternal.NewObserverWaiter(*(int*)((byte*)observer.m_data + 4));
+		}
+
+		private unsafe void DisposeNative()
+		{
+			ConnectionHandlingNativeExternal.DeleteObject(m_data);
+			m_data = null;
+		}
+
 		#region NativeMethods
 
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

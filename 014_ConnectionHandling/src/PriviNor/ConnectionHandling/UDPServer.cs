@@ -13,6 +13,21 @@ namespace PriviNor.ConnectionHandling
     public partial class UDPServer : IDisposable
     {
         unsafe private UDPServerNativeExternal* m_data;
+
+        /// <summary>
+        /// The server of a virtual VCI: it listens on the port of the given address and answers
+        /// with the virtual id.
+        /// </summary>
+        public unsafe UDPServer(ushort port, string ipMask, string virtualId)
+        {
+            m_data = UDPHandlingNativeExternal.NewServer(port, ipMask, virtualId);
+        }
+
+        private unsafe void Dispose_ManagedClasses()
+        {
+            UDPHandlingNativeExternal.DeleteServer(m_data);
+            m_data = null;
+        }
         
         private void Destroy(){
             Dispose_ManagedClasses();

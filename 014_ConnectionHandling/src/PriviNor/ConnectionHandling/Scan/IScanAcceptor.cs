@@ -17,6 +17,17 @@ namespace PriviNor.ConnectionHandling.Scan
         /// the block must be live when SetScanAcceptor runs.
         /// </summary>
         internal unsafe ScanAcceptorNativeExternal* m_data;
+
+        protected unsafe IScanAcceptor()
+        {
+            m_data = ScanNativeExternal.NewScanAcceptor(this);
+        }
+
+        private unsafe void Dispose_ManagedClasses()
+        {
+            ScanNativeExternal.DeleteObject(m_data);
+            m_data = null;
+        }
         
 		/// <summary>
         /// This method can be used to pre-filter ConnectionInformation here.

@@ -17,6 +17,20 @@ namespace PriviNor.ConnectionHandling.Scan
         /// bytes into the block.
         /// </summary>
         internal unsafe MappedPropertyNativeExternal* m_data;
+
+        /// <summary>
+        /// A property the scan service is to acquire for every VCI it finds.
+        /// </summary>
+        public unsafe MappedProperty(MappedProperties property)
+        {
+            m_data = ScanNativeExternal.NewMappedProperty(property);
+        }
+
+        private unsafe void Dispose_ManagedClasses()
+        {
+            ScanNativeExternal.DeleteObject(m_data);
+            m_data = null;
+        }
         
         
         /// <summary>

@@ -14,6 +14,28 @@ namespace PriviNor.ConnectionHandling.Scan
     {
         internal unsafe UDPScannerNativeExternal* m_data;
 
+        /// <summary>
+        /// Finds VCIs on the network by broadcast.
+        /// </summary>
+        public unsafe UDPScanner()
+        {
+            m_data = ScanNativeExternal.NewUdpScanner();
+        }
+
+        /// <summary>
+        /// Asks the VCI at this address too, for one that doesn't answer broadcasts.
+        /// </summary>
+        public unsafe void AddScanAddress(string address)
+        {
+            ScanNativeExternal.AddScanAddress(*(int*)((byte*)m_data + 4), address);
+        }
+
+        private unsafe void Dispose_ManagedClasses()
+        {
+            ScanNativeExternal.DeleteObject(m_data);
+            m_data = null;
+        }
+
         
 		/// <summary>
         /// This method can be used to overload the default scan acceptor with a custom scan acceptor.
@@ -26,6 +48,14 @@ namespace PriviNor.ConnectionHandling.Scan
 			ScanNativeExternal.SetScanAcceptor(*(int*)((byte*)m_data + 4), (boost.ScanAcceptorPtr*)((byte*)scanAcceptor.m_data + 4));
 		}
 		
+        /// <summary>
+        /// The scanner finds VCIs on TCP connections.
+        /// </summary>
+        public ConnectionType ConnectionType
+        {
+            get { return ConnectionType.TCP; }
+        }
+
 		private void Destroy(){
             Dispose_ManagedClasses();
         }

@@ -13,7 +13,29 @@ namespace PriviNor.ConnectionHandling.Scan
     public partial class USBScanner : IScanner, IDisposable
     {
         internal unsafe USBScannerNativeExternal* m_data;
+
+        /// <summary>
+        /// Finds VCIs connected over USB.
+        /// </summary>
+        public unsafe USBScanner()
+        {
+            m_data = ScanNativeExternal.NewUsbScanner();
+        }
+
+        private unsafe void Dispose_ManagedClasses()
+        {
+            ScanNativeExternal.DeleteObject(m_data);
+            m_data = null;
+        }
         
+        /// <summary>
+        /// The scanner finds VCIs on USB connections.
+        /// </summary>
+        public ConnectionType ConnectionType
+        {
+            get { return ConnectionType.USB; }
+        }
+
 		private void Destroy(){
             Dispose_ManagedClasses();
         }

@@ -38,6 +38,27 @@ namespace PriviNor.ConnectionHandling.Scan
         /// classes here.
         /// </summary>
         unsafe private VCFVCIScanService* m_data;
+
+        /// <summary>
+        /// A scan with the given scanners; each Scan reports what they find through
+        /// DeviceInformationUpdated.
+        /// </summary>
+        public unsafe VCIScanService(params IScanner[] scanners)
+        {
+            int[] handles = new int[scanners.Length];
+            for (int i = 0; i < scanners.Length; i++)
+            {
+                UDPScanner udpScanner = scanners[i] as UDPScanner;
+                handles[i] = *(int*)((null != udpScanner) ? (byte*)udpScanner.m_data + 4 : (byte*)((USBScanner)scanners[i]).m_data + 4);
+            }
+            m_data = ScanNativeExternal.NewScanService(this, handles);
+        }
+
+        private unsafe void Dispose_ManagedClasses()
+        {
+            ScanNativeExternal.DeleteScanService(m_data);
+            m_data = null;
+        }
         
         /// <summary>
         /// This method can be used to start the scanning for DeviceInformation and ConnectionInformation
