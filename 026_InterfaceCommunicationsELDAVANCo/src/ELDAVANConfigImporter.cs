@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Serialization;
-using FileHandling.Spa;
 using InterfaceCommunications.Configuration;
 using PriviNor.Utilities;
 
@@ -73,13 +72,13 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
             switch (hardware)
             {
                 case ELDAVANConfig.VCITypeHardware.HSX:
-                    return DeviceHardwareType.Hsx;
+                    return DeviceHardwareType.HSX;
                 case ELDAVANConfig.VCITypeHardware.HSC:
-                    return DeviceHardwareType.Hsc;
+                    return DeviceHardwareType.HSC;
                 case ELDAVANConfig.VCITypeHardware.VINing_1000:
-                    return DeviceHardwareType.VINing1000;
+                    return DeviceHardwareType.VINing_1000;
                 case ELDAVANConfig.VCITypeHardware.VINing_2000:
-                    return DeviceHardwareType.VINing2000;
+                    return DeviceHardwareType.VINing_2000;
                 case ELDAVANConfig.VCITypeHardware.Virtual:
                     return DeviceHardwareType.Virtual;
                 default:
@@ -88,26 +87,26 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
         }
 
         /// <summary>
-        /// Returns false for Unknown, Unspecified and unlisted kinds, meaning there is no hardware
+        /// Returns false for HSL, Unspecified and unlisted kinds, meaning there is no hardware
         /// value to store.
         /// </summary>
         private static bool ToConfigHardwareType(DeviceHardwareType hardware, out ELDAVANConfig.VCITypeHardware? configHardware)
         {
             switch (hardware)
             {
-                case DeviceHardwareType.Unknown:
+                case DeviceHardwareType.HSL:
                     configHardware = null;
                     return false;
-                case DeviceHardwareType.Hsx:
+                case DeviceHardwareType.HSX:
                     configHardware = ELDAVANConfig.VCITypeHardware.HSX;
                     return true;
-                case DeviceHardwareType.Hsc:
+                case DeviceHardwareType.HSC:
                     configHardware = ELDAVANConfig.VCITypeHardware.HSC;
                     return true;
-                case DeviceHardwareType.VINing1000:
+                case DeviceHardwareType.VINing_1000:
                     configHardware = ELDAVANConfig.VCITypeHardware.VINing_1000;
                     return true;
-                case DeviceHardwareType.VINing2000:
+                case DeviceHardwareType.VINing_2000:
                     configHardware = ELDAVANConfig.VCITypeHardware.VINing_2000;
                     return true;
                 case DeviceHardwareType.Virtual:
@@ -140,7 +139,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
                     if (File.Exists(configFile))
                     {
-                        using (var fs = new FileStream(configFile, FileMode.Open))
+                        using (var fs = new FileStream(configFile, FileMode.Open, FileAccess.Read))
                         using (var reader = XmlReader.Create(fs, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
                         {
                             var xmlSerializer = new XmlSerializer(typeof(global::ELDAVANConfig.Configuration));
@@ -198,7 +197,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         /// <summary>
         /// Unlike LoadConfig, no save path is recorded. A missing or unreadable file leaves the
-        /// previous UserDefined configuration in place, so SaveConfig does not write to this file.
+        /// previous Application configuration in place, so SaveConfig does not write to this file.
         /// </summary>
         public void LoadConfigFromUserDefinedFile(string configFile)
         {
@@ -208,11 +207,11 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
                 {
                     if (File.Exists(configFile))
                     {
-                        using (var fs = new FileStream(configFile, FileMode.Open))
+                        using (var fs = new FileStream(configFile, FileMode.Open, FileAccess.Read))
                         using (var reader = XmlReader.Create(fs, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
                         {
                             var xmlSerializer = new XmlSerializer(typeof(global::ELDAVANConfig.Configuration));
-                            configurations[ConfigLocation.UserDefined] = (global::ELDAVANConfig.Configuration)xmlSerializer.Deserialize(reader);
+                            configurations[ConfigLocation.Application] = (global::ELDAVANConfig.Configuration)xmlSerializer.Deserialize(reader);
                         }
                     }
                 }
@@ -489,7 +488,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
             {
                 case ELDAVANConfig.ItemChoiceType.TCP:
                     var configTcpConnection = (ELDAVANConfig.TCPType)configConnection.Item;
-                    if (!checkIfConnectionExists || !device.Connections.Any(c => c.ConnectionType == DeviceConnectionType.Tcp && ((TcpConnection)c).IP == configTcpConnection.IP))
+                    if (!checkIfConnectionExists || !device.Connections.Any(c => c.ConnectionType == DeviceConnectionType.TCP && ((TcpConnection)c).IP == configTcpConnection.IP))
                     {
                         var tcpConnection = new TcpConnection
                         {
@@ -504,7 +503,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
                     {
                         if (checkIfConnectionExists)
                         {
-                            if (device.Connections.Any(c => c.ConnectionType == DeviceConnectionType.Usb))
+                            if (device.Connections.Any(c => c.ConnectionType == DeviceConnectionType.USB))
                                 break;
                         }
                         var configUsbConnection = (ELDAVANConfig.USBType)configConnection.Item;
@@ -722,7 +721,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
                         var tcpConnection =
                             device.Connections.FirstOrDefault(
                                 c =>
-                                c.ConnectionType == DeviceConnectionType.Tcp &&
+                                c.ConnectionType == DeviceConnectionType.TCP &&
                                 ((TcpConnection)c).IP == configTcpConnection.IP);
                         if (tcpConnection != null)
                         {
@@ -734,7 +733,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
                         var configUsbConnection =
                             (ELDAVANConfig.USBType)configConnection.Item;
                         var usbConnection = device.Connections.FirstOrDefault(
-                            c => c.ConnectionType == DeviceConnectionType.Usb);
+                            c => c.ConnectionType == DeviceConnectionType.USB);
                         if (usbConnection != null)
                         {
                             device.Connections.ToList().ForEach(c => c.IsSelected = false);
@@ -785,15 +784,15 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
                 {
                     switch (configConnection.ConnectionType)
                     {
-                        case DeviceConnectionType.Usb:
+                        case DeviceConnectionType.USB:
                             var usbConnectionType = new ELDAVANConfig.ConnectionType
                                                         {Item = new ELDAVANConfig.USBType {SerialNumber = device.SerialNumber}, ItemElementName = ELDAVANConfig.ItemChoiceType.USB};
                             configDevice.AddConnection(usbConnectionType);
                             break;
-                        case DeviceConnectionType.Tcp:
+                        case DeviceConnectionType.TCP:
                             string ipAddress;
                             // With UseDomainName, a host name built from the hardware kind and
-                            // serial number is stored in place of the IP. For example, Hsx with
+                            // serial number is stored in place of the IP. For example, HSX with
                             // serial number 1234 gives "hsxe1234". For Unspecified hardware the IP
                             // is null. For any other kind not listed in GetDomainNameAddress,
                             // ArgumentOutOfRangeException stops the export.
@@ -837,7 +836,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
                 configDevice.IsVisibleSpecified = true;
 
                 ELDAVANConfig.VCITypeHardware? hardware;
-                // Unknown and Unspecified hardware leave Hardware unchanged. An existing entry
+                // HSL and Unspecified hardware leave Hardware unchanged. An existing entry
                 // keeps its stored kind, and a new entry keeps the type's default.
                 if (ToConfigHardwareType(device.HardwareType, out hardware))
                     configDevice.Hardware = hardware.Value;
@@ -1058,8 +1057,9 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
             var configuration = configurations[location];
             if (configuration != null)
             {
-                // Matches by serial number alone, whether the stored entry is virtual or not.
-                var configDevice = configuration.Devices.SingleOrDefault(d => d.SerialNumber == device.SerialNumber);
+                // The device's own entry, as FindConfigDevice tells it apart from an entry of the
+                // same serial number that is virtual (or not).
+                var configDevice = FindConfigDevice(configuration, device);
                 if (configDevice != null && configDevice.Virtual != null)
                 {
                     configDevice.Virtual = null;
@@ -1071,11 +1071,11 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
         {
             switch (device.HardwareType)
             {
-                case DeviceHardwareType.Unknown:
+                case DeviceHardwareType.HSL:
                     return "hsle" + device.SerialNumber;
-                case DeviceHardwareType.Hsx:
+                case DeviceHardwareType.HSX:
                     return "hsxe" + device.SerialNumber;
-                case DeviceHardwareType.Hsc:
+                case DeviceHardwareType.HSC:
                     return "hsce" + device.SerialNumber;
                 case DeviceHardwareType.Unspecified:
                     return null;
@@ -1092,16 +1092,16 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
         }
 
         /// <summary>
-        /// CommonApplicationData maps to the subfolder "ca" and UserDefined to "ELDAVAN", both under
+        /// Local maps to the subfolder "ca" and Application to "ELDAVAN", both under
         /// the common application data path. Any other location throws ArgumentOutOfRangeException.
         /// </summary>
         public string GetConfigDirectoryPath(ConfigLocation location)
         {
             switch (location)
             {
-                case ConfigLocation.CommonApplicationData:
+                case ConfigLocation.Local:
                     return Path.Combine(PriviNor.Utilities.Utilities.CommonAppDataPath, "ca");
-                case ConfigLocation.UserDefined:
+                case ConfigLocation.Application:
                     return Path.Combine(PriviNor.Utilities.Utilities.CommonAppDataPath, "ELDAVAN");
                 default:
                     throw new ArgumentOutOfRangeException("location");
@@ -1119,13 +1119,13 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
 
         /// <summary>
-        /// Logging settings live only in the UserDefined configuration, and only Logging[0] is ever
+        /// Logging settings live only in the Application configuration, and only Logging[0] is ever
         /// read or written. Switching logging off removes the whole section, including logger,
         /// formatter and module levels.
         /// </summary>
         public void SetLoggingActive(bool active)
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null)
             {
                 if (active)
@@ -1143,7 +1143,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public bool GetLoggingActive()
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             var logging = false;
             if (config != null)
             {
@@ -1160,7 +1160,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public void SetGeneralLogLevels(Enum[] logLevels)
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null && config.Logging != null)
             {
                 // A null or empty list removes the general levels. Every element must be a
@@ -1181,7 +1181,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public Enum[] GetGeneralLogLevels()
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             // Returns an empty array, not null, when nothing is set. GetModuleLogLevels returns
             // null in that case.
             var logLevels = new Enum[0];
@@ -1208,7 +1208,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public void SetLoggerId(string id)
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             // The id is only stored on an existing logger, so SetLogger must come first.
             if (config != null && config.Logging != null)
             {
@@ -1220,7 +1220,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
         public string GetLoggerId()
         {
             string id = null;
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null && config.Logging != null)
             {
                 if (config.Logging[0].Logger != null)
@@ -1231,7 +1231,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public void SetLogger(object logger)
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null && config.Logging != null)
             {
                 if (logger == null)
@@ -1249,7 +1249,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public object GetLogger()
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             object logger = null;
             if (config != null && config.Logging != null)
             {
@@ -1261,7 +1261,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public void SetFormatters(object formatter)
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null && config.Logging != null)
             {
                 // Without a logger, the formatter is not stored.
@@ -1281,7 +1281,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public object GetFormatter()
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             object formatter = null;
             if (config != null && config.Logging != null)
             {
@@ -1310,7 +1310,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
         public Enum[] GetModuleLogLevels(string module)
         {
             Enum[] logLevels = null;
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null && config.Logging != null && config.Logging[0].Modules != null)
             {
                 var propertyInfo =
@@ -1335,7 +1335,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public void SetModule(string module, Enum[] logLevels)
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null && config.Logging != null)
             {
                 if (config.Logging[0].Modules == null)
@@ -1372,7 +1372,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public void RemoveModule(string module)
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null && config.Logging != null)
             {
                 if (config.Logging[0].Modules != null)
@@ -1401,7 +1401,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
         /// </summary>
         public void SetGlobalApplicationSettings(Dictionary<string, Dictionary<string, string>> settings)
         {
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null)
             {
                 var applicationSettings = new List<ELDAVANConfig.ApplicationParametersTypeApplication>();
@@ -1431,7 +1431,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
         public Dictionary<string, Dictionary<string, string>> GetGlobalApplicationSettings()
         {
             var result = new Dictionary<string, Dictionary<string, string>>();
-            var config = configurations[ConfigLocation.UserDefined];
+            var config = configurations[ConfigLocation.Application];
             if (config != null && config.ApplicationSettings != null)
             {
                 foreach (var applicationSetting in config.ApplicationSettings)
