@@ -1,8 +1,5 @@
 using ConnectionAssistant.CommonViewModels;
 using InterfaceCommunications;
-using InterfaceCommunications.DataContainers;
-using InterfaceCommunications.DataContainers.Enumerations;
-using InterfaceCommunications.DataContainers.Parameter;
 using brareZa.ViewModels.MVVMBasics;
 using System;
 using System.Collections.Generic;

@@ -359,7 +359,8 @@ namespace PriviNor.ConnectionHandling
             {
                 return;
             }
-            UdpClient socket = new UdpClient(new IPEndPoint(IPAddress.Parse(server.IPMask), server.Port));
+            UdpClient socket = new UdpClient(AddressFamily.InterNetwork) { ExclusiveAddressUse = true };
+            socket.Client.Bind(new IPEndPoint(IPAddress.Parse(server.IPMask), server.Port));
             server.Socket = socket;
             Answer(server, socket);
         }

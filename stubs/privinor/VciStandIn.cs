@@ -172,17 +172,6 @@ namespace PriviNor
             }
         }
 
-        /// <summary>
-        /// Reads the settings again, as VCIs freshly switched on.
-        /// </summary>
-        internal static void Reload()
-        {
-            lock (lock_)
-            {
-                vcis_ = null;
-            }
-        }
-
         internal static SimVci Find(uint serialNumber)
         {
             return Vcis.FirstOrDefault(v => v.SerialNumber == serialNumber);
