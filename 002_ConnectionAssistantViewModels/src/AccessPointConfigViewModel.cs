@@ -218,7 +218,7 @@ namespace ConnectionAssistant.ViewModels
             // PASSWORD_MIN_LENGTH..PASSWORD_MAX_LENGTH (8..32).
             ParameterViewModel passwordParamView = new ParameterViewModel(ssidParamView);
             _passwordValueViewModel = new PasswordStringValueViewModel(
-                new StringValueViewModel("", _passphrase, PASSWORD_MIN_LENGTH, PASSWORD_MAX_LENGTH));
+                new StringValueViewModel("", _passphrase, PASSWORD_MIN_LENGTH, PASSWORD_MAX_LENGTH, new object[0]));
             passwordParamView.Values[0] = _passwordValueViewModel;
             passwordParamView.Comment = LanguageSupport.GetTranslation("APPassword_Comment");
             passwordParamView.Name = LanguageSupport.GetTranslation("APPassword"); 
@@ -424,9 +424,9 @@ namespace ConnectionAssistant.ViewModels
                     
                     // Device parameters are written after the settings file, and both happen
                     // before the reconnect is triggered.
-                    foreach (ParameterViewModel param in _parametersToWrite)
+                    foreach (ParameterViewModel parameter in _parametersToWrite)
                     {
-                        InterfaceCommunication.WriteParameter(param.MitarixPara_Id, param.toDeviceParameter());
+                        InterfaceCommunication.WriteParameter(parameter.MitarixPara_Id, parameter.toDeviceParameter());
                     }
                     
                     stream.Close();

@@ -320,29 +320,29 @@ namespace ConnectionAssistant.ViewModels
 
         private void ExecuteAddNotFoundDeviceCommand(object o)
         {
-            DeviceHardwareType hwType = DeviceHardwareType.TCP;
+            DeviceHardwareType hwType = DeviceHardwareType.HSL;
             // The leading digit of a seven-digit serial selects the hardware type, e.g. 2345678 /
-            // 1000000 = 2 gives SPI.
+            // 1000000 = 2 gives HSC.
             uint serialType = this.SerialNumber / 1000000;
             if (serialType == 1)
             {
-                hwType = DeviceHardwareType.ELDAVAN;
+                hwType = DeviceHardwareType.HSX;
             }
             else if (serialType == 2)
             {
-                hwType = DeviceHardwareType.SPI;
+                hwType = DeviceHardwareType.HSC;
             }
             else if (serialType == 3)
             {
-                hwType = DeviceHardwareType.UDP;
+                hwType = DeviceHardwareType.VINing_1000;
             }
             else if (serialType == 4)
             {
-                hwType = DeviceHardwareType.TCPnonVector;
+                hwType = DeviceHardwareType.VINing_2000;
             }
             else if (serialType == 5)
             {
-                hwType = DeviceHardwareType.NEXm;
+                hwType = DeviceHardwareType.Virtual;
             }
 
             // Created as unavailable because the device was not found on the network; the
@@ -368,7 +368,7 @@ namespace ConnectionAssistant.ViewModels
 
             // Local configuration is imported before global.
             this.ConfigImporter.ImportConfigToDevice(ConfigLocation.Local, vci);
-            this.ConfigImporter.ImportConfigToDevice(ConfigLocation.Global, vci);
+            this.ConfigImporter.ImportConfigToDevice(ConfigLocation.Application, vci);
             vci.ActiveApplications = new Dictionary<string, bool>() { { "ELDAVAN", true } };
             DeviceViewModel deviceViewModel = new DeviceViewModel(vci, this.Dispatcher, this.InterfaceCommunication, this.ConfigImporter, this.ConfigVariables, this.UsedApplications);
             deviceViewModel.DoAfterDeviceSaved += this.deviceViewModel_DoAfterDeviceSaved;
@@ -381,16 +381,23 @@ namespace ConnectionAssistant.ViewModels
 
         private void deviceViewModel_DoAfterDeviceSaved(object sender, EventArgs e)
         {
+            DoAfterDeviceSaved(this.DeviceInfos, sender as DeviceViewModel);
+        }
+
+        /// <summary>
+        /// What follows the saving of a device of the list, here and in the scan result.
+        /// </summary>
+        internal static void DoAfterDeviceSaved(ObservableCollection<DeviceViewModel> deviceInfos, DeviceViewModel deviceViewModel)
+        {
             // Devices that exported no application, are not available and do not run as server are
             // dropped again after saving.
-            DeviceViewModel deviceViewModel = sender as DeviceViewModel;
             if (!deviceViewModel.IsApplicationToConfigExported)
             {
                 if (!deviceViewModel.IsAvailable)
                 {
                     if (!deviceViewModel.IsRunningAsServer)
                     {
-                        this.DeviceInfos.Remove(deviceViewModel);
+                        deviceInfos.Remove(deviceViewModel);
                     }
                 }
             }
@@ -399,7 +406,7 @@ namespace ConnectionAssistant.ViewModels
             List<DeviceViewModel> devicesWithPduApi = new List<DeviceViewModel>();
             // A device is added once for every exported PDU API application it uses, so it can
             // appear more than once.
-            foreach (DeviceViewModel device in this.DeviceInfos)
+            foreach (DeviceViewModel device in deviceInfos)
             {
                 foreach (ApplicationConfigViewModels.ApplicationViewModel application in device.UsedApplications)
                 {

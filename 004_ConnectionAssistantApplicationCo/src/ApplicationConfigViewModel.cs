@@ -2,7 +2,6 @@ using ConnectionAssistant.CommonViewModels;
 using ConnectionAssistant.CommonViewModels.Helpers;
 using InterfaceCommunications;
 using InterfaceCommunications.Configuration;
-using brareZa.DataObjects;
 using brareZa.ViewModels.MVVMBasics;
 using System;
 using System.Collections.ObjectModel;
@@ -128,7 +127,7 @@ namespace ConnectionAssistant.ApplicationConfigViewModels
     {
       // The user file keeps the same name as the shipped one, and its applications are added after
       // the shipped ones, so the list can hold two entries with the same IdName.
-      string pathOfCurrentExecutable = ConfigImporter.GetConfigDirectoryPath(ConfigLocation.User) + "\\ApplicationConfiguration.xml";
+      string pathOfCurrentExecutable = ConfigImporter.GetConfigDirectoryPath(ConfigLocation.Local) + "\\ApplicationConfiguration.xml";
 
       if (System.IO.File.Exists(pathOfCurrentExecutable))
       {

@@ -90,7 +90,7 @@ namespace ConnectionAssistant.DeviceViewModels
          get { return DeviceViewModel.InterfaceCommunication.IsManualIpRegistered(TCPAddress); }
          set
          {
-            if (ConnectionType == DeviceConnectionType.NetworkConnection)
+            if (ConnectionType == DeviceConnectionType.TCP)
             {
                if (value)
                {
@@ -114,7 +114,7 @@ namespace ConnectionAssistant.DeviceViewModels
          {
             // Offered only for network connections that are unavailable, or that are already
             // registered for manual detection so the user can turn it off again.
-            return Connection.ConnectionType == DeviceConnectionType.NetworkConnection && 
+            return Connection.ConnectionType == DeviceConnectionType.TCP && 
                (!IsAvailable || IsManualDetectionActive);
          }
       }

@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using InterfaceCommunications.Configuration;
 using System.ComponentModel;
 using System.Windows.Data;
-using Utilities;
 using ConnectionAssistant.CommonViewModels;
 using brareZa.ViewModels.MVVMBasics;
 using ConnectionAssistant.ApplicationConfigViewModels;
@@ -798,8 +797,8 @@ namespace ConnectionAssistant.DeviceViewModels
         {
             // Both configurations are imported on every call, and setters of Name and the virtual
             // settings call this method on each change.
-            var userConfig = ConfigImporter.ImportDevicesFromConfig(ConfigLocation.User);
-            var globalConfig = ConfigImporter.ImportDevicesFromConfig(ConfigLocation.Global);
+            var userConfig = ConfigImporter.ImportDevicesFromConfig(ConfigLocation.Local);
+            var globalConfig = ConfigImporter.ImportDevicesFromConfig(ConfigLocation.Application);
             IDevice configDevice = null;
             // A device with a virtual connection is matched by serial number and the IP of that
             // connection, so several virtual entries for one serial number stay apart.
@@ -847,6 +846,11 @@ namespace ConnectionAssistant.DeviceViewModels
         /// </summary>
         public bool Equals(IDevice configDevice)
         {
+            // a device that no configuration holds differs from it
+            if (configDevice == null)
+            {
+                return false;
+            }
             //check if name is the same
             if (configDevice.Name != Device.Name)
             {
@@ -861,7 +865,7 @@ namespace ConnectionAssistant.DeviceViewModels
             if (configDevice.FloatingVirtualInformation != null && Device.FloatingVirtualInformation != null)
             {
                 if (configDevice.FloatingVirtualInformation.VirtualId != Device.FloatingVirtualInformation.VirtualId ||
-                    (configDevice.FloatingVirtualInformation.Port != Device.FloatingVirtualInformation.Port && configDevice.FloatingVirtualInformation.IPMask != Device.FloatingVirtualInformation.IPMask))
+                    configDevice.FloatingVirtualInformation.Port != Device.FloatingVirtualInformation.Port || configDevice.FloatingVirtualInformation.IPMask != Device.FloatingVirtualInformation.IPMask)
                 {
                     return false;
                 }
@@ -889,8 +893,8 @@ namespace ConnectionAssistant.DeviceViewModels
                 }
             }
             //check if the connection types are the same
-            var configTcpConnection = configDevice.Connections.Where(conn => conn.ConnectionType == DeviceConnectionType.IP).FirstOrDefault();
-            var connectionTcpConnection = Device.Connections.Where(conn => conn.ConnectionType == DeviceConnectionType.IP).FirstOrDefault();
+            var configTcpConnection = configDevice.Connections.Where(conn => conn.ConnectionType == DeviceConnectionType.TCP).FirstOrDefault();
+            var connectionTcpConnection = Device.Connections.Where(conn => conn.ConnectionType == DeviceConnectionType.TCP).FirstOrDefault();
 
             // UseDomainName is compared only when both sides have an IP connection.
             if (configTcpConnection != null && connectionTcpConnection != null)
@@ -915,20 +919,20 @@ namespace ConnectionAssistant.DeviceViewModels
         {
             // The device is always written to the user configuration, and written to or removed
             // from the global configuration depending on whether any application is enabled.
-            ConfigImporter.ExportDevices(ConfigLocation.User, new IDevice[] { Device });
-            ConfigImporter.SaveConfigAsync(ConfigLocation.User);
+            ConfigImporter.ExportDevices(ConfigLocation.Local, new IDevice[] { Device });
+            ConfigImporter.SaveConfigAsync(ConfigLocation.Local);
 			
 			// The global entry exists only while at least one application is enabled, so turning
 			// off the last one removes the device from the shared configuration.
 			if (IsApplicationToConfigExported)
             {
-                ConfigImporter.ExportDevices(ConfigLocation.Global, new IDevice[] { Device });
-                ConfigImporter.SaveConfigAsync(ConfigLocation.Global);
+                ConfigImporter.ExportDevices(ConfigLocation.Application, new IDevice[] { Device });
+                ConfigImporter.SaveConfigAsync(ConfigLocation.Application);
             }
             else
             {
-                ConfigImporter.RemoveDevice(ConfigLocation.Global, Device);
-                ConfigImporter.SaveConfigAsync(ConfigLocation.Global);
+                ConfigImporter.RemoveDevice(ConfigLocation.Application, Device);
+                ConfigImporter.SaveConfigAsync(ConfigLocation.Application);
             }
 
             // The handler is copied to a local so a subscriber removed between the null check and
@@ -968,10 +972,10 @@ namespace ConnectionAssistant.DeviceViewModels
                 case DeviceHardwareType.HSC:
                     fwFiles = System.IO.Directory.GetFiles(dir, "hsc*.sfh", System.IO.SearchOption.AllDirectories);
                     break;
-                case DeviceHardwareType.VINing1000:
+                case DeviceHardwareType.VINing_1000:
                     fwFiles = System.IO.Directory.GetFiles(dir, "VINing_1000*.sfh", System.IO.SearchOption.AllDirectories);
                     break;
-                case DeviceHardwareType.VINing2000:
+                case DeviceHardwareType.VINing_2000:
                     fwFiles = System.IO.Directory.GetFiles(dir, "VINing_2000*.sfh", System.IO.SearchOption.AllDirectories);
                     break;
                 default:

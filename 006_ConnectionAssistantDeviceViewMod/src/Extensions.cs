@@ -129,7 +129,7 @@ namespace ConnectionAssistant.DeviceViewModels
             // SingleOrDefault throws when two entries match, so serial plus IP must be unique
             // among virtual devices.
             return devices.SingleOrDefault(d => d.Device.SerialNumber == serialNumber && d.Device.Connections.Any(con =>
-                con.ConnectionType == DeviceConnectionType.Tcp && ((ITcpDeviceConnection)con).IpAddress == ip));
+                con.ConnectionType == DeviceConnectionType.Virtual && ((TcpConnection)con).IP == ip));
         }
 
         public static DeviceViewModel FindNonVirtualDevice(this IEnumerable<DeviceViewModel> devices,
@@ -139,7 +139,7 @@ namespace ConnectionAssistant.DeviceViewModels
             return
                 devices.SingleOrDefault(d =>
                                         d.Device.SerialNumber == serialNumber &&
-                                        d.Device.Connections.All(c => c.ConnectionType != DeviceConnectionType.Tcp));
+                                        d.Device.Connections.All(c => c.ConnectionType != DeviceConnectionType.Virtual));
         }
     }
 }

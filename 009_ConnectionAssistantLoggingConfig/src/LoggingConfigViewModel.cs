@@ -11,6 +11,7 @@ using ConnectionAssistant.CommonViewModels.Helpers;
 using ConnectionAssistant.CommonViewModels.ViewServiceInterfaces;
 using InterfaceCommunications.Configuration;
 using brareZa.ViewModels.MVVMBasics;
+using CommandViewModel = ConnectionAssistant.CommonViewModels.CommandViewModel;
 
 namespace ConnectionAssistant.LoggingConfigViewModels
 {
@@ -304,7 +305,7 @@ namespace ConnectionAssistant.LoggingConfigViewModels
                 return new RelayCommand(param =>
                 {
                     PropagateChanges();
-                    ConfigImporter.SaveConfig(ConfigLocation.Home);
+                    ConfigImporter.SaveConfig(ConfigLocation.Application);
                     OnCloseLoggingConfig();
                 });
             }
@@ -316,6 +317,20 @@ namespace ConnectionAssistant.LoggingConfigViewModels
         }
 
         public ICommand _openFileNamePlaceholderDialogCommand;
+
+        /// <summary>
+        /// Lets the user choose the file that the file logger writes, starting in the directory of
+        /// its current file.
+        /// </summary>
+        private void ExecuteOpenFileNamePlaceholderDialogCommand(object parameter)
+        {
+            if (!(LoggerItem is ELDAVANConfig.FileLoggerType))
+                return;
+            string directory = string.IsNullOrEmpty(FilePath) ? ConfigImporter.GetConfigDirectoryPath(ConfigLocation.Application) : Path.GetDirectoryName(FilePath);
+            string fileName = UserFileSelection.UserSelectFile("Log File|*.*", directory);
+            if (!string.IsNullOrEmpty(fileName))
+                FilePath = fileName;
+        }
 
         public ICommand OpenLoggingConfigFileCommand
         {
@@ -331,7 +346,7 @@ namespace ConnectionAssistant.LoggingConfigViewModels
             if (string.IsNullOrEmpty(loggingConfigFileString))
             {
                 // The template folder is created so the file dialog can start in it.
-                var startDir = Path.Combine(ConfigImporter.GetConfigDirectoryPath(ConfigLocation.Home), "LoggingTemplates");
+                var startDir = Path.Combine(ConfigImporter.GetConfigDirectoryPath(ConfigLocation.Application), "LoggingTemplates");
                 Directory.CreateDirectory(startDir);
                 loggingConfigFileString = UserFileSelection.UserSelectFile("Config File (.xml)|*.xml", startDir);
             }
@@ -342,7 +357,7 @@ namespace ConnectionAssistant.LoggingConfigViewModels
                 // A bare file name, as kept in the recent list, is resolved against the home
                 // LoggingTemplates folder.
                 if (Path.GetDirectoryName(loggingConfigFileString) == "")
-                    loggingConfigFile = Path.Combine(ConfigImporter.GetConfigDirectoryPath(ConfigLocation.Home), "LoggingTemplates",
+                    loggingConfigFile = Path.Combine(ConfigImporter.GetConfigDirectoryPath(ConfigLocation.Application), "LoggingTemplates",
                                      loggingConfigFileString);
                 else
                     loggingConfigFile = loggingConfigFileString;

@@ -15,7 +15,7 @@ using InterfaceCommunications;
 namespace ConnectionAssistant.ResBSConfigViewModels
 {
     /// <summary>
-    /// This is the storage target on the device. Only Advanced hardware shows the choice to the
+    /// This is the storage target on the device. Only HSX hardware shows the choice to the
     /// user.
     /// </summary>
     public enum ResBSSaveMode
@@ -51,7 +51,7 @@ namespace ConnectionAssistant.ResBSConfigViewModels
 		    // enables removal.
 		    ResBSFileName = _resBSFileName = InterfaceCommunication.GetResidentBSFileName();
 
-		    if (CurrentDevice.HardwareType == DeviceHardwareType.Advanced)
+		    if (CurrentDevice.HardwareType == DeviceHardwareType.HSX)
 		    {
 		        SelectedSaveMode = ResBSSaveMode.FileSystem;
                 SaveModeVisibility = true;

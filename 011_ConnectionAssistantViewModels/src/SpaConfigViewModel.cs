@@ -8,6 +8,7 @@ namespace ConnectionAssistant.ViewModels
     using CommonViewModels;
     using InterfaceCommunications;
     using brareZa.ViewModels.MVVMBasics;
+    using CommandViewModel = ConnectionAssistant.CommonViewModels.CommandViewModel;
 
     /// <summary>
     /// Carries the view model of a configuration dialog that is about to be opened.

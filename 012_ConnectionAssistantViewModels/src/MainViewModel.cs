@@ -9,6 +9,7 @@ using System.Timers;
 
 using brareZa.ViewModels.DirectoryAndFileBrowser.Interfaces;
 using brareZa.ViewModels.MVVMBasics;
+using CommandViewModel = ConnectionAssistant.CommonViewModels.CommandViewModel;
 
 using ConnectionAssistant.CommonViewModels;
 using ConnectionAssistant.ApplicationConfigViewModels;
@@ -156,7 +157,7 @@ namespace ConnectionAssistant.ViewModels
                 {
                     case ConnectionAssistantWindows.ScanResultWindow: CurrentWindowTitle = LanguageSupport.GetTranslation("ScanResultWindow_Title"); break;
                     case ConnectionAssistantWindows.InterfaceConfigurationWindow: CurrentWindowTitle = LanguageSupport.GetTranslation("InterfaceConfigurationWindow_Title"); break;
-                    case ConnectionAssistantWindows.ManualIPEntering: CurrentWindowTitle = LanguageSupport.GetTranslation("ScanConfigurationWindow_Title"); break;
+                    case ConnectionAssistantWindows.AddDeviceWindow: CurrentWindowTitle = LanguageSupport.GetTranslation("ScanConfigurationWindow_Title"); break;
                 }
 
                 RaisePropertyChanged("CurrentWindow");
@@ -464,7 +465,7 @@ namespace ConnectionAssistant.ViewModels
                                 Console.WriteLine("ConnectionError");
                                 AddError(-1,"Connecting", "ConnectionError", "",false);
                             }
-                        }, param => this.CurrentInterface != null && this.CurrentInterface.HardwareType != DeviceHardwareType.Unknown && this.CurrentInterface.IsAvailable && !this.CurrentInterface.HasVirtualConnection && !this.CurrentInterface.IsInUse);
+                        }, param => this.CurrentInterface != null && this.CurrentInterface.HardwareType != DeviceHardwareType.HSL && this.CurrentInterface.IsAvailable && !this.CurrentInterface.HasVirtualConnection && !this.CurrentInterface.IsInUse);
                 }
                 return _configInterfaceCommand;
             }
@@ -484,7 +485,7 @@ namespace ConnectionAssistant.ViewModels
                             // nothing is saved in that case.
                             if (this.DeviceInfos.Where(device => device.DoubleNameExist).Any())
                             {
-                                AddError(-1, "NameInUseShort", "NameInUseLong","",false);
+                                AddError(-1, "SaveChanges", "NameInUseShort", "NameInUseLong", true);
 
                                 return;
                             }
@@ -582,23 +583,23 @@ namespace ConnectionAssistant.ViewModels
         
         public void LoadELDAVANConfig()
         {
-            string newSelectItemdPath = ConfigImporter.GetConfigPath(ConfigLocation.Default);
+            string newSelectItemdPath = ConfigImporter.GetConfigPath(ConfigLocation.Application);
 
-            ConfigImporter.LoadConfigAsync(ConfigLocation.Default, newSelectItemdPath);
+            ConfigImporter.LoadConfigAsync(ConfigLocation.Application, newSelectItemdPath);
         }
 
         public void LoadLocalConfig()
         {
-            string newSelectItemdPath = ConfigImporter.GetConfigPath(ConfigLocation.System);
+            string newSelectItemdPath = ConfigImporter.GetConfigPath(ConfigLocation.Local);
 
-            ConfigImporter.LoadConfigAsync(ConfigLocation.System, newSelectItemdPath);
+            ConfigImporter.LoadConfigAsync(ConfigLocation.Local, newSelectItemdPath);
         }
 
         public void SaveELDAVANConfig()
         {
-            string newSelectItemdPath = ConfigImporter.GetConfigPath(ConfigLocation.Default);
+            string newSelectItemdPath = ConfigImporter.GetConfigPath(ConfigLocation.Application);
 
-            ConfigImporter.SaveConfigToAsync(ConfigLocation.Default, newSelectItemdPath);
+            ConfigImporter.SaveConfigToAsync(ConfigLocation.Application, newSelectItemdPath);
         }
 
         public void AddError(int i, string str)
@@ -699,18 +700,17 @@ namespace ConnectionAssistant.ViewModels
             ConfigImporter = new ELDAVANConfigImporter();
             // ConfigVariables is created here, so properties such as ExpertMode and Language,
             // which write through to it, must not be set before this line.
-            ConfigVariables = new ConfigVariables(ConfigImporter.GetConfigDirectoryPath(ConfigLocation.System));
+            ConfigVariables = new ConfigVariables(ConfigImporter.GetConfigDirectoryPath(ConfigLocation.Local));
             ConfigVariables.Load();
-            // With no saved language, the current default (German, value 0) is stored.
-            if (String.IsNullOrEmpty(ConfigVariables.Language))
-            {
-                ConfigVariables.Language = System.Enum.GetName(typeof(LanguageType), this.Language);
-            }
+            // The language in use (German, value 0, until the constructor sets another) is stored,
+            // so that the saved one never differs from it.
+            ConfigVariables.Language = System.Enum.GetName(typeof(LanguageType), this.Language);
 
             _scanResultViewModel = new ScanResultViewModel(ConfigImporter, Dispatcher, ConfigVariables, UserFileSelection, MessageService, InterfaceCommunication);
             _scanResultViewModel.ErrorHappened += new EventHandler<ErrorViewModelEventArgs>(ErrorHappened);
             _scanResultViewModel.ShowErrors += new EventHandler<EventArgs>(_scanResultViewModel_ShowErrors);
             _scanResultViewModel.CurrentWindowChanged += new EventHandler<EventArgs>(CurrentWindowChanged);
+            UsedApplications = new ObservableCollection<UsedApplication>(_scanResultViewModel.UsedApplications.Select(application => application.Application));
 
             // HasErrors is computed from the list, so it needs a change notification each time the
             // list changes.
@@ -848,7 +848,7 @@ namespace ConnectionAssistant.ViewModels
             // window is shown instead.
             if (ConfigVariables.ManualIPEntering)
             {
-                CurrentWindow = ConnectionAssistantWindows.ManualIPEntering;
+                CurrentWindow = ConnectionAssistantWindows.AddDeviceWindow;
             }
             else
             {

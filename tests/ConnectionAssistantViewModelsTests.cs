@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using ConnectionAssistant.ApplicationConfigViewModels;
+using ConnectionAssistant.CommonViewModels;
+using ConnectionAssistant.CommonViewModels.Helpers;
+using ConnectionAssistant.InterfaceParametersViewModels;
+using InterfaceCommunications;
+using InterfaceCommunications.Configuration;
+using InterfaceCommunications.ELDAVAN;
+using InterfaceCommunications.ELDAVAN.Configuration;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// ConnectionAssistant's view models that run without WPF: the device parameters, described by
+    /// the shipped mitarixMsg.xml, of the HSX of the VCI stand-in through PriviNor2, and the
+    /// application parameters.
+    /// </summary>
+    public class ConnectionAssistantViewModelsTests : IDisposable
+    {
+        readonly string dataFolder_ = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        readonly PriviNor2 communication_ = new PriviNor2();
+
+        public ConnectionAssistantViewModelsTests()
+        {
+            // the catalogue where the program looks first: <CommonAppData>/firmware
+            Directory.CreateDirectory(Path.Combine(dataFolder_, "firmware"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mitarixMsg.xml"), Path.Combine(dataFolder_, "firmware", "mitarixMsg.xml"));
+            Environment.SetEnvironmentVariable("PRIVINOR_COMMONAPPDATA", dataFolder_);
+        }
+
+        public void Dispose()
+        {
+            communication_.CloseConnection();
+            Environment.SetEnvironmentVariable("PRIVINOR_COMMONAPPDATA", null);
+        }
+
+        /// <summary>
+        /// The parameters of the group "PC interface", read as MainViewModel reads them.
+        /// </summary>
+        List<ParameterViewModel> Read(bool ignoreReadonlyParameters = false)
+        {
+            if (!communication_.IsConnected)
+            {
+                VCI hsx = new VCI { SerialNumber = 1000101, HardwareType = DeviceHardwareType.HSX };
+                hsx.Connections.Add(new TcpConnection { IP = "127.0.0.1", Port = 7500, IsSelected = true });
+                Assert.True(communication_.OpenConnection(hsx));
+            }
+            ConfigVariables configVariables = new ConfigVariables(dataFolder_) { Language = "English", IgnoreReadonlyParameters = ignoreReadonlyParameters };
+            InterfaceParametersViewModel reader = new InterfaceParametersViewModel(DeviceHardwareType.HSX, communication_, configVariables, null);
+            reader.AllowedGroupNames.Add("PC interface");
+            return new List<ParameterViewModel>(reader.ReadInterfaceParameters());
+        }
+
+        static ParameterViewModel Find(List<ParameterViewModel> parameters, uint id)
+        {
+            return parameters.Single(p => p.MitarixPara_Id == id);
+        }
+
+        [Fact]
+        public void ParametersAreReadDescribedEditedAndWritten()
+        {
+            List<ParameterViewModel> parameters = Read();
+            Assert.Equal(new List<string> { "PC interface/General", "PC interface/WLAN/Access point", "PC interface/WLAN/Client", "PC interface/WLAN/Module" },
+                parameters.Select(p => p.GroupName).Distinct().ToList());
+            ParameterViewModel channel = Find(parameters, 1300310);
+            Assert.Equal("Channel", channel.Name);
+            Assert.Equal("Access point", channel.GroupLevel3);
+            Assert.Equal(new List<string> { "1", "6", "11" }, channel.Values[0].PossibleDisplayValues);
+            ParameterViewModel encryption = Find(parameters, 1300020);
+            Assert.Equal(new List<string> { "None", "WEP", "WPA2" }, encryption.Values[0].PossibleDisplayValues);
+            ParameterViewModel address = Find(parameters, 1300070);
+            Assert.Equal("192.168.1.1", address.Values[0].Value);
+            Assert.True(Find(parameters, 1000030).ReadOnly);
+
+            channel.Values[0].Value = "11";
+            encryption.Values[0].Value = "WEP";
+            address.Values[0].Value = "10.0.0.7";
+            foreach (ParameterViewModel parameter in new[] { channel, encryption, address })
+            {
+                Assert.True(communication_.WriteParameter(parameter.MitarixPara_Id, parameter.toDeviceParameter()));
+            }
+            List<ParameterViewModel> again = Read(true);
+            Assert.Equal("11", Find(again, 1300310).Values[0].Value);
+            Assert.Equal("WEP", Find(again, 1300020).Values[0].Value);
+            Assert.Equal("10.0.0.7", Find(again, 1300070).Values[0].Value);
+            Assert.DoesNotContain(again, p => p.ReadOnly);
+        }
+
+        [Fact]
+        public void FixedAddressIsShownOnlyWithoutDhcp()
+        {
+            List<ParameterViewModel> parameters = Read();
+            ParameterViewModel dhcp = Find(parameters, 1300050);
+            ParameterViewModel address = Find(parameters, 1300070);
+            dhcp.Values[0].Value = "Yes";
+            Assert.False(address.Values[0].ShowValue);
+            dhcp.Values[0].Value = "No";
+            Assert.True(address.Values[0].ShowValue);
+            Assert.True(new ParameterViewModel(address).Values[0].ShowValue);
+            dhcp.ResetCommand.Execute(null);
+            Assert.False(address.Values[0].ShowValue);
+        }
+
+        [Fact]
+        public void ApplicationParameterTakesTheDeviceOrElseTheGlobalSetting()
+        {
+            XElement parameter = XElement.Parse("<Parameter IdName='MaxNumLogFiles' Type='UInt32' Default='10'><Name><German>Anzahl Protokolldateien</German><English>Number of log files</English></Name></Parameter>");
+            ELDAVANConfigImporter importer = new ELDAVANConfigImporter();
+            importer.LoadConfig(ConfigLocation.Application, importer.GetConfigPath(ConfigLocation.Application));
+            ApplicationParameterViewModel.LanguageString = "English";
+
+            ApplicationParameterViewModel global = new ApplicationParameterViewModel(parameter, "PDUAPI_SELTAVAN", null, importer);
+            Assert.Equal("Number of log files", global.Name);
+            Assert.Equal("10", global.ValueString);
+            importer.SetGlobalApplicationSettings(new Dictionary<string, Dictionary<string, string>> { { "PDUAPI_SELTAVAN", new Dictionary<string, string> { { "MaxNumLogFiles", "4" } } } });
+            Assert.Equal("4", new ApplicationParameterViewModel(parameter, "PDUAPI_SELTAVAN", null, importer).ValueString);
+
+            VCI device = new VCI();
+            device.ApplicationSettings["PDUAPI_SELTAVAN"] = new Dictionary<string, string> { { "MaxNumLogFiles", "7" } };
+            Assert.Equal("7", new ApplicationParameterViewModel(parameter, "PDUAPI_SELTAVAN", device, importer).ValueString);
+
+            parameter.SetAttributeValue("Default", "ten");
+            Assert.Throws<FormatException>(() => new ApplicationParameterViewModel(parameter, "ELDAVAN", device, importer));
+        }
+    }
+}
