@@ -7,6 +7,7 @@ using ConnectionAssistant.ApplicationConfigViewModels;
 using ConnectionAssistant.CommonViewModels;
 using ConnectionAssistant.CommonViewModels.Helpers;
 using ConnectionAssistant.InterfaceParametersViewModels;
+using ConnectionAssistant.LoggingConfigViewModels;
 using InterfaceCommunications;
 using InterfaceCommunications.Configuration;
 using InterfaceCommunications.ELDAVAN;
@@ -109,23 +110,55 @@ namespace Tests
         [Fact]
         public void ApplicationParameterTakesTheDeviceOrElseTheGlobalSetting()
         {
-            XElement parameter = XElement.Parse("<Parameter IdName='MaxNumLogFiles' Type='UInt32' Default='10'><Name><German>Anzahl Protokolldateien</German><English>Number of log files</English></Name></Parameter>");
+            // the parameters of the shipped ApplicationConfiguration.xml: global, and for the HSX
+            XDocument applications = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApplicationConfiguration.xml"));
+            UsedApplication pduApi = new UsedApplication("PDUAPI_SELTAVAN", "D-PDU API", false);
+            VCI device = new VCI { HardwareType = DeviceHardwareType.HSX };
+            XElement globalParameter = ApplicationParametersViewModel.GetElementParameters(pduApi, applications, null).Single().Elements("Parameter").Single(p => (string)p.Attribute("IdName") == "MaxNumLogFiles");
+            XElement parameter = ApplicationParametersViewModel.GetElementParameters(pduApi, applications, device).Single().Elements("Parameter").Single(p => (string)p.Attribute("IdName") == "MaxNumLogFiles");
+            Assert.NotSame(globalParameter, parameter);
             ELDAVANConfigImporter importer = new ELDAVANConfigImporter();
             importer.LoadConfig(ConfigLocation.Application, importer.GetConfigPath(ConfigLocation.Application));
             ApplicationParameterViewModel.LanguageString = "English";
 
-            ApplicationParameterViewModel global = new ApplicationParameterViewModel(parameter, "PDUAPI_SELTAVAN", null, importer);
+            ApplicationParameterViewModel global = new ApplicationParameterViewModel(globalParameter, "PDUAPI_SELTAVAN", null, importer);
             Assert.Equal("Number of log files", global.Name);
             Assert.Equal("10", global.ValueString);
             importer.SetGlobalApplicationSettings(new Dictionary<string, Dictionary<string, string>> { { "PDUAPI_SELTAVAN", new Dictionary<string, string> { { "MaxNumLogFiles", "4" } } } });
-            Assert.Equal("4", new ApplicationParameterViewModel(parameter, "PDUAPI_SELTAVAN", null, importer).ValueString);
+            Assert.Equal("4", new ApplicationParameterViewModel(globalParameter, "PDUAPI_SELTAVAN", null, importer).ValueString);
 
-            VCI device = new VCI();
             device.ApplicationSettings["PDUAPI_SELTAVAN"] = new Dictionary<string, string> { { "MaxNumLogFiles", "7" } };
             Assert.Equal("7", new ApplicationParameterViewModel(parameter, "PDUAPI_SELTAVAN", device, importer).ValueString);
 
             parameter.SetAttributeValue("Default", "ten");
             Assert.Throws<FormatException>(() => new ApplicationParameterViewModel(parameter, "ELDAVAN", device, importer));
+        }
+
+        [Fact]
+        public void ShippedLoggingTemplateIsOpenedAndSaved()
+        {
+            ELDAVANConfigImporter importer = new ELDAVANConfigImporter();
+            importer.LoadConfig(ConfigLocation.Application, importer.GetConfigPath(ConfigLocation.Application));
+            // the templates where the logging configuration looks for them
+            string templates = Path.Combine(importer.GetConfigDirectoryPath(ConfigLocation.Application), "LoggingTemplates");
+            Directory.CreateDirectory(templates);
+            foreach (string template in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LoggingTemplates")))
+            {
+                File.Copy(template, Path.Combine(templates, Path.GetFileName(template)));
+            }
+            ConfigVariables configVariables = new ConfigVariables(dataFolder_);
+            LoggingConfigViewModel logging = new LoggingConfigViewModel(importer, null, configVariables);
+
+            logging.OpenLoggingConfigFileCommand.Execute("pduapi.xml");
+            Assert.True(logging.LoggingActive);
+            Assert.Equal("pduapi.xml;normal.xml;commands.xml", configVariables.LastLoggingConfigFiles);
+            logging.SaveAndCloseLoggingConfigCommand.Execute(null);
+
+            ELDAVANConfigImporter reloaded = new ELDAVANConfigImporter();
+            reloaded.LoadConfig(ConfigLocation.Application, importer.GetConfigPath(ConfigLocation.Application));
+            Assert.Equal("pduapi.log", ((ELDAVANConfig.FileLoggerType)reloaded.GetLogger()).FilePath);
+            Assert.Contains(ELDAVANConfig.PduApiTypeLogLevel.__PDUAPI_LOG_LEVEL_LOG_COM_PRIMITIVES, reloaded.GetModuleLogLevels("PduApiType").Cast<ELDAVANConfig.PduApiTypeLogLevel>());
+            Assert.Empty(reloaded.GetModuleLogLevels("CommandProcessorType") ?? new Enum[0]);
         }
     }
 }

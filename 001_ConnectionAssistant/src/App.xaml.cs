@@ -205,20 +205,20 @@ namespace ConnectionAssistant
                 {
                     // Set to default Language DE
                     Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
-                    return MainViewModel.LanguageType.DE;
+                    return MainViewModel.LanguageType.German;
                 }
                 else
                 {
                     // Set to default Language EN
                     Thread.CurrentThread.CurrentUICulture = CultureInfo.InvariantCulture;
-                    return MainViewModel.LanguageType.EN;
+                    return MainViewModel.LanguageType.English;
                 }
             }
             catch (Exception e)
             {
                 // If reading or setting the culture throws, German is used, but the thread culture
                 // may be left unchanged.
-                return MainViewModel.LanguageType.DE;
+                return MainViewModel.LanguageType.German;
             }
         }
 

@@ -4,7 +4,6 @@ namespace ConnectionAssistant
 	using System.Linq;
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Interactivity;
 	using ConnectionAssistant.CommonViewModels;
 	using ConnectionAssistant.DeviceViewModels;
 	using ConnectionAssistant.LanguageSupports;
@@ -88,7 +87,7 @@ namespace ConnectionAssistant
 					// answers close without this check.
 					if (_mainViewModel.ScanResultViewModel.DeviceInfos.Where(device => device.DoubleNameExist).Any())
 					{
-						_mainViewModel.AddError(-1, "NameInUseShort", "NameInUseLong", "", false);
+						_mainViewModel.AddError(-1, "SaveChanges", "NameInUseShort", "NameInUseLong", true);
 						// Returning here skips closing the interface and saving settings, so the
 						// window and view model stay usable.
 						e.Cancel = true;
@@ -156,6 +155,14 @@ namespace ConnectionAssistant
 		public static void SetShowNothingFoundWindow(DependencyObject obj, bool value)
 		{
 			obj.SetValue(ShowNothingFoundWindowProperty, value);
+		}
+
+		/// <summary>
+		/// The manual IP entry's search: scans the network.
+		/// </summary>
+		private void StartScan_Click(object sender, RoutedEventArgs e)
+		{
+			_mainViewModel.StartScan();
 		}
 
 		/// <summary>

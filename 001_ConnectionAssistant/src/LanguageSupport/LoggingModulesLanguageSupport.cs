@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace ConnectionAssistant.LanguageSupport
+namespace ConnectionAssistant.LoggingModulesLanguage
 {
     /// <summary>
     /// Static lookup tables that turn internal logging module and log level identifiers into
@@ -159,7 +159,7 @@ namespace ConnectionAssistant.LanguageSupport
                 { "__UTILITIES_LOG_LEVEL_UTIL", "Utilities" },
                 { "__UTILITIES_LOG_LEVEL_COMFORT", "Komfortklassen" },
                 { "__UTILITIES_LOG_LEVEL_THREADING", "Threading" },
-                { "__UTILITIES_LOG_LEVEL_PERFORMANCE", "Performance test" },
+                { "__UTILITIES_LOG_LEVEL_PERFORMANCE", "Leistungstest" },
                 { "__UTILITIES_LOG_LEVEL_BUSLOADMEASUREMENT", "Bus load measurement" },
                 { "__UTILITIES_LOG_LEVEL_WATCHDOG", "WatchDog" },
                 { "__UTILITIES_LOG_LEVEL_MDF4FILE", "MDF4 File" },
@@ -252,7 +252,7 @@ namespace ConnectionAssistant.LanguageSupport
                 { "__UTILITIES_LOG_LEVEL_UTIL", "Utilities" },
                 { "__UTILITIES_LOG_LEVEL_COMFORT", "Comfort layer" },
                 { "__UTILITIES_LOG_LEVEL_THREADING", "Threading" },
-                { "__UTILITIES_LOG_LEVEL_PERFORMANCE", "Leistungstest" },
+                { "__UTILITIES_LOG_LEVEL_PERFORMANCE", "Performance test" },
                 { "__UTILITIES_LOG_LEVEL_BUSLOADMEASUREMENT", "Bus load measurement" },
                 { "__UTILITIES_LOG_LEVEL_WATCHDOG", "WatchDog" },
                 { "__UTILITIES_LOG_LEVEL_MDF4FILE", "MDF4 File" },

@@ -176,13 +176,8 @@ namespace ConnectionAssistant.Windows
 
             e.Handled = true;
 
-            // The result is 1 only when Value1 is less than Value2, otherwise 0, so equal and
-            // greater values are both reported as equal. With bool values, false against true
-            // gives 1, which places true, the online group, ahead.
-            if (Comparer.Default.Compare(e.Value1, e.Value2) < 0)
-                e.Result = 1;
-            else
-                e.Result = 0;
+            // Descending: with bool values true, the online group, comes ahead.
+            e.Result = -Comparer.Default.Compare(e.Value1, e.Value2);
         }
 
         private void TableView_CellValueChanging(object sender, CellValueChangedEventArgs e)
