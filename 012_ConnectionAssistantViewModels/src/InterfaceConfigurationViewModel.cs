@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -204,7 +205,9 @@ namespace ConnectionAssistant.ViewModels
             if (CurrentInterface != _firmwareCheckedFor)
             {
                 _firmwareCheckedFor = CurrentInterface;
-                _firmwareUpdateAvailable = CurrentInterface != null && CurrentInterface.CheckForFirmwareUpdate();
+                // the images are looked for in the data folder, which may not be there yet
+                _firmwareUpdateAvailable = CurrentInterface != null && Directory.Exists(MainViewModel.ConfigImporter.GetCommonAppDataPath())
+                    && CurrentInterface.CheckForFirmwareUpdate();
             }
             return _firmwareUpdateAvailable;
         }
