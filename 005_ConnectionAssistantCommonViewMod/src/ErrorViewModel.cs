@@ -215,6 +215,23 @@ namespace ConnectionAssistant.CommonViewModels
         }
 
         /// <summary>
+        /// The message catalogue mitarixMsg.xml: in the firmware folder of the common application
+        /// data, else in the working directory.
+        /// </summary>
+        internal static string CataloguePath
+        {
+            get
+            {
+                string path = Path.Combine(PathHelper.Instance.GetCommonAppDataPath(), "firmware\\mitarixMsg.xml");
+                if (File.Exists(path) == false)
+                {
+                    path = "mitarixMsg.xml";
+                }
+                return path;
+            }
+        }
+
+        /// <summary>
         /// Holt eine Fehlernachricht mit den bekannten Werten.
         /// <remarks>
         /// Die weiteren Daten kommen direkt aus der Datei mitarixMsg.xml.
@@ -237,14 +254,9 @@ namespace ConnectionAssistant.CommonViewModels
             // Wenn noch keine Fehlernachrichten geladen wurde, dann diese laden.
             if (_xDocument == null)
             {
-                string path = Path.Combine(PathHelper.Instance.GetCommonAppDataPath(), "firmware\\mitarixMsg.xml");
-                if (File.Exists(path) == false)
-                {
-                    path = "mitarixMsg.xml";
-                }
                 // The catalogue is loaded only once per process; a missing or malformed file
                 // throws here, out of the constructor that called this method.
-                _xDocument = XDocument.Load(path);
+                _xDocument = XDocument.Load(CataloguePath);
 
                 IEnumerable<XElement> xElements = _xDocument.Descendants("Message");
                 foreach (XElement node in xElements)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO;
 using System.Linq;
 using System.Windows.Input;
 using System.Xml.Linq;
@@ -343,12 +342,7 @@ namespace ConnectionAssistant.CommonViewModels
         {
             if (_descriptions == null)
             {
-                string path = Path.Combine(PathHelper.Instance.GetCommonAppDataPath(), "firmware\\mitarixMsg.xml");
-                if (File.Exists(path) == false)
-                {
-                    path = "mitarixMsg.xml";
-                }
-                _descriptions = XDocument.Load(path).Descendants("Message")
+                _descriptions = XDocument.Load(ErrorViewModel.CataloguePath).Descendants("Message")
                     .Where(m => (string)m.Attribute("Type") == "Parameter")
                     .ToLookup(m => (uint)m.Element("ID"));
             }

@@ -126,11 +126,7 @@ namespace ConnectionAssistant.ViewModels
                 {
                     AccessPointConfigViewModel viewModel = new AccessPointConfigViewModel(InterfaceCommunication, CurrentInterface.Parameters);
                     HandleDialog(viewModel, viewModel.OnCloseAccessPointConfig);
-                    EventHandler<AccessPointConfigVmEventArgs> handler = OpenAccessPointConfig;
-                    if (handler != null)
-                    {
-                        handler(this, new AccessPointConfigVmEventArgs(viewModel));
-                    }
+                    Raise(OpenAccessPointConfig, new AccessPointConfigVmEventArgs(viewModel));
                 }, param => HasParameters(TmcGeoCom.RpcPar.DEV_RF_WLAN_ACCESSPOINT_SSID, TmcGeoCom.RpcPar.DEV_RF_WLAN_ACCESSPOINT_CHANNEL,
                     TmcGeoCom.RpcPar.RF_WLAN_INTENNA_AUTO, TmcGeoCom.RpcPar.DEV_RF_WLAN_ACCESSPOINT_WSEC_AUTH_OPEN));
             }
@@ -144,11 +140,7 @@ namespace ConnectionAssistant.ViewModels
                 {
                     WLANConfigViewModel viewModel = new WLANConfigViewModel(InterfaceCommunication, CurrentInterface.Parameters);
                     HandleDialog(viewModel, viewModel.OnCloseWLANConfig);
-                    EventHandler<WLANConfigVmEventArgs> handler = OpenWLANConfig;
-                    if (handler != null)
-                    {
-                        handler(this, new WLANConfigVmEventArgs(viewModel));
-                    }
+                    Raise(OpenWLANConfig, new WLANConfigVmEventArgs(viewModel));
                 }, param => HasParameters(TmcGeoCom.RpcPar.DEV_RF_WLAN_CLIENT_SSID));
             }
         }
@@ -161,11 +153,7 @@ namespace ConnectionAssistant.ViewModels
                 {
                     ResBSConfigViewModel viewModel = new ResBSConfigViewModel(CurrentInterface, InterfaceCommunication);
                     HandleDialog(viewModel, null);
-                    EventHandler<ResBSConfigVmEventArgs> handler = OpenResBSFileConfig;
-                    if (handler != null)
-                    {
-                        handler(this, new ResBSConfigVmEventArgs(viewModel));
-                    }
+                    Raise(OpenResBSFileConfig, new ResBSConfigVmEventArgs(viewModel));
                 }, param => IsConfigResBSFileEnabled && CurrentInterface != null);
             }
         }
@@ -231,6 +219,14 @@ namespace ConnectionAssistant.ViewModels
             _firmwareCheckedFor = null;
             RaisePropertyChanged("FileBrowser");
             MainViewModel.StartScan();
+        }
+
+        private void Raise<T>(EventHandler<T> handler, T e) where T : EventArgs
+        {
+            if (handler != null)
+            {
+                handler(this, e);
+            }
         }
 
         private bool HasParameters(params TmcGeoCom.RpcPar[] ids)

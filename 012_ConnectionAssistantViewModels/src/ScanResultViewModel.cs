@@ -244,13 +244,11 @@ namespace ConnectionAssistant.ViewModels
                         known.RaisePropertyChanged(null);
                         continue;
                     }
-                    ConfigImporter.ImportConfigToDevice(ConfigLocation.Local, device);
-                    ConfigImporter.ImportConfigToDevice(ConfigLocation.Application, device);
                     if (known != null)
                     {
                         DeviceInfos.Remove(known);
                     }
-                    DeviceInfos.InsertSorted(CreateDeviceViewModel(device));
+                    AddDevice(device);
                 }
                 foreach (IDevice device in e.ChangedDevices)
                 {
@@ -306,17 +304,20 @@ namespace ConnectionAssistant.ViewModels
                         : DeviceInfos.FindNonVirtualDevice(device.SerialNumber);
                     if (known == null)
                     {
-                        ConfigImporter.ImportConfigToDevice(ConfigLocation.Local, device);
-                        ConfigImporter.ImportConfigToDevice(ConfigLocation.Application, device);
-                        DeviceInfos.InsertSorted(CreateDeviceViewModel(device));
+                        AddDevice(device);
                     }
                 }
             }
         }
 
-        private DeviceViewModel CreateDeviceViewModel(IDevice device)
+        /// <summary>
+        /// Puts a device, with what the configurations hold of it, into the list.
+        /// </summary>
+        private void AddDevice(IDevice device)
         {
-            return new DeviceViewModel(device, Dispatcher, InterfaceCommunication, ConfigImporter, ConfigVariables, UsedApplications);
+            ConfigImporter.ImportConfigToDevice(ConfigLocation.Local, device);
+            ConfigImporter.ImportConfigToDevice(ConfigLocation.Application, device);
+            DeviceInfos.InsertSorted(new DeviceViewModel(device, Dispatcher, InterfaceCommunication, ConfigImporter, ConfigVariables, UsedApplications));
         }
 
         private void HandleDevice(DeviceViewModel device)
