@@ -8,6 +8,7 @@ using ConnectionAssistant.CommonViewModels;
 using ConnectionAssistant.CommonViewModels.Helpers;
 using ConnectionAssistant.InterfaceParametersViewModels;
 using ConnectionAssistant.LoggingConfigViewModels;
+using ConnectionAssistant.ViewModels;
 using InterfaceCommunications;
 using InterfaceCommunications.Configuration;
 using InterfaceCommunications.ELDAVAN;
@@ -108,6 +109,14 @@ namespace Tests
         }
 
         [Fact]
+        public void ClosedInterfaceHasNoFileBrowser()
+        {
+            InterfaceConfigurationViewModel configuration = new InterfaceConfigurationViewModel(new DesignMainViewModel(), null);
+            configuration.CloseInterface();
+            Assert.Null(configuration.FileBrowser);
+        }
+
+        [Fact]
         public void ApplicationParameterTakesTheDeviceOrElseTheGlobalSetting()
         {
             // the parameters of the shipped ApplicationConfiguration.xml: global, and for the HSX
@@ -124,6 +133,7 @@ namespace Tests
             ApplicationParameterViewModel global = new ApplicationParameterViewModel(globalParameter, "PDUAPI_SELTAVAN", null, importer);
             Assert.Equal("Number of log files", global.Name);
             Assert.Equal("10", global.ValueString);
+            Assert.True(global.Values[0].ShowValue);
             importer.SetGlobalApplicationSettings(new Dictionary<string, Dictionary<string, string>> { { "PDUAPI_SELTAVAN", new Dictionary<string, string> { { "MaxNumLogFiles", "4" } } } });
             Assert.Equal("4", new ApplicationParameterViewModel(globalParameter, "PDUAPI_SELTAVAN", null, importer).ValueString);
 

@@ -35,6 +35,7 @@ namespace ConnectionAssistant.ApplicationConfigViewModels
       ValueViewModelBase value = ParameterViewModel.CreateValue((ValueTypes)Enum.Parse(typeof(ValueTypes), (string)parameter.Attribute("Type")),
         (string)parameter.Attribute("Format"), defaultValue, defaultValue, (int?)parameter.Attribute("Min") ?? 0, (int?)parameter.Attribute("Max") ?? 0,
         names.Keys.Cast<object>().ToArray(), names);
+      value.ShowValue = true;
 
       Dictionary<string, Dictionary<string, string>> settings = device != null ? device.ApplicationSettings : configImporter.GetGlobalApplicationSettings();
       Dictionary<string, string> appSettings;

@@ -83,14 +83,18 @@ namespace ConnectionAssistant.ViewModels
         }
 
         /// <summary>
-        /// The file browser of the connected device, made when it is first shown.
+        /// The file browser of the connected device, made when it is first shown; none without a connection.
         /// </summary>
         public DirectoryAndFileBrowserViewModel FileBrowser
         {
             get
             {
-                return _fileBrowser ?? (_fileBrowser = new DirectoryAndFileBrowserViewModel(Dispatcher, MainViewModel.DirectoryAccessor,
-                    "/Icons/folder.png", "/Icons/folder.png", "/Icons/file.png", "/Icons/file.png"));
+                if (_fileBrowser == null && InterfaceCommunication != null && InterfaceCommunication.IsConnected)
+                {
+                    _fileBrowser = new DirectoryAndFileBrowserViewModel(Dispatcher, MainViewModel.DirectoryAccessor,
+                        "/Icons/folder.png", "/Icons/folder.png", "/Icons/file.png", "/Icons/file.png");
+                }
+                return _fileBrowser;
             }
         }
 
@@ -206,11 +210,12 @@ namespace ConnectionAssistant.ViewModels
         }
 
         /// <summary>
-        /// Closes the connection and goes back to the scan, which starts again.
+        /// Closes the connection (which may have ended already) and goes back from the configuration to
+        /// the scan, which starts again.
         /// </summary>
         public void CloseInterface()
         {
-            if (!InterfaceCommunication.CloseConnection())
+            if (!InterfaceCommunication.CloseConnection() && MainViewModel.CurrentWindow != ConnectionAssistantWindows.InterfaceConfigurationWindow)
             {
                 return;
             }
