@@ -78,11 +78,13 @@ namespace Tests
             ParameterViewModel address = Find(parameters, 1300070);
             Assert.Equal("192.168.1.1", address.Values[0].Value);
             Assert.True(Find(parameters, 1000030).ReadOnly);
+            ParameterViewModel wepKey = Find(parameters, 1300330);
+            Assert.Equal("", wepKey.Values[0].Value);
 
             channel.Values[0].Value = "11";
             encryption.Values[0].Value = "WEP";
             address.Values[0].Value = "10.0.0.7";
-            foreach (ParameterViewModel parameter in new[] { channel, encryption, address })
+            foreach (ParameterViewModel parameter in new[] { channel, encryption, address, wepKey })
             {
                 Assert.True(communication_.WriteParameter(parameter.MitarixPara_Id, parameter.toDeviceParameter()));
             }

@@ -214,7 +214,7 @@ namespace Tests
             Assert.True(communication_.IsConnected);
 
             Assert.False(communication_.FlashFirmware(image + ".missing", hsc));
-            Assert.StartsWith(PriviNor2.ErrorFirmwareImage + ": ", errors_.Single());
+            Assert.Equal(PriviNor2.ErrorFirmwareImage + ": FlashFirmware", errors_.Single());
         }
 
         [Fact]
@@ -244,7 +244,7 @@ namespace Tests
             {
                 port = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
             }
-            VCI device = new VCI { SerialNumber = 1000101, FloatingVirtualInformation = new DeviceFloatingVirtualInformation { Port = (ushort)port, IPMask = "127.0.0.1", VirtualId = "HSX1000101" } };
+            VCI device = new VCI { SerialNumber = 1000101, FloatingVirtualInformation = new DeviceFloatingVirtualInformation { Port = (ushort)port, IPMask = "127.*.*.*", VirtualId = "HSX1000101" } };
             bool started = false;
             communication_.StartVirtualConnection(device, result => started = result);
             Assert.True(started);
@@ -260,7 +260,7 @@ namespace Tests
             VCI second = new VCI { FloatingVirtualInformation = device.FloatingVirtualInformation };
             communication_.StartVirtualConnection(second, result => started = result);
             Assert.False(started);
-            Assert.StartsWith(PriviNor2.ErrorVirtualServer + ": ", errors_.Single());
+            Assert.Equal(PriviNor2.ErrorVirtualServer + ": VirtualInterface", errors_.Single());
 
             communication_.StoppAllVirtualConnections();
             Assert.Null(device.ConnectedTo);

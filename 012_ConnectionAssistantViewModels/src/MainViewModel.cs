@@ -378,17 +378,11 @@ namespace ConnectionAssistant.ViewModels
 
         void addTcpDeviceViewModel_StartManualIPScan(object sender, EventArgs e)
         {
-            // With manual-IP scanning already enabled, the scan is restarted so newly added
-            // addresses are picked up; otherwise only the option is turned on.
-            if (ScanResultViewModel.ScanManualIps)
-            {
-                ScanResultViewModel.StopScan();
-                ScanResultViewModel.StartScan();
-            }
-            else
-            {
-                ScanResultViewModel.ScanManualIps = true;
-            }              
+            // The scan starts again, or for the first time where the addresses are entered by
+            // hand, with manual-IP scanning on, so newly added addresses are picked up.
+            ScanResultViewModel.StopScan();
+            ScanResultViewModel.ScanManualIps = true;
+            ScanResultViewModel.StartScan();
         }
        
         private ICommand _configInterfaceCommand;

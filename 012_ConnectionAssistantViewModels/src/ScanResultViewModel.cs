@@ -229,8 +229,9 @@ namespace ConnectionAssistant.ViewModels
 
         /// <summary>
         /// Brings the scan's news into the list: a device found anew (with its configuration) replaces
-        /// its offline entry, a changed one is shown again, one gone is shown offline if it is
-        /// configured and else leaves the list; then the configured devices not in the list come in.
+        /// its offline entry, one a restarted scan finds again is shown as found, a changed one is
+        /// shown again, one gone is shown offline if it is configured and else leaves the list; then
+        /// the configured devices not in the list come in.
         /// </summary>
         private void InterfaceCommunication_DevicesUpdated(object sender, DevicesUpdatedEventArgs e)
         {
@@ -241,7 +242,10 @@ namespace ConnectionAssistant.ViewModels
                     DeviceViewModel known = DeviceInfos.FindNonVirtualDevice(device.SerialNumber);
                     if (known != null && known.Device == device)
                     {
+                        // reported again by a restarted scan: it comes into the list anew (a move
+                        // keeps its place and selection) for who waits for it to be found
                         known.RaisePropertyChanged(null);
+                        DeviceInfos.Move(DeviceInfos.IndexOf(known), DeviceInfos.IndexOf(known));
                         continue;
                     }
                     if (known != null)

@@ -28,8 +28,8 @@ namespace InterfaceCommunications.ELDAVAN
     public class PriviNor2 : IInterfaceCommunication
     {
         /// <summary>
-        /// The numbers of the errors reported through the error delegate (mitarixMsg.xml holds
-        /// their texts).
+        /// The numbers of the errors reported through the error delegate, with the Languages.xml key
+        /// of the operation (mitarixMsg.xml holds their texts).
         /// </summary>
         public const int ErrorConnection = 1001;
         public const int ErrorFirmwareImage = 1002;
@@ -360,7 +360,7 @@ namespace InterfaceCommunications.ELDAVAN
             if (!connection.Connect(unlockDevice_))
             {
                 connection.Dispose();
-                setError_(ErrorConnection, "The connection to VCI " + device.SerialNumber + " can't be opened.");
+                setError_(ErrorConnection, "Connecting");
                 return false;
             }
             lock (lock_)
@@ -435,7 +435,7 @@ namespace InterfaceCommunications.ELDAVAN
                 fileHandling_.Dispose();
                 if (!connection_.Connect(unlockDevice_))
                 {
-                    setError_(ErrorConnection, "The connection to VCI " + connectedDevice_.SerialNumber + " can't be opened again.");
+                    setError_(ErrorConnection, "Connecting");
                     return false;
                 }
                 fileHandling_ = new FileHandling(connection_);
@@ -722,9 +722,9 @@ namespace InterfaceCommunications.ELDAVAN
             {
                 image = new FirmwareHandling(firmwareFile);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                setError_(ErrorFirmwareImage, firmwareFile + ": " + e.Message);
+                setError_(ErrorFirmwareImage, "FlashFirmware");
                 return false;
             }
             using (image)
@@ -734,7 +734,7 @@ namespace InterfaceCommunications.ELDAVAN
                 comfort.SetUpdatePolicy(policy);
                 if (!comfort.Flash(image))
                 {
-                    setError_(ErrorFirmwareFlash, firmwareFile + " could not be flashed.");
+                    setError_(ErrorFirmwareFlash, "FlashFirmware");
                     return false;
                 }
             }
@@ -817,10 +817,10 @@ namespace InterfaceCommunications.ELDAVAN
             {
                 server.Start();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 server.Dispose();
-                setError_(ErrorVirtualServer, information.VirtualId + ": " + e.Message);
+                setError_(ErrorVirtualServer, "VirtualInterface");
                 callback(false);
                 return;
             }

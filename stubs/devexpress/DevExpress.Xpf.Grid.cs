@@ -129,6 +129,7 @@ namespace DevExpress.Xpf.Grid
         {
             AutoGenerateColumns = false;
             CanUserAddRows = false;
+            CanUserDeleteRows = false;
             View = new TableView();
             GroupStyle.Add(new GroupStyle
             {

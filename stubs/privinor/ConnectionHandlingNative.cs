@@ -349,8 +349,9 @@ namespace PriviNor.ConnectionHandling
         }
 
         /// <summary>
-        /// Listens on the server's address and port and answers every datagram with the virtual
-        /// VCI's id. A port in use makes it throw.
+        /// Listens on this machine's addresses at the server's port and answers every datagram from
+        /// a sender that the IP mask lets in (a "*" part matches any) with the virtual VCI's id. A
+        /// port in use makes it throw.
         /// </summary>
         internal static void StartServer(int handle)
         {
@@ -360,7 +361,7 @@ namespace PriviNor.ConnectionHandling
                 return;
             }
             UdpClient socket = new UdpClient(AddressFamily.InterNetwork) { ExclusiveAddressUse = true };
-            socket.Client.Bind(new IPEndPoint(IPAddress.Parse(server.IPMask), server.Port));
+            socket.Client.Bind(new IPEndPoint(IPAddress.Any, server.Port));
             server.Socket = socket;
             Answer(server, socket);
         }
@@ -373,11 +374,16 @@ namespace PriviNor.ConnectionHandling
                 {
                     IPEndPoint sender = null;
                     socket.EndReceive(result, ref sender);
-                    byte[] answer = Encoding.ASCII.GetBytes(server.VirtualId);
-                    socket.Send(answer, answer.Length, sender);
+                    string[] mask = server.IPMask.Split('.');
+                    string[] address = sender.Address.ToString().Split('.');
+                    if (mask.Length == address.Length && mask.Zip(address, (part, actual) => part == "*" || part == actual).All(match => match))
+                    {
+                        byte[] answer = Encoding.ASCII.GetBytes(server.VirtualId);
+                        socket.Send(answer, answer.Length, sender);
+                    }
                     Answer(server, socket);
                 }
-                catch (ObjectDisposedException)
+                catch (Exception e) when (e is ObjectDisposedException || e is SocketException)
                 {
                     // the server stopped
                 }

@@ -59,7 +59,7 @@ namespace PriviNor
 
         internal object[] ParseList(XAttribute attribute)
         {
-            return (attribute == null || attribute.Value.Length == 0) ? new object[0] : attribute.Value.Split(';').Select(Parse).ToArray();
+            return (attribute == null || (attribute.Value.Length == 0 && Type != VCIParameterType.VCI_PARAMETER_TYPE_STRING)) ? new object[0] : attribute.Value.Split(';').Select(Parse).ToArray();
         }
 
         /// <summary>
