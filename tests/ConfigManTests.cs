@@ -13,12 +13,16 @@ namespace Tests
         [Fact]
         public void StartListsTheModulesOfTheLibraryBesideIt()
         {
-            using (ConfigManWindow window = new ConfigManWindow(ConfigManWindow.Install()))
+            string api = ConfigManWindow.Install();
+            // a second module, which the API reports not available
+            File.AppendAllText(Path.Combine(api, "PDUAPI_StandIn.ini"), "[Module]\nVendorModuleName=VendorName='Calrito AG' ModuleName='EDICblue' SerialNumber='052700289'\nStatus=NOT_AVAIL\n");
+            using (ConfigManWindow window = new ConfigManWindow(api))
             {
                 Assert.Equal("Calrito D-PDU API Configuration Manager - V1.0.0", window.Title);
                 string[] modules = window.Items("ModulesLv");
-                Assert.Single(modules);
+                Assert.Equal(2, modules.Length);
                 Assert.StartsWith("EDICblue <052700288>|available|CAN HS (Pins 6 & 14)", modules[0]);
+                Assert.StartsWith("EDICblue <052700289>|not available|", modules[1]);
             }
         }
 

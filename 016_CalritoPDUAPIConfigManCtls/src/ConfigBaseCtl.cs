@@ -168,7 +168,9 @@ namespace Calrito.PDUAPI.ConfigManCtls
                 foreach (Module module in pduApi_.Modules)
                 {
                     List<string> buses = module.AvailableBusses.ConvertAll(bus => bus.BusDescription);
-                    ListViewItem item = new ListViewItem(new string[] { module.EDICName, module.IsConnected ? "available" : "not available", string.Join(", ", buses.ToArray()) });
+                    // as connect reads the status: any other than available or not available is in use
+                    string status = T_PDU_STATUS.PDU_MODST_AVAIL == module.ModuleStatus ? "available" : T_PDU_STATUS.PDU_MODST_NOT_AVAIL == module.ModuleStatus ? "not available" : "in use";
+                    ListViewItem item = new ListViewItem(new string[] { module.EDICName, status, string.Join(", ", buses.ToArray()) });
                     item.Tag = module;
                     ModulesLv.Items.Add(item);
                     ModuleCb.Items.Add(module);

@@ -101,6 +101,11 @@ namespace Calrito.PDUAPI.ConfigData
 
         public bool IsConnected { get { return (null != moduleData_) && !(uint.MaxValue == moduleData_.hMod); } }
 
+        /// <summary>
+        /// The status the D-PDU API reported for the module; not available without its data.
+        /// </summary>
+        public T_PDU_STATUS ModuleStatus { get { return (null == moduleData_) ? T_PDU_STATUS.PDU_MODST_NOT_AVAIL : moduleData_.ModuleStatus; } }
+
         public eModuleType Type { get { return type_; } }
 
         protected string vendorModuleName_ = "";
