@@ -245,7 +245,8 @@ namespace ConnectionAssistant.ViewModels
                         // reported again by a restarted scan: it comes into the list anew (a move
                         // keeps its place and selection) for who waits for it to be found
                         known.RaisePropertyChanged(null);
-                        DeviceInfos.Move(DeviceInfos.IndexOf(known), DeviceInfos.IndexOf(known));
+                        int index = DeviceInfos.IndexOf(known);
+                        DeviceInfos.Move(index, index);
                         continue;
                     }
                     if (known != null)
