@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
 using ConnectionAssistant.ApplicationConfigViewModels;
 using ConnectionAssistant.CommonViewModels;
@@ -111,6 +113,66 @@ namespace Tests
         }
 
         [Fact]
+        public void ValueCopiesKeepFormatNamesAndPath()
+        {
+            List<ValueViewModelBase> copies = new List<ValueViewModelBase>();
+            UInt16ValueViewModel hex = new UInt16ValueViewModel(0, (ushort)255, 0, 0, new object[0]) { Format = "0x%04X", ReadOnly = true };
+            hex.copyToList(copies);
+            Assert.Equal("0x00FF", copies[0].Value);
+            Assert.True(copies[0].ReadOnly);
+            copies[0].Value = "0x10";
+            Assert.Equal("0x0010", copies[0].Value);
+
+            BoolValueViewModel dhcp = new BoolValueViewModel(false, true, 0, 0, new object[0]);
+            dhcp.SetBooleanTrueName("Yes");
+            dhcp.SetBooleanFalseName("No");
+            dhcp.copyToList(copies);
+            Assert.Equal(new List<string> { "Yes", "No" }, copies[1].PossibleDisplayValues);
+            Assert.Equal("Yes", copies[1].Value);
+
+            EAPStringValueViewModel certificate = new EAPStringValueViewModel("", "/userfs/certs/ca.pem", 0, 0, new object[0]);
+            Assert.Equal("certs/ca.pem", certificate.Value);
+            certificate.copyToList(copies);
+            Assert.Equal("/userfs/certs/ca.pem", certificate.TypedValue);
+            Assert.Equal("/userfs/certs/ca.pem", copies[2].TypedValue);
+
+            Assert.Equal("One", new EnumValueViewModel(1u, 1u, 0, 0, null, new Dictionary<uint, string> { { 1, "One" } }).Value);
+        }
+
+        [Fact]
+        public void SettingsAreReadInAnyCultureAndAFailedWriteIsReported()
+        {
+            // as the program writes them
+            File.WriteAllText(Path.Combine(dataFolder_, "config.xml"), "<ConfigVariables><WindowWidth>1024.5</WindowWidth></ConfigVariables>");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                ConfigVariables settings = new ConfigVariables(dataFolder_);
+                Assert.True(settings.Load());
+                Assert.Equal(1024.5, settings.WindowWidth);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            // a folder that can't be made, where a file stands
+            Assert.ThrowsAny<IOException>(() => new XmlDoc(new XElement("Settings")).Save(Path.Combine(dataFolder_, "config.xml", "sub", "settings.xml")));
+        }
+
+        [Fact]
+        public void SpaConfigurationIsKeptWhileAnEntryLacksItsFile()
+        {
+            VCI vci = new VCI();
+            vci.SpaInstanceCreation.Add(new ApplySpaFile { File = "apply.spa" });
+            SpaConfigViewModel spa = new SpaConfigViewModel(vci);
+            spa.AddCreateFromSpaFileCommand.Execute(null);
+            spa.SaveAndCloseSpaConfigCommand.Execute(null);
+            Assert.True(spa.FileMissingMessageVisible);
+            Assert.Equal("apply.spa", vci.SpaInstanceCreation.Single().File);
+        }
+
+        [Fact]
         public void ClosedInterfaceHasNoFileBrowser()
         {
             InterfaceConfigurationViewModel configuration = new InterfaceConfigurationViewModel(new DesignMainViewModel(), null);
@@ -163,6 +225,10 @@ namespace Tests
 
             logging.OpenLoggingConfigFileCommand.Execute("pduapi.xml");
             Assert.True(logging.LoggingActive);
+            // the loaded logger comes back when it is chosen again
+            logging.Logger = "ConsoleLoggerType";
+            logging.Logger = "FileLoggerType";
+            Assert.Equal("pduapi.log", logging.FilePath);
             Assert.Equal("pduapi.xml;normal.xml;commands.xml", configVariables.LastLoggingConfigFiles);
             logging.SaveAndCloseLoggingConfigCommand.Execute(null);
 

@@ -66,14 +66,20 @@ namespace ConnectionAssistant
         private void CurrentDomainOnUnhandledException(object sender, UnhandledExceptionEventArgs unhandledExceptionEventArgs)
         {
             // Runs for any unhandled exception in the domain and shows the report dialog centered
-            // on the main window before the process ends.
+            // on the main window before the process ends. The window is made on the UI thread, where
+            // an exception of another thread is handed over.
+            if (!Dispatcher.CheckAccess())
+            {
+                Dispatcher.Invoke((Action)(() => CurrentDomainOnUnhandledException(sender, unhandledExceptionEventArgs)));
+                return;
+            }
             var window = new UnhandledExceptionWindow
             {
                 Owner = MainWindow,
                 WindowStartupLocation = WindowStartupLocation.CenterOwner,
                 DataContext = new ViewModels.UnhandledErrorViewModel(
                     (Exception)unhandledExceptionEventArgs.ExceptionObject,
-                    new MessageService(), mainViewModel.ConfigImporter)
+                    new MessageService(), mainViewModel != null ? mainViewModel.ConfigImporter : null)
             };
 
             window.ShowDialog();

@@ -174,10 +174,14 @@ namespace ConnectionAssistant
 			_splashScreen = new SplashScreen("samteclogo1.png");
 			_splashScreen.Show(false);
 			// Show(false) doesn't close the splash by itself, so a wait time of zero or less
-			// leaves it open. The value is milliseconds, e.g. 1500 fades over 1.5 s.
+			// closes it at once. The value is milliseconds, e.g. 1500 fades over 1.5 s.
 			if (SplashWaitTime > 0)
 			{
 				_splashScreen.Close(new TimeSpan(0, 0, 0, 0, SplashWaitTime));
+			}
+			else
+			{
+				_splashScreen.Close(TimeSpan.Zero);
 			}
 		}
 

@@ -303,13 +303,14 @@ namespace ConnectionAssistant.ViewModels
                         {
                             // Only lines that start with the key match, so commented lines such as
                             // "# ssid=" are ignored. If a key appears more than once, the last
-                            // occurrence wins.
+                            // occurrence wins. The value is all after the first '=', equals signs
+                            // included.
                             if (line.StartsWith("ssid="))
-                                _ssid = line.Split('=').ElementAt(1);
+                                _ssid = line.Split(new[] { '=' }, 2).ElementAt(1);
                             else if (line.StartsWith("channel="))
-                                _channel = line.Split('=').ElementAt(1);
+                                _channel = line.Split(new[] { '=' }, 2).ElementAt(1);
                             else if (line.StartsWith("wpa_passphrase="))
-                                _passphrase = line.Split('=').ElementAt(1);
+                                _passphrase = line.Split(new[] { '=' }, 2).ElementAt(1);
                         }
                     }
                 }

@@ -225,6 +225,13 @@ namespace ConnectionAssistant.ViewModels
                 this.timer.Dispose();
             }
 
+            // A search still running is given up, as when it times out.
+            if (this.Status == "Searching")
+            {
+                this.DeviceInfos.CollectionChanged -= this.DeviceAdded;
+                this.InterfaceCommunication.RemoveManualIp(this.IpAddress);
+            }
+
             this.OnCloseWindow();
         }
 
@@ -313,9 +320,9 @@ namespace ConnectionAssistant.ViewModels
 
         private bool CanExecuteAddNotFoundDeviceCommand(object o)
         {
-            // Only serial numbers from 1000000 through 4999999 are accepted, so the type digit
-            // below is 1 to 4 here.
-            return this.SerialNumber >= 1000000 && this.SerialNumber < 5000000;
+            // Only serial numbers from 1000000 through 5999999 are accepted, so the type digit
+            // below is 1 to 5 here.
+            return this.SerialNumber >= 1000000 && this.SerialNumber < 6000000;
         }
 
         private void ExecuteAddNotFoundDeviceCommand(object o)

@@ -198,7 +198,7 @@ namespace ConnectionAssistant.ApplicationConfigViewModels
         {
           // Deserialization errors, such as invalid XML or a DTD, are caught below and reported as
           // one load error.
-          using (FileStream fStream = new FileStream(filePathForApplicationParameters, FileMode.Open))
+          using (FileStream fStream = new FileStream(filePathForApplicationParameters, FileMode.Open, FileAccess.Read))
           using (XmlReader reader = XmlReader.Create(fStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
           {
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(ELDAVANConfig.ApplicationParametersTypeApplication));

@@ -222,6 +222,17 @@ namespace ConnectionAssistant.CommonViewModels
         }
 
         /// <summary>
+        /// A copy keeps the limits, the format with its base, and whether it can be edited.
+        /// </summary>
+        protected ValueViewModelBase(ValueViewModelBase from)
+            : this((int)from.MinValue, (int)from.MaxValue)
+        {
+            _format = from._format;
+            Basis = from.Basis;
+            ReadOnly = from.ReadOnly;
+        }
+
+        /// <summary>
         /// Adds an independent copy of this value to the list, built with the subclass's copy
         /// constructor.
         /// </summary>
@@ -309,7 +320,7 @@ namespace ConnectionAssistant.CommonViewModels
         }
 
         public TemplateValueViewModel(TemplateValueViewModel<T> from)
-            : base((int)from.MinValue, (int)from.MaxValue)
+            : base(from)
         {
             this.DefaultValue = from.DefaultValue;
             this.PossibleValues = from.PossibleValues;
@@ -604,9 +615,10 @@ namespace ConnectionAssistant.CommonViewModels
         {
             EditMinWidth = 100;
 
-            this._trueName = "Wahr";
-            this._falseName = "Falsch";
+            this._trueName = from._trueName;
+            this._falseName = from._falseName;
             this._value = from._value;
+            this.ReadOnly = from.ReadOnly;
 
             this.PossibleDisplayValues = new List<string>();
             // This loop walks over the list it has just created, which is empty, so nothing is
@@ -1075,7 +1087,7 @@ namespace ConnectionAssistant.CommonViewModels
             // Any earlier display values are discarded. Each possible value must convert to a uint
             // id that exists in idToIdName, otherwise a KeyNotFoundException is thrown.
             PossibleDisplayValues.Clear();
-            foreach (var x in possibleValues)
+            foreach (var x in possibleValues ?? new object[0])
             {
                 uint id = Convert.ToUInt32(x);
                 PossibleDisplayValues.Add(_idToIdName[id]);
@@ -1092,6 +1104,7 @@ namespace ConnectionAssistant.CommonViewModels
             : base((int)from.MinValue, (int)from.MaxValue)
         {
             this._value = from._value;
+            this.ReadOnly = from.ReadOnly;
 
             PossibleDisplayValues = new List<string>();
             foreach (var x in from.PossibleDisplayValues)
@@ -1259,6 +1272,16 @@ namespace ConnectionAssistant.CommonViewModels
             }
         }
 
+        public EAPStringValueViewModel(EAPStringValueViewModel from)
+            : base(from)
+        {
+        }
+
+        public override void copyToList(List<ValueViewModelBase> list)
+        {
+            list.Add(new EAPStringValueViewModel(this));
+        }
+
         public override object TypedValue
         {
             get
@@ -1270,8 +1293,8 @@ namespace ConnectionAssistant.CommonViewModels
                 }
                 else
                 {
-                    // The stored text has no leading '/', so "b/c" becomes "/userfsb/c".
-                    return ("/userfs" + base.TypedValue);
+                    // The stored text has no leading '/', so "b/c" becomes "/userfs/b/c".
+                    return ("/userfs/" + base.TypedValue);
                 }
             }
         }

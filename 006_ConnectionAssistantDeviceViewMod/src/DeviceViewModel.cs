@@ -905,10 +905,11 @@ namespace ConnectionAssistant.DeviceViewModels
                 }
             }
 
-            // The type of the selected connection is compared, not its address.
+            // The type of the selected connection is compared, not its address; a side with none
+            // selected differs from one with a selected connection.
             var configSelectedConnection = configDevice.Connections.Where(con => con.IsSelected).FirstOrDefault();
             var connectionSelectedConnection = Device.Connections.Where(con => con.IsSelected).FirstOrDefault();
-            if (configSelectedConnection.ConnectionType != connectionSelectedConnection.ConnectionType)
+            if (configSelectedConnection?.ConnectionType != connectionSelectedConnection?.ConnectionType)
             {
                 return false;
             }

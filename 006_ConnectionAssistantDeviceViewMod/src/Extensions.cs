@@ -25,7 +25,7 @@ namespace ConnectionAssistant.DeviceViewModels
                 if (comparator(element, collection[i])  < 0)
                 {
                     // Skipping named entries keeps the unnamed block after every named device.
-                    if ( ( (object)collection[i] as DeviceViewModel ).Name == null )
+                    if ( string.IsNullOrEmpty( ( (object)collection[i] as DeviceViewModel ).Name ) )
                     {
                         collection.Insert(i, element);
                         inserted = true;

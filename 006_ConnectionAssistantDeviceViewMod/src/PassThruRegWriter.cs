@@ -51,19 +51,24 @@ namespace ConnectionAssistant.DeviceViewModels
             if (rkroot != null)
                 rkroot.Close();
 
-            try
+            // A failed delete is reported and the loop goes on with the next entry.
+            foreach(string path in deletePathList)
             {
-                // The first failed delete stops the loop, so any later entries stay in place.
-                foreach(string path in deletePathList)
+                try
+                {
                     Registry.LocalMachine.DeleteSubKeyTree(@"Software\PassThruSupport.04.04\" + path);
-            }
-            catch(Exception e)
-            {
-                Console.WriteLine(e.Message);
+                }
+                catch(Exception e)
+                {
+                    Console.WriteLine(e.Message);
+                }
             }
             RegistryKey rkConfigPath = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\seltavan\ConnectionAssistant");
             if (rkConfigPath != null)
+            {
                 _configPath = rkConfigPath.GetValue("ProgramPath") as string;
+                rkConfigPath.Close();
+            }
             // When the registry value is missing, the install path falls back to the default
             // Program Files (x86) location.
             if (_configPath == null)
@@ -71,7 +76,10 @@ namespace ConnectionAssistant.DeviceViewModels
 
             rkConfigPath = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\seltavan\D-PDU API\Free");
             if (rkConfigPath != null)
+            {
                 _pduPath = rkConfigPath.GetValue("DLLPath") as string;
+                rkConfigPath.Close();
+            }
             if (_pduPath == null)
                 _pduPath = prgfiles + @"\samtec\D-PDU API\bin";
         }
@@ -112,6 +120,7 @@ namespace ConnectionAssistant.DeviceViewModels
             rk.SetValue("MaxNumLogFiles", 10); 
             rk.SetValue("PDUApiDll", _pduPath); 
             rk.SetValue("PDUApiOptionStr", ""); 
+            rk.Close();
             return true;
         }
     }

@@ -418,11 +418,12 @@ namespace ConnectionAssistant.LoggingConfigViewModels
                     if (logging.Logger != null)
                     {
                         // Setting Logger creates or reuses a cached instance, then LoggerItem is
-                        // replaced by the loaded one, so the cache still holds the other object.
+                        // replaced by the loaded one, which the cache then holds in its place.
                         LoggingActive = true;
                         LoggerId = logging.Logger.Id;
                         Logger = logging.Logger.Item.GetType().Name;
                         LoggerItem = logging.Logger.Item;
+                        _loggerCache[Logger] = LoggerItem;
 
                         if (logging.Logger.Formatter != null)
                         {
@@ -430,6 +431,7 @@ namespace ConnectionAssistant.LoggingConfigViewModels
                             // see the loaded logger.
                             Formatter = logging.Logger.Formatter.Item.GetType().Name;
                             LogFormatterItem = logging.Logger.Formatter.Item;
+                            _formatterCache[Formatter] = LogFormatterItem;
                         }
                     }
 
@@ -437,22 +439,22 @@ namespace ConnectionAssistant.LoggingConfigViewModels
                     if (logging.Modules != null)
                     {
                         // Each property of the module container maps to a module whose view model
-                        // name equals the property's type name; Single throws if none or several
-                        // match.
+                        // name equals the property's type name; a module that Init left out, or a
+                        // level not in the module's list, is skipped.
                         var moduleProperties = typeof(ELDAVANConfig.ModulesType).GetProperties();
 
                         for(var i = 0; i < moduleProperties.Length; i++)
                         {
                             var property = moduleProperties[i];
                             var module = property.GetValue(logging.Modules, null);
-                            if (module != null)
+                            var loggingModule = Modules.SingleOrDefault(m => m.Name == property.PropertyType.Name);
+                            if (module != null && loggingModule != null)
                             {
-                                var loggingModule = Modules.Single(m => m.Name == property.PropertyType.Name);
                                 var logLevelsArray = module.GetType().GetProperty("Items");
                                 var logLevels = logLevelsArray.GetValue(module, null) as Array;
                                 if (logLevels != null)
-                                    foreach (Enum logLevel in logLevels)
-                                        loggingModule.LogLevels.Single(l => l.EnumValue.Equals(logLevel)).Active = true;
+                                    foreach (var logLevel in loggingModule.LogLevels.Where(l => logLevels.Cast<Enum>().Contains(l.EnumValue)))
+                                        logLevel.Active = true;
                             }
                         }
                     }

@@ -116,14 +116,20 @@ namespace ConnectionAssistant.ViewModels
                     // Cleared first so that a retry after the user fills in the missing file does
                     // not keep showing the earlier warning.
                     FileMissingMessageVisible = false;
+                    // An entry with a null or empty File stops the save before the device list is
+                    // touched. The message is shown, no change event is raised and the dialog
+                    // stays open.
+                    if (CreateFromSpaFileElements.Concat(ApplySpaFileElements).Any(element => String.IsNullOrEmpty(element.File)))
+                    {
+                        FileMissingMessageVisible = true;
+                        return;
+                    }
                     // The device list is rebuilt from scratch, so the stored order becomes every
                     // create-from entry followed by every apply entry, each in its on-screen
                     // order.
                     _device.SpaInstanceCreation.Clear();
                     foreach (var element in CreateFromSpaFileElements)
                     {
-                        // A null or empty File stops the save at the first such entry. The message
-                        // is shown, no change event is raised and the dialog stays open.
                         if (String.IsNullOrEmpty(element.File))
                         {
                             FileMissingMessageVisible = true;

@@ -494,11 +494,11 @@ namespace ConnectionAssistant.ViewModels
         }
 
         /// <summary>
-        /// Without a dispatcher, init fails at its first Dispatcher call, so this constructor needs
-        /// the dispatcher supplied some other way.
+        /// Runs on the dispatcher of the thread that creates it, in German, without file selection
+        /// or message service.
         /// </summary>
         public MainViewModel()
-            :this(true)
+            :this(LanguageType.German, Dispatcher.CurrentDispatcher, null, null)
         {
             
         }

@@ -69,8 +69,7 @@ namespace ConnectionAssistant.Windows
 
             var tempList = new ObservableCollection<DeviceViewModel>();
             // Clearing happens before the switch. A column other than the three handled ones
-            // therefore leaves online items out and re-adds only the offline ones from tempList,
-            // which stays empty.
+            // re-adds the online and offline items in their present order.
             vm.DeviceInfos.Clear();
             switch (e.Column.Name)
             {
@@ -124,6 +123,10 @@ namespace ConnectionAssistant.Windows
                         }
                         break;
                     }
+                default:
+                    availableList.ForEach(item => vm.DeviceInfos.Add(item));
+                    unavailableList.ForEach(item => tempList.Add(item));
+                    break;
             }
 
             // Offline items are appended only after all online items, so the online block always

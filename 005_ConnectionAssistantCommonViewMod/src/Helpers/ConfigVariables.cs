@@ -197,19 +197,19 @@ namespace ConnectionAssistant.CommonViewModels.Helpers
             {
                 Directory.CreateDirectory(path);
             }
-            // The old file is deleted before writing. If the write then fails, no settings file is
-            // left.
-            if (File.Exists(ConfigPath))
-            {
-                File.Delete(ConfigPath);
-            }
             // DLLs is not part of the serialized form, so it is neither saved nor copied by
             // CopyFrom.
             XmlDoc doc = new XmlDoc(XmlSerialize());
             if (doc != null)
             {
-                // Datei schreiben.
-                doc.Save(ConfigPath);
+                // Datei schreiben: first beside the old file, which is deleted and replaced only
+                // once the new one is written, so a failed write keeps the old settings.
+                doc.Save(ConfigPath + ".new");
+                if (File.Exists(ConfigPath))
+                {
+                    File.Delete(ConfigPath);
+                }
+                File.Move(ConfigPath + ".new", ConfigPath);
 
                 // Jeder muss die Datei löschen dürfen. Das bezieht sich hier hauptsächlich
                 // auf eine ev. vorhandene, obsolete Datei im ProgramData-Verzeichnis.
@@ -344,9 +344,8 @@ namespace ConnectionAssistant.CommonViewModels.Helpers
                     LastLoggingConfigFiles = tmpString;
                 }
                 Double tmpDouble;
-                // The value goes through Convert.ChangeType with the current culture, so a file
-                // written under one decimal separator may not parse under another, and the default
-                // is kept.
+                // The value goes through Convert.ChangeType with the invariant culture, in which
+                // XmlSerialize writes it, whatever the culture of the program.
                 if (GetXmlValue(xmlElement.Element("WindowWidth"), out tmpDouble))
                 {
                     WindowWidth = tmpDouble;
@@ -373,7 +372,7 @@ namespace ConnectionAssistant.CommonViewModels.Helpers
             {
                 try
                 {
-                    value = (T)Convert.ChangeType(element.Value, typeof(T));
+                    value = (T)Convert.ChangeType(element.Value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {

@@ -107,9 +107,9 @@ namespace ConnectionAssistant.CommonViewModels.Helpers
                 }
                 catch (Exception)
                 {
-                    // If the directory cannot be created, Save returns silently without writing
-                    // anything.
-                    return;
+                    // If the directory cannot be created, nothing is written and the caller learns
+                    // of it.
+                    throw;
                 }
             }
             // Encoding is set to a new UTF8Encoding(), which writes no byte-order mark.

@@ -204,9 +204,11 @@ namespace brareZa.ViewModels.MVVMBasics
         {
             saveChanges();
 
-            // Child flags are cleared without saving the children themselves.
+            // Child flags are cleared without saving the children themselves. The change is
+            // raised even where only children had changes, and the local flag was already clear.
             _hasSubChanges = false;
-            HasChanges = false;
+            _hasChanges = false;
+            RaisePropertyChanged("HasChanges");
         }
 
         private void undoValues()
@@ -214,7 +216,8 @@ namespace brareZa.ViewModels.MVVMBasics
             undoChanges();
             
             _hasSubChanges = false;
-            HasChanges = false;
+            _hasChanges = false;
+            RaisePropertyChanged("HasChanges");
         }
 
         private void CheckForHasChangesChanged(object sender, PropertyChangedEventArgs args)
@@ -249,8 +252,26 @@ namespace brareZa.ViewModels.MVVMBasics
             RaisePropertyChanged("HasChanges");
         }
 
+        /// <summary>
+        /// Items added to a registered collection are tracked like those it held, and removed ones
+        /// no longer.
+        /// </summary>
         private void SetHasChanges(object sender, NotifyCollectionChangedEventArgs args)
         {
+            if (args.OldItems != null)
+            {
+                foreach (object item in args.OldItems)
+                {
+                    DeregisterFromChanges(item as UndoAndSaveViewModel);
+                }
+            }
+            if (args.NewItems != null)
+            {
+                foreach (object item in args.NewItems)
+                {
+                    RegisterForChanges(item as UndoAndSaveViewModel);
+                }
+            }
             HasChanges = true;
         }
 

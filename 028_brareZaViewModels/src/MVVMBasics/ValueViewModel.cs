@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace brareZa.ViewModels.MVVMBasics
 {
@@ -19,15 +20,14 @@ namespace brareZa.ViewModels.MVVMBasics
 
             set
             {
-                // CompareTo is called on the incoming value, so a null value of a reference type
-                // will fail here.
-                if (value.CompareTo(_value) == 0)
+                // The default comparer takes null as well, as lower than any other value.
+                if (Comparer<T>.Default.Compare(value, _value) == 0)
                 {
                     return;
                 }
                 _value = value;
                 RaisePropertyChanged("Value");
-                HasChanges = (_originalValue.CompareTo(_value)!=0);
+                HasChanges = (Comparer<T>.Default.Compare(_originalValue, _value)!=0);
             }
         }
 

@@ -187,14 +187,15 @@ namespace brareZa.Views.DirectoryAndFileBrowser.Controls
         }
 
         /// <summary>
-        /// Fields that hand the view model and drop arguments from ListView_Drop to xx on the
-        /// worker thread. A second drop before the first is read overwrites them.
+        /// Fields that hand the view model and drop arguments from ListView_Drop to xx, which reads
+        /// them during the drop.
         /// </summary>
         private DirectoryAndFileBrowserViewModel vm = null;
         private DragEventArgs e = null;
 
         /// <summary>
-        /// Runs on a background thread. Handles two drop forms: plain file paths (FileDrop), each
+        /// Runs on the UI thread while the drop lasts, as its data is only there then; the uploads
+        /// run on threads of their own. Handles two drop forms: plain file paths (FileDrop), each
         /// opened and uploaded under its own name, and virtual files such as mail attachments
         /// (FileGroupDescriptorW + FileContents).
         /// </summary>
@@ -213,11 +214,20 @@ namespace brareZa.Views.DirectoryAndFileBrowser.Controls
                 foreach (string s in er)
                 {
                     string fname = System.IO.Path.GetFileName(s);
-                    FileStream fs = new FileStream(s, FileMode.Open);
+                    FileStream fs;
+                    // only read; a file that can't be read, or a folder, is left out
+                    try
+                    {
+                        fs = new FileStream(s, FileMode.Open, FileAccess.Read);
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
                     Console.WriteLine("file=" + s);
                     Console.WriteLine("fname = " + fname);
+                    // CreateFile closes the stream when its upload is done
                     vm.CreateFile(fname, fs);
-                    fs.Close();
                 }
             }
             if (e.Data.GetDataPresent("FileContents", false))
@@ -264,8 +274,7 @@ namespace brareZa.Views.DirectoryAndFileBrowser.Controls
             }
             vm = this.ViewModel;
             this.e = e;
-            Thread th = new Thread(() => xx());
-            th.Start();
+            xx();
         }
         private Point startPoint;
 

@@ -631,9 +631,9 @@ namespace brareZa.ViewModels.DirectoryAndFileBrowser.ViewModels {
 
 
                     lock (_directoryAccessorLock) {
-                        // The path is built as Path plus FileName with no leading slash added.
-                        // CreateFile prepends "/" when Path is empty.
-                        _directoryAccessor.ChangeDir(SelectedDirectory.Path + SelectedDirectory.FileName);
+                        // The path is built as Path plus FileName, with "/" in front when Path is
+                        // empty, as CreateFile does.
+                        _directoryAccessor.ChangeDir((String.IsNullOrEmpty(SelectedDirectory.Path) ? "/" : "") + SelectedDirectory.Path + SelectedDirectory.FileName);
                         DirectoryEntry retEntry;
 
                         // Creates a folder when directories are shown, and a file otherwise. Both
@@ -845,7 +845,10 @@ namespace brareZa.ViewModels.DirectoryAndFileBrowser.ViewModels {
                     var entry = _directoryAccessor.CreateFile(filename);
 
                     if (entry == null)
+                    {
+                        stream.Close();
                         return;
+                    }
 
                     //Write the File
                     if (_directoryAccessor.WriteFile(entry, stream)) {
@@ -861,17 +864,13 @@ namespace brareZa.ViewModels.DirectoryAndFileBrowser.ViewModels {
                     _directoryAccessor.CloseFile(entry);
 
                 }
+                // The stream is closed once the worker is done with it, also where CreateFile
+                // returned null.
+                stream.Close();
             });
 
-            // Join blocks the calling thread, which is usually the UI thread, until the write
-            // finishes. Work posted back with BeginInvoke is queued and does not deadlock, but the
-            // UI stays frozen for the whole copy.
+            // The calling thread, usually the UI thread, doesn't wait for the copy.
             t.Start();
-            t.Join();
-
-            // The stream is closed only after the worker has finished. If CreateFile returned
-            // null, it is still closed here.
-            stream.Close();
         }
 
 
