@@ -232,9 +232,10 @@ namespace Calrito.PDUAPI.Interface
                 // free data in TX flag structure
                 if (IntPtr.Zero != data.TxFlag.pFlagData)
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(data.TxFlag.pFlagData);
-                // free data in control data structure
+                // free data in control data structure; the next call builds a new one
                 if (IntPtr.Zero != itemPtr_)
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(itemPtr_);
+                itemPtr_ = IntPtr.Zero;
                 // Rethrowing with "throw e" resets the stack trace to this point.
                 throw e;
             }

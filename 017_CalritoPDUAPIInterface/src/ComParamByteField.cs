@@ -77,9 +77,9 @@ namespace Calrito.PDUAPI.Interface
                 {
                     dataArray_[index] = value;
                     // The used length grows only when a higher index is written; writing index 4
-                    // into a fresh buffer sets actLen_ to 4, not 5.
-                    if (index > (int)actLen_)
-                        actLen_ = (uint)index;
+                    // into a fresh buffer sets actLen_ to 5.
+                    if (index >= (int)actLen_)
+                        actLen_ = (uint)index + 1;
                 }
                 else
                     throw new PDUAPIException("ComParam BYTEFIELD: Index out of boundary");
@@ -164,7 +164,9 @@ namespace Calrito.PDUAPI.Interface
             // The used length is clamped to the maximum; with ParamActLen 10 and ParamMaxLen 8, 8
             // bytes are copied.
             actLen_ = (data.ParamActLen <= data.ParamMaxLen) ? data.ParamActLen : data.ParamMaxLen;
-            System.Runtime.InteropServices.Marshal.Copy(data.pDataArray, dataArray_, 0, (int)actLen_);
+            // an empty field may have no data pointer
+            if (0 < actLen_)
+                System.Runtime.InteropServices.Marshal.Copy(data.pDataArray, dataArray_, 0, (int)actLen_);
         }
         /// <summary>
         /// constructor creating an instance of type 'byte field'
@@ -184,7 +186,9 @@ namespace Calrito.PDUAPI.Interface
                 data = (PDU_PARAM_BYTEFIELD_DATA)System.Runtime.InteropServices.Marshal.PtrToStructure(ptr, typeof(PDU_PARAM_BYTEFIELD_DATA));
                 dataArray_ = new byte[data.ParamMaxLen];
                 actLen_ = (data.ParamActLen <= data.ParamMaxLen) ? data.ParamActLen : data.ParamMaxLen;
-                System.Runtime.InteropServices.Marshal.Copy(data.pDataArray, dataArray_, 0, (int)actLen_);
+                // an empty field may have no data pointer, as GetData writes one for a null array
+                if (0 < actLen_)
+                    System.Runtime.InteropServices.Marshal.Copy(data.pDataArray, dataArray_, 0, (int)actLen_);
             }
             else
                 throw new PDUAPIException(ToString() + "ctor: Invalid data pointer given!");

@@ -74,9 +74,9 @@ namespace Calrito.PDUAPI.Interface
                 if (null != dataArray_ && 0 <= index && dataArray_.GetUpperBound(0) >= index)
                 {
                     dataArray_[index] = value;
-                    // The used length follows the highest written index, not the index plus one.
-                    if (index > (int)actLen_)
-                        actLen_ = (uint)index;
+                    // The used length follows the highest written index: it is that index plus one.
+                    if (index >= (int)actLen_)
+                        actLen_ = (uint)index + 1;
                 }
                 else
                     throw new PDUAPIException("ComParam BYTEFIELD: Index out of boundary");
@@ -156,8 +156,10 @@ namespace Calrito.PDUAPI.Interface
             dataArray_ = new uint[data.ParamMaxLen];
             actLen_ = (data.ParamActLen <= data.ParamMaxLen) ? data.ParamActLen : data.ParamMaxLen;
             // The uint array is reinterpreted as int[] through object so the int overload of
-            // Marshal.Copy can be used; the bit patterns are kept unchanged.
-            System.Runtime.InteropServices.Marshal.Copy(data.pDataArray, (int[])(object)dataArray_, 0, (int)actLen_);
+            // Marshal.Copy can be used; the bit patterns are kept unchanged. An empty field may
+            // have no data pointer.
+            if (0 < actLen_)
+                System.Runtime.InteropServices.Marshal.Copy(data.pDataArray, (int[])(object)dataArray_, 0, (int)actLen_);
         }
         /// <summary>
         /// constructor creating an instance of type 'LongField'
@@ -177,8 +179,10 @@ namespace Calrito.PDUAPI.Interface
                 data = (PDU_PARAM_BYTEFIELD_DATA)System.Runtime.InteropServices.Marshal.PtrToStructure(ptr, typeof(PDU_PARAM_BYTEFIELD_DATA));
                 dataArray_ = new uint[data.ParamMaxLen];
                 actLen_ = (data.ParamActLen <= data.ParamMaxLen) ? data.ParamActLen : data.ParamMaxLen;
-                // Copies actLen_ elements, for example 3 elements as 12 bytes.
-                System.Runtime.InteropServices.Marshal.Copy(data.pDataArray, (int[])(object)dataArray_, 0, (int)actLen_);
+                // Copies actLen_ elements, for example 3 elements as 12 bytes; an empty field may
+                // have no data pointer, as GetData writes one for a null array.
+                if (0 < actLen_)
+                    System.Runtime.InteropServices.Marshal.Copy(data.pDataArray, (int[])(object)dataArray_, 0, (int)actLen_);
             }
             else
                 throw new PDUAPIException(ToString() + "ctor: Invalid data pointer given!");

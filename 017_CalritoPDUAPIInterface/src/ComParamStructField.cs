@@ -70,9 +70,9 @@ namespace Calrito.PDUAPI.Interface
                 if (0 <= index && dataArray_.GetUpperBound(0) >= index)
                 {
                     dataArray_[index] = value;
-                    // The used length follows the highest written index.
-                    if (index > (int)actLen_)
-                        actLen_ = (uint)index;
+                    // The used length follows the highest written index: it is that index plus one.
+                    if (index >= (int)actLen_)
+                        actLen_ = (uint)index + 1;
                 }
             }
         }
@@ -132,9 +132,8 @@ namespace Calrito.PDUAPI.Interface
         /// <param name="ptr">unmanaged pointer pointing to the data for the ComParam
         /// </param>
         public ComParamStructField(uint id, T_PDU_PC cpcls, IntPtr ptr)
-            : base(id, T_PDU_PT.PDU_PT_BYTEFIELD, cpcls)
+            : base(id, T_PDU_PT.PDU_PT_STRUCTFIELD, cpcls)
         {
-            // Registered with the byte-field type code, not the struct-field code.
             if (IntPtr.Zero != ptr)
             {
                 PDU_PARAM_STRUCTFIELD_DATA data;

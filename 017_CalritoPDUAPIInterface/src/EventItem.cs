@@ -91,15 +91,15 @@ namespace Calrito.PDUAPI.Interface
             switch ( eventItem.ItemType )
             {
                 case T_PDU_IT.PDU_IT_RESULT:
-                    // The tag is a native pointer-sized value cut to 32 bits; ToInt32 throws on a
-                    // 64-bit process if the value does not fit.
-                    item = new ResultEventItem( eventItem.hCop, ( uint )eventItem.CoPTag.ToInt32(), eventItem.Timestamp, eventItem.pData ); break;
+                    // The tag is a native pointer-sized value cut to 32 bits, in a 64-bit process
+                    // as well.
+                    item = new ResultEventItem( eventItem.hCop, ( uint )eventItem.CoPTag.ToInt64(), eventItem.Timestamp, eventItem.pData ); break;
                 case T_PDU_IT.PDU_IT_STATUS:
-                    item = new StatusEventItem( eventItem.hCop, ( uint )eventItem.CoPTag.ToInt32(), eventItem.Timestamp, eventItem.pData ); break;
+                    item = new StatusEventItem( eventItem.hCop, ( uint )eventItem.CoPTag.ToInt64(), eventItem.Timestamp, eventItem.pData ); break;
                 case T_PDU_IT.PDU_IT_ERROR:
-                    item = new ErrorEventItem( eventItem.hCop, ( uint )eventItem.CoPTag.ToInt32(), eventItem.Timestamp, eventItem.pData ); break;
+                    item = new ErrorEventItem( eventItem.hCop, ( uint )eventItem.CoPTag.ToInt64(), eventItem.Timestamp, eventItem.pData ); break;
                 case T_PDU_IT.PDU_IT_INFO:
-                    item = new InfoEventItem( eventItem.hCop, ( uint )eventItem.CoPTag.ToInt32(), eventItem.Timestamp, eventItem.pData ); break;
+                    item = new InfoEventItem( eventItem.hCop, ( uint )eventItem.CoPTag.ToInt64(), eventItem.Timestamp, eventItem.pData ); break;
                 default:
                     // An unknown type throws instead of returning null, unlike a null input
                     // pointer.

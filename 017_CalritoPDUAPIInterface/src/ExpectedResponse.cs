@@ -105,8 +105,9 @@ namespace Calrito.PDUAPI.Interface
 
         /// <summary>
         /// Fills the record at itemPtr_, which the caller must set first; with no item buffer it
-        /// does nothing and returns zero. On failure only the sub-buffers allocated so far are
-        /// freed before rethrowing; the item buffer stays with the caller.
+        /// does nothing and returns zero. On failure the sub-buffers allocated so far, and an item
+        /// buffer of this object's own, are freed before rethrowing, and the object points to no
+        /// record: a record in an array stays with the caller.
         /// </summary>
         protected IntPtr BuildPduItem()
         {
@@ -174,6 +175,13 @@ namespace Calrito.PDUAPI.Interface
                 {
                     Marshal.FreeHGlobal(rawData.pUniqueRespIds);
                 }
+
+                // The record was not written, so nothing may later free what it would point to.
+                if (ownsItemBuffer_)
+                {
+                    Marshal.FreeHGlobal(itemPtr_);
+                }
+                itemPtr_ = IntPtr.Zero;
 
                 throw ex;
             }

@@ -1694,6 +1694,8 @@ namespace Calrito.PDUAPI.Interface
                 // This flag is set only after every export has resolved, so it never reports a
                 // half-loaded library.
                 this.interfaceIsLoaded_ = true;
+                // a library loaded again after an unload is released by the next Dispose
+                this.disposed = false;
             }
             catch (Exception e)
             {
@@ -1786,7 +1788,8 @@ namespace Calrito.PDUAPI.Interface
             {
                 this.UnloadInterface();
             }
-            // The flag is set on every call, so a second Dispose does nothing.
+            // The flag is set on every call, so a second Dispose does nothing until the library is
+            // loaded again.
             this.disposed = true;
         }
 

@@ -335,8 +335,23 @@ namespace Calrito.PDUAPI.InstTest
                                     log_.Log("CLL.EventReader - Event is addressed to CoP hdl:" + evItem.hCop);
                                     ComPrimitive cop = null;
                                     // Notification happens under copLock_, so a primitive cannot
-                                    // be registered or removed while it handles an event.
-                                    lock (copLock_)
+                                    // be registered or removed while it handles an event. An
+                                    // interrupt while waiting for it, as StartComPrimitive holds
+                                    // it, only says that more events are queued: the wait goes on,
+                                    // and this loop reads them after this one.
+                                    bool locked = false;
+                                    while (!locked)
+                                    {
+                                        try
+                                        {
+                                            Monitor.Enter(copLock_);
+                                            locked = true;
+                                        }
+                                        catch (ThreadInterruptedException)
+                                        {
+                                        }
+                                    }
+                                    try
                                     {
                                         activeCoP_.TryGetValue(evItem.hCop, out cop);
                                         if (cop != null)
@@ -349,6 +364,10 @@ namespace Calrito.PDUAPI.InstTest
                                         {
                                             log_.Log("CLL.EventReader - Received event for unknown CoP (hdl:" + evItem.hCop + ")");
                                         }
+                                    }
+                                    finally
+                                    {
+                                        Monitor.Exit(copLock_);
                                     }
                                 }
                             }

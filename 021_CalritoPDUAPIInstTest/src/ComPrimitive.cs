@@ -114,12 +114,15 @@ namespace Calrito.PDUAPI.InstTest
                         waitHandlerQueue_.Clear();
                     }
                 }
-                else
+                else if (null != value)
                 {
                     if (null == waitHandlerQueue_)
                         waitHandlerQueue_ = new Queue<Waiter>();
-                    // Enqueued without the lock that the readers take.
-                    waitHandlerQueue_.Enqueue(value);
+                    // Enqueued under the lock that the readers take.
+                    lock (waitHandlerQueue_)
+                    {
+                        waitHandlerQueue_.Enqueue(value);
+                    }
                 }
             }
         }
