@@ -59,6 +59,26 @@ namespace Tests
         }
 
         [Fact]
+        public void IniOfItsOwnKeepsItsEntriesAndTakesTheTemplatesEntries()
+        {
+            string api = ConfigManWindow.Install();
+            File.WriteAllText(Path.Combine(api, "d-pduapi.ini"), "[ProtDebug]\nTraceLevel=0\n\n[PDUAPI]\nTraceModeFile=trace.txt\n");
+            using (ConfigManWindow window = new ConfigManWindow(api))
+            {
+                // a trace level of 0 is no firmware trace
+                Assert.True(window.Checked("BasicRb"));
+                Assert.False(window.Checked("FirmwareCb"));
+                window.Set("FullRb", "Checked", true);
+                window.Set("FirmwareCb", "Checked", true);
+                window.Click("ApplyBtn");
+            }
+            // the entry that the last section lacks is added to it, and one of a longer name kept
+            Assert.Contains("[ProtDebug]\nTraceLevel=0x1F\n", Ini(api));
+            Assert.Contains("[PDUAPI]\nTraceModeFile=trace.txt\n", Ini(api));
+            Assert.EndsWith("TraceMode=full\n", Ini(api));
+        }
+
+        [Fact]
         public void ConnectingToAModuleShowsItsVersionsAndEnablesReset()
         {
             using (ConfigManWindow window = new ConfigManWindow(ConfigManWindow.Install()))
@@ -79,6 +99,7 @@ namespace Tests
         public void BusMonitoringIsWrittenToTheIniAndShownAgainAfterReset()
         {
             string api = ConfigManWindow.Install();
+            File.AppendAllText(Path.Combine(api, "PDUAPI_StandIn.ini"), "[Module]\nModuleTypeId=0x20e\nVendorModuleName=VendorName='Calrito AG' ModuleName='CANusb' SerialNumber='1'\nStatus=AVAIL\n");
             using (ConfigManWindow window = new ConfigManWindow(api))
             {
                 window.Set("TracePathTb", "Text", "/var/trace");
@@ -106,6 +127,12 @@ namespace Tests
                 Assert.True(window.Checked("ActivateCb"));
                 Assert.Equal("CAN HS (Pins 6 & 14)", window.Text("BusCb"));
                 Assert.Equal("/var/trace", window.Text("TracePathTb"));
+
+                // the low-speed CAN of a CAN interface of another maker
+                window.Set("ModuleCb", "SelectedIndex", 1);
+                window.Set("BusCb", "SelectedIndex", 1);
+                window.Click("ApplyBtn");
+                Assert.Contains("MonitorBus=ISO_11898_3_DWFTCAN\n", Ini(api));
             }
         }
 

@@ -183,8 +183,10 @@ namespace Calrito.PDUAPI.ConfigData
 			object rootPath = pduApiKey.GetValue( "Root File" );
 			if( rootPath == null || !pduApiKey.GetValueKind( "Root File" ).Equals( RegistryValueKind.String ) )
 			{
+				pduApiKey.Close();
 				throw new IOException();
 			}
+			pduApiKey.Close();
 			//	ok, let's check the file itself
 			return (string) rootPath;
 		}

@@ -36,8 +36,8 @@ namespace Calrito.PDUAPI.ConfigData
 		{
 			get
 			{
-				// The mode is cached after first detection; later file changes are not seen
-				// through this property.
+				// The mode is cached after first detection until PrepareLogMode changes it;
+				// other later file changes are not seen through this property.
 				if( ! currentLogMode_.Equals( eLogMode.Undefined ) )
 				{
 					return currentLogMode_;
@@ -61,12 +61,8 @@ namespace Calrito.PDUAPI.ConfigData
 				}
 
 				List<string>	content = IniFile.Content;
+				// with the firmware flag only for a positive trace level
 				currentLogMode_ = CheckTraceMode();
-
-				if( ! string.IsNullOrEmpty( IniFile.GetValueString( "ProtDebug", "TraceLevel", "" ) ) )
-				{
-					currentLogMode_ |= eLogMode.Firmware;
-				}
 				return currentLogMode_;
 			}
 		}
@@ -153,8 +149,9 @@ namespace Calrito.PDUAPI.ConfigData
 				TransferTemplate( Path.Combine( templatePath_, templateName ) );
 				templateName = GetFirmwareTemplate( Mode );
 				TransferTemplate( Path.Combine( templatePath_, templateName ) );
-				IniFile.Save();
-				success = true;
+				success = IniFile.Save();
+				// the mode is read again from the changed ini
+				currentLogMode_ = eLogMode.Undefined;
 			}
 			catch( Exception ex )
 			{
@@ -235,9 +232,9 @@ namespace Calrito.PDUAPI.ConfigData
 									break;
 								}
 
-								// Matching is by substring, so entry "Trace" also matches a line
-								// holding "TraceLevel".
-								if( config[ cfgIdx ].Contains( entry.Groups[ "entry" ].Value ) )
+								// Matching is by the entry's whole name, active or commented out, so
+								// entry "Trace" doesn't match a line holding "TraceLevel".
+								if( entryRegex.Match( config[ cfgIdx ] ).Groups[ "entry" ].Value.Equals( entry.Groups[ "entry" ].Value ) )
 								{
 									replaced = true;
 
@@ -258,6 +255,15 @@ namespace Calrito.PDUAPI.ConfigData
 										commentLine = true;
 									}
 								}
+							}
+							if( 0 <= section )
+							{	// the section is the last one of the ini: a missing entry goes at
+								// its end, and the next entry looks for its section again
+								if( ! commentLine && ! replaced )
+								{
+									config.Add( line );
+								}
+								section = -1;
 							}
 						}
 					}

@@ -464,7 +464,7 @@ namespace Calrito.PDUAPI.ConfigData
 
                 Busses.Clear();
                 AddBusInfoEntry(ref Busses, "CAN HS 1", "ISO_11898_2_DWCAN", "", 1, 2);
-                AddBusInfoEntry(ref Busses, "CAN LS 1", "ISO_11898_2_DWCAN", "", 1, 2);
+                AddBusInfoEntry(ref Busses, "CAN LS 1", "ISO_11898_3_DWFTCAN", "", 1, 2);
                 moduleInfos_.Add(new ModuleInfo(eModuleType.CANusb, Busses));
                 moduleInfos_.Add(new ModuleInfo(eModuleType.CANpro_USB, Busses));
             }

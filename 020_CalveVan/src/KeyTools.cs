@@ -88,10 +88,10 @@ namespace CalveVan
 
             if (!KeyIsMovement(e))     // Test all characters that are not movement keys
             {
-                // Keys.Subtract is the numeric pad minus and is taken with any modifier, while
-                // OemMinus is the main-keyboard minus, taken only without a modifier because Shift
-                // turns it into an underscore on many layouts.
-                ok = KeyIsHexDigit(e) || KeyIsLetter(e) || e.KeyCode == Keys.Subtract || (e.KeyCode == Keys.OemMinus && !AnyModifier(e));
+                // Letters and Keys.Subtract, the numeric pad minus, are taken with Shift but not
+                // with Alt or Control, while OemMinus is the main-keyboard minus, taken only
+                // without a modifier because Shift turns it into an underscore on many layouts.
+                ok = KeyIsDigit(e) || KeyIsLetter(e) || (e.KeyCode == Keys.Subtract && !e.Alt && !e.Control) || (e.KeyCode == Keys.OemMinus && !AnyModifier(e));
             }
 
             return (ok);                      // indicate if the keypress event should be processed further on
