@@ -85,6 +85,18 @@ namespace Tests
             Assert.Equal("InvalidConfigFile", errors.Single().ShortMessage);
             Assert.True(File.Exists(Path.ChangeExtension(path, "err")));
             Assert.False(importer_.GetLoggingActive());
+
+            // a store that another program holds is reported, and saving doesn't overwrite it
+            importer_.ExportDevices(ConfigLocation.Local, new IDevice[] { Hsx() });
+            importer_.SaveConfig(ConfigLocation.Local);
+            string local = importer_.GetConfigPath(ConfigLocation.Local);
+            using (new FileStream(local, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                importer_.LoadConfig(ConfigLocation.Local, local);
+            }
+            Assert.Equal(2, errors.Count);
+            importer_.SaveConfig(ConfigLocation.Local);
+            Assert.Single(Reload(importer_, ConfigLocation.Local).ImportDevicesFromConfig(ConfigLocation.Local));
         }
 
         [Fact]

@@ -29,7 +29,10 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         #region members
 
-        object _saveObject = new object();
+        /// <summary>
+        /// Taken by loading, saving and the changes of the devices, so none of them meets another
+        /// half done.
+        /// </summary>
         object _loadObject = new object();
 
         #endregion
@@ -127,14 +130,14 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public void LoadConfig(ConfigLocation location, string configFile)
         {
-            // Loading and saving use separate locks. A load and a save can overlap, and the other
-            // members take no lock at all.
+            // Loading, saving and the changes of the devices share one lock, so none of them
+            // overlaps another; the other members take no lock.
             lock (_loadObject)
             {
                 try
                 {
                     // The path is recorded before reading. SaveConfig then writes to it even if
-                    // the file was missing or failed to load.
+                    // the file was missing or was not valid, but not where it could not be read.
                     filePaths[location] = configFile;
 
                     if (File.Exists(configFile))
@@ -153,14 +156,16 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
                 {
                     OnConfigIOError(new ConfigIOErrorEventArgs("LoadConfig", ex.GetType().Name, ex.Message));
                     // After any failure the location still holds an empty configuration. Lookups
-                    // such as configurations[location] keep working, and the next save overwrites
-                    // the file with it.
+                    // such as configurations[location] keep working. A file that could not be read
+                    // is not overwritten with it by SaveConfig.
                     configurations[location] = new global::ELDAVANConfig.Configuration();
+                    filePaths.Remove(location);
                 }
                 catch (UnauthorizedAccessException ex)
                 {
                     OnConfigIOError(new ConfigIOErrorEventArgs("LoadConfig", ex.GetType().Name, ex.Message));
                     configurations[location] = new global::ELDAVANConfig.Configuration();
+                    filePaths.Remove(location);
                 }
                 catch (InvalidOperationException ex)
                 {
@@ -269,7 +274,7 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public void SaveConfigTo(ConfigLocation location, string configFile)
         {
-            lock (_saveObject)
+            lock (_loadObject)
             {
                 // Nothing is written for a location that was never loaded or exported.
                 if (configurations.ContainsKey(location))
@@ -761,308 +766,317 @@ namespace InterfaceCommunications.ELDAVAN.Configuration
 
         public void ExportDevices(ConfigLocation location, IEnumerable<IDevice> devices)
         {
-            if (!configurations.ContainsKey(location))
-                configurations[location] = new global::ELDAVANConfig.Configuration();
-
-            var configuration = configurations[location];
-            foreach (var device in devices)
+            lock (_loadObject)
             {
-                var configDevice = FindDevice(configuration, device);
-                if (configDevice == null)
+                if (!configurations.ContainsKey(location))
+                    configurations[location] = new global::ELDAVANConfig.Configuration();
+
+                var configuration = configurations[location];
+                foreach (var device in devices)
                 {
-                    configDevice = new ELDAVANConfig.VCIType();
-                    configuration.AddDevice(configDevice);
-                }
-                // Stored connections are rebuilt from scratch on every export. Only the device's
-                // current connections are written.
-                configDevice.Connection = new ELDAVANConfig.ConnectionType[0];
-                // Connections are written with the selected one first. OrderByDescending is
-                // stable, so the others keep their order. On import,
-                // SetFirstConnectionInConfigAsSelected selects the first stored connection, so the
-                // selection survives a save and load.
-                foreach (var configConnection in device.Connections.OrderByDescending(c => c.IsSelected))
-                {
-                    switch (configConnection.ConnectionType)
+                    var configDevice = FindDevice(configuration, device);
+                    if (configDevice == null)
                     {
-                        case DeviceConnectionType.USB:
-                            var usbConnectionType = new ELDAVANConfig.ConnectionType
-                                                        {Item = new ELDAVANConfig.USBType {SerialNumber = device.SerialNumber}, ItemElementName = ELDAVANConfig.ItemChoiceType.USB};
-                            configDevice.AddConnection(usbConnectionType);
-                            break;
-                        case DeviceConnectionType.TCP:
-                            string ipAddress;
-                            // With UseDomainName, a host name built from the hardware kind and
-                            // serial number is stored in place of the IP. For example, HSX with
-                            // serial number 1234 gives "hsxe1234". For Unspecified hardware the IP
-                            // is null. For any other kind not listed in GetDomainNameAddress,
-                            // ArgumentOutOfRangeException stops the export.
-                            if (((TcpConnection)configConnection).UseDomainName)
-                                ipAddress = GetDomainNameAddress(device);
-                            else
-                                ipAddress = ((TcpConnection)configConnection).IP;
-                            var tcpConnectionType = new ELDAVANConfig.ConnectionType
-                                                        {Item = new ELDAVANConfig.TCPType { IP = ipAddress, Port = ((TcpConnection)configConnection).Port }, ItemElementName = ELDAVANConfig.ItemChoiceType.TCP};
-                            configDevice.AddConnection(tcpConnectionType);
-                            break;
-                        case DeviceConnectionType.Virtual:
-                            var virtualConnectionType = new ELDAVANConfig.ConnectionType
-                                                            {
-                                                                Item =
-                                                                    new ELDAVANConfig.TCPType
-                                                                        {
-                                                                            IP =
-                                                                                ((VirtualConnection)configConnection).IP,
-                                                                            Port =
-                                                                                ((VirtualConnection)configConnection).Port,
-                                                                        }
-                                                                ,
-                                                                ItemElementName = ELDAVANConfig.ItemChoiceType.Virtual
-                                                            };
-                            configDevice.AddConnection(virtualConnectionType);
-                            break;
+                        configDevice = new ELDAVANConfig.VCIType();
+                        configuration.AddDevice(configDevice);
                     }
-                }
-                // The serial number is always written and marked specified. Import skips entries
-                // without one.
-                configDevice.SerialNumber = device.SerialNumber;
-                configDevice.SerialNumberSpecified = true;
-                // An empty name is stored as null rather than an empty string.
-                if (string.IsNullOrEmpty(device.Name))
-                    configDevice.Name = null;
-                else
-                    configDevice.Name = device.Name;
-
-                configDevice.IsVisible = device.IsVisible;
-                configDevice.IsVisibleSpecified = true;
-
-                ELDAVANConfig.VCITypeHardware? hardware;
-                // HSL and Unspecified hardware leave Hardware unchanged. An existing entry
-                // keeps its stored kind, and a new entry keeps the type's default.
-                if (ToConfigHardwareType(device.HardwareType, out hardware))
-                    configDevice.Hardware = hardware.Value;
-
-                if (device.FloatingVirtualInformation != null)
-                {
-                    var virtualInformation = new ELDAVANConfig.VirtualVCIType
+                    // Stored connections are rebuilt from scratch on every export. Only the device's
+                    // current connections are written.
+                    configDevice.Connection = new ELDAVANConfig.ConnectionType[0];
+                    // Connections are written with the selected one first. OrderByDescending is
+                    // stable, so the others keep their order. On import,
+                    // SetFirstConnectionInConfigAsSelected selects the first stored connection, so the
+                    // selection survives a save and load.
+                    foreach (var configConnection in device.Connections.OrderByDescending(c => c.IsSelected))
                     {
-                        VirtualId = device.FloatingVirtualInformation.VirtualId,
-                        IPMask = device.FloatingVirtualInformation.IPMask,
-                        Port = device.FloatingVirtualInformation.Port,
-                    };
-                    configDevice.Virtual = virtualInformation;
-                }
-                else
-                {
-                    // Unlike import, export clears stored virtual information when the device has
-                    // none.
-                    configDevice.Virtual = null;
-                }
-
-                // Only application names held by the device are updated. Stored applications the
-                // device does not know are left in the file untouched.
-                foreach (var appSettingName in device.ApplicationSettings.Keys)
-                {
-                    var applicationSetting = configDevice.ApplicationSettings == null ? null :
-                        configDevice.ApplicationSettings.FirstOrDefault(s => s.Name == appSettingName);
-                    List<ELDAVANConfig.ApplicationParametersTypeApplicationParameter> applicationSettingParameters;
-                    if (applicationSetting == null)
-                    {
-                        applicationSetting = new ELDAVANConfig.ApplicationParametersTypeApplication
+                        switch (configConnection.ConnectionType)
                         {
-                            Name = appSettingName,
+                            case DeviceConnectionType.USB:
+                                var usbConnectionType = new ELDAVANConfig.ConnectionType
+                                                            {Item = new ELDAVANConfig.USBType {SerialNumber = device.SerialNumber}, ItemElementName = ELDAVANConfig.ItemChoiceType.USB};
+                                configDevice.AddConnection(usbConnectionType);
+                                break;
+                            case DeviceConnectionType.TCP:
+                                string ipAddress;
+                                // With UseDomainName, a host name built from the hardware kind and
+                                // serial number is stored in place of the IP. For example, HSX with
+                                // serial number 1234 gives "hsxe1234". For Unspecified hardware the IP
+                                // is null. For any other kind not listed in GetDomainNameAddress,
+                                // ArgumentOutOfRangeException stops the export.
+                                if (((TcpConnection)configConnection).UseDomainName)
+                                    ipAddress = GetDomainNameAddress(device);
+                                else
+                                    ipAddress = ((TcpConnection)configConnection).IP;
+                                var tcpConnectionType = new ELDAVANConfig.ConnectionType
+                                                            {Item = new ELDAVANConfig.TCPType { IP = ipAddress, Port = ((TcpConnection)configConnection).Port }, ItemElementName = ELDAVANConfig.ItemChoiceType.TCP};
+                                configDevice.AddConnection(tcpConnectionType);
+                                break;
+                            case DeviceConnectionType.Virtual:
+                                var virtualConnectionType = new ELDAVANConfig.ConnectionType
+                                                                {
+                                                                    Item =
+                                                                        new ELDAVANConfig.TCPType
+                                                                            {
+                                                                                IP =
+                                                                                    ((VirtualConnection)configConnection).IP,
+                                                                                Port =
+                                                                                    ((VirtualConnection)configConnection).Port,
+                                                                            }
+                                                                    ,
+                                                                    ItemElementName = ELDAVANConfig.ItemChoiceType.Virtual
+                                                                };
+                                configDevice.AddConnection(virtualConnectionType);
+                                break;
+                        }
+                    }
+                    // The serial number is always written and marked specified. Import skips entries
+                    // without one.
+                    configDevice.SerialNumber = device.SerialNumber;
+                    configDevice.SerialNumberSpecified = true;
+                    // An empty name is stored as null rather than an empty string.
+                    if (string.IsNullOrEmpty(device.Name))
+                        configDevice.Name = null;
+                    else
+                        configDevice.Name = device.Name;
+
+                    configDevice.IsVisible = device.IsVisible;
+                    configDevice.IsVisibleSpecified = true;
+
+                    ELDAVANConfig.VCITypeHardware? hardware;
+                    // HSL and Unspecified hardware leave Hardware unchanged. An existing entry
+                    // keeps its stored kind, and a new entry keeps the type's default.
+                    if (ToConfigHardwareType(device.HardwareType, out hardware))
+                        configDevice.Hardware = hardware.Value;
+
+                    if (device.FloatingVirtualInformation != null)
+                    {
+                        var virtualInformation = new ELDAVANConfig.VirtualVCIType
+                        {
+                            VirtualId = device.FloatingVirtualInformation.VirtualId,
+                            IPMask = device.FloatingVirtualInformation.IPMask,
+                            Port = device.FloatingVirtualInformation.Port,
                         };
-                        configDevice.AddApplicationSetting(applicationSetting);
-                        if (applicationSetting.Parameter != null)
-                            applicationSettingParameters =
-                                new List<ELDAVANConfig.ApplicationParametersTypeApplicationParameter>(
-                                    applicationSetting.Parameter);
-                        else
-                            applicationSettingParameters =
-                                new List<ELDAVANConfig.ApplicationParametersTypeApplicationParameter>();
+                        configDevice.Virtual = virtualInformation;
                     }
                     else
                     {
-                        // For an application already stored, the parameter list starts empty. Its
-                        // parameters are replaced by exactly the device's current set, not merged
-                        // with the stored ones.
-                        applicationSettingParameters =
-                            new List<ELDAVANConfig.ApplicationParametersTypeApplicationParameter>();
+                        // Unlike import, export clears stored virtual information when the device has
+                        // none.
+                        configDevice.Virtual = null;
                     }
 
-                    foreach (var parameter in device.ApplicationSettings[appSettingName])
+                    // Only application names held by the device are updated. Stored applications the
+                    // device does not know are left in the file untouched.
+                    foreach (var appSettingName in device.ApplicationSettings.Keys)
                     {
-                        applicationSettingParameters.Add(
-                            new ELDAVANConfig.ApplicationParametersTypeApplicationParameter
-                            {
-                                Name = parameter.Key,
-                                Value = parameter.Value,
-                            });
-                    }
-
-                    applicationSetting.Parameter = applicationSettingParameters.ToArray();
-                }
-
-                // Active is written only for applications in ActiveApplications, always as Yes or
-                // No. The stored flag of any other application is kept.
-                if (device.ActiveApplications != null)
-                {
-                    foreach (var applicationActiveItem in device.ActiveApplications)
-                    {
-                        var applicationSetting = configDevice.ApplicationSettings == null
-                                                     ? null
-                                                     : configDevice.ApplicationSettings.FirstOrDefault(
-                                                         s => s.Name == applicationActiveItem.Key);
+                        var applicationSetting = configDevice.ApplicationSettings == null ? null :
+                            configDevice.ApplicationSettings.FirstOrDefault(s => s.Name == appSettingName);
+                        List<ELDAVANConfig.ApplicationParametersTypeApplicationParameter> applicationSettingParameters;
                         if (applicationSetting == null)
                         {
                             applicationSetting = new ELDAVANConfig.ApplicationParametersTypeApplication
-                                                     {Name = applicationActiveItem.Key};
+                            {
+                                Name = appSettingName,
+                            };
                             configDevice.AddApplicationSetting(applicationSetting);
+                            if (applicationSetting.Parameter != null)
+                                applicationSettingParameters =
+                                    new List<ELDAVANConfig.ApplicationParametersTypeApplicationParameter>(
+                                        applicationSetting.Parameter);
+                            else
+                                applicationSettingParameters =
+                                    new List<ELDAVANConfig.ApplicationParametersTypeApplicationParameter>();
                         }
-                        applicationSetting.ActiveSpecified = true;
-                        applicationSetting.Active = applicationActiveItem.Value
-                                                        ? ELDAVANConfig.ApplicationParametersTypeApplicationActive.Yes
-                                                        : ELDAVANConfig.ApplicationParametersTypeApplicationActive.No;
-                    }
-                }
+                        else
+                        {
+                            // For an application already stored, the parameter list starts empty. Its
+                            // parameters are replaced by exactly the device's current set, not merged
+                            // with the stored ones.
+                            applicationSettingParameters =
+                                new List<ELDAVANConfig.ApplicationParametersTypeApplicationParameter>();
+                        }
 
-                // An empty list stores null, so no InstanceCreation element is written.
-                if (device.SpaInstanceCreation.Any())
-                {
-                    var instanceCreationList = new List<object>();
-                    foreach (var instanceCreation in device.SpaInstanceCreation)
-                    {
-                        var createFromSpaFile = instanceCreation as CreateFromSpaFile;
-                        if (createFromSpaFile != null)
+                        foreach (var parameter in device.ApplicationSettings[appSettingName])
                         {
-                            var createFromSpaType = new ELDAVANConfig.CreateFromSpaType
-                                                        {
-                                                            File = createFromSpaFile.File,
-                                                        };
-                            // A null option is written with its Specified flag false, so
-                            // XmlSerializer leaves the element out. On import a missing element
-                            // comes back as null, which keeps "not set" apart from false.
-                            if (createFromSpaFile.StartBlocksequencer != null)
-                            {
-                                createFromSpaType.StartBlocksequencer =
-                                    createFromSpaFile.StartBlocksequencer.Value;
-                                createFromSpaType.StartBlocksequencerSpecified = true;
-                            }
-                            else
-                            {
-                                createFromSpaType.StartBlocksequencerSpecified =
-                                    false;
-                            }
-                            if (createFromSpaFile.StartMeasurement != null)
-                            {
-                                createFromSpaType.StartMeasurement =
-                                    createFromSpaFile.StartMeasurement.Value;
-                                createFromSpaType.StartMeasurementSpecified = true;
-                            }
-                            else
-                            {
-                                createFromSpaType.StartMeasurementSpecified = false;
-                            }
-                            instanceCreationList.Add(createFromSpaType);
+                            applicationSettingParameters.Add(
+                                new ELDAVANConfig.ApplicationParametersTypeApplicationParameter
+                                {
+                                    Name = parameter.Key,
+                                    Value = parameter.Value,
+                                });
                         }
-                        var applySpaFile = instanceCreation as ApplySpaFile;
-                        if (applySpaFile != null)
+
+                        applicationSetting.Parameter = applicationSettingParameters.ToArray();
+                    }
+
+                    // Active is written only for applications in ActiveApplications, always as Yes or
+                    // No. The stored flag of any other application is kept.
+                    if (device.ActiveApplications != null)
+                    {
+                        foreach (var applicationActiveItem in device.ActiveApplications)
                         {
-                            var applySpaType = new ELDAVANConfig.ApplySpaType
-                                                   {
-                                                       File = applySpaFile.File,
-                                                       InstanceNumber =
-                                                           applySpaFile.InstanceNumbers.Any()
-                                                               ? string.Join(",", applySpaFile.InstanceNumbers)
-                                                               : null,
-                                                   };
-                            if (applySpaFile.ApplyCounter != null)
+                            var applicationSetting = configDevice.ApplicationSettings == null
+                                                         ? null
+                                                         : configDevice.ApplicationSettings.FirstOrDefault(
+                                                             s => s.Name == applicationActiveItem.Key);
+                            if (applicationSetting == null)
                             {
-                                applySpaType.ApplyCounter =
-                                    applySpaFile.ApplyCounter.Value;
-                                applySpaType.ApplyCounterSpecified = true;
+                                applicationSetting = new ELDAVANConfig.ApplicationParametersTypeApplication
+                                                         {Name = applicationActiveItem.Key};
+                                configDevice.AddApplicationSetting(applicationSetting);
                             }
-                            else
-                            {
-                                applySpaType.ApplyCounterSpecified = false;
-                            }
-                            if (applySpaFile.BusMatches != null)
-                            {
-                                applySpaType.BusMatches =
-                                    applySpaFile.BusMatches.Value;
-                                applySpaType.BusMatchesSpecified = true;
-                            }
-                            else
-                            {
-                                applySpaType.BusMatchesSpecified = false;
-                            }
-                            if (applySpaFile.ChannelMatches != null)
-                            {
-                                applySpaType.ChannelMatches =
-                                    applySpaFile.ChannelMatches.Value;
-                                applySpaType.ChannelMatchesSpecified = true;
-                            }
-                            else
-                            {
-                                applySpaType.ChannelMatchesSpecified = false;
-                            }
-                            if (applySpaFile.FunctionMatches != null)
-                            {
-                                applySpaType.FunctionMatches =
-                                    applySpaFile.FunctionMatches.Value;
-                                applySpaType.FunctionMatchesSpecified = true;
-                            }
-                            else
-                            {
-                                applySpaType.FunctionMatchesSpecified = false;
-                            }
-                            if (applySpaFile.ProtocolMatches != null)
-                            {
-                                applySpaType.ProtocolMatches =
-                                    applySpaFile.ProtocolMatches.Value;
-                                applySpaType.ProtocolMatchesSpecified = true;
-                            }
-                            else
-                            {
-                                applySpaType.ProtocolMatchesSpecified = false;
-                            }
-                            instanceCreationList.Add(applySpaType);
+                            applicationSetting.ActiveSpecified = true;
+                            applicationSetting.Active = applicationActiveItem.Value
+                                                            ? ELDAVANConfig.ApplicationParametersTypeApplicationActive.Yes
+                                                            : ELDAVANConfig.ApplicationParametersTypeApplicationActive.No;
                         }
                     }
-                    configDevice.InstanceCreation = instanceCreationList.ToArray();
-                }
-                else
-                {
-                    configDevice.InstanceCreation = null;
+
+                    // An empty list stores null, so no InstanceCreation element is written.
+                    if (device.SpaInstanceCreation.Any())
+                    {
+                        var instanceCreationList = new List<object>();
+                        foreach (var instanceCreation in device.SpaInstanceCreation)
+                        {
+                            var createFromSpaFile = instanceCreation as CreateFromSpaFile;
+                            if (createFromSpaFile != null)
+                            {
+                                var createFromSpaType = new ELDAVANConfig.CreateFromSpaType
+                                                            {
+                                                                File = createFromSpaFile.File,
+                                                            };
+                                // A null option is written with its Specified flag false, so
+                                // XmlSerializer leaves the element out. On import a missing element
+                                // comes back as null, which keeps "not set" apart from false.
+                                if (createFromSpaFile.StartBlocksequencer != null)
+                                {
+                                    createFromSpaType.StartBlocksequencer =
+                                        createFromSpaFile.StartBlocksequencer.Value;
+                                    createFromSpaType.StartBlocksequencerSpecified = true;
+                                }
+                                else
+                                {
+                                    createFromSpaType.StartBlocksequencerSpecified =
+                                        false;
+                                }
+                                if (createFromSpaFile.StartMeasurement != null)
+                                {
+                                    createFromSpaType.StartMeasurement =
+                                        createFromSpaFile.StartMeasurement.Value;
+                                    createFromSpaType.StartMeasurementSpecified = true;
+                                }
+                                else
+                                {
+                                    createFromSpaType.StartMeasurementSpecified = false;
+                                }
+                                instanceCreationList.Add(createFromSpaType);
+                            }
+                            var applySpaFile = instanceCreation as ApplySpaFile;
+                            if (applySpaFile != null)
+                            {
+                                var applySpaType = new ELDAVANConfig.ApplySpaType
+                                                       {
+                                                           File = applySpaFile.File,
+                                                           InstanceNumber =
+                                                               applySpaFile.InstanceNumbers.Any()
+                                                                   ? string.Join(",", applySpaFile.InstanceNumbers)
+                                                                   : null,
+                                                       };
+                                if (applySpaFile.ApplyCounter != null)
+                                {
+                                    applySpaType.ApplyCounter =
+                                        applySpaFile.ApplyCounter.Value;
+                                    applySpaType.ApplyCounterSpecified = true;
+                                }
+                                else
+                                {
+                                    applySpaType.ApplyCounterSpecified = false;
+                                }
+                                if (applySpaFile.BusMatches != null)
+                                {
+                                    applySpaType.BusMatches =
+                                        applySpaFile.BusMatches.Value;
+                                    applySpaType.BusMatchesSpecified = true;
+                                }
+                                else
+                                {
+                                    applySpaType.BusMatchesSpecified = false;
+                                }
+                                if (applySpaFile.ChannelMatches != null)
+                                {
+                                    applySpaType.ChannelMatches =
+                                        applySpaFile.ChannelMatches.Value;
+                                    applySpaType.ChannelMatchesSpecified = true;
+                                }
+                                else
+                                {
+                                    applySpaType.ChannelMatchesSpecified = false;
+                                }
+                                if (applySpaFile.FunctionMatches != null)
+                                {
+                                    applySpaType.FunctionMatches =
+                                        applySpaFile.FunctionMatches.Value;
+                                    applySpaType.FunctionMatchesSpecified = true;
+                                }
+                                else
+                                {
+                                    applySpaType.FunctionMatchesSpecified = false;
+                                }
+                                if (applySpaFile.ProtocolMatches != null)
+                                {
+                                    applySpaType.ProtocolMatches =
+                                        applySpaFile.ProtocolMatches.Value;
+                                    applySpaType.ProtocolMatchesSpecified = true;
+                                }
+                                else
+                                {
+                                    applySpaType.ProtocolMatchesSpecified = false;
+                                }
+                                instanceCreationList.Add(applySpaType);
+                            }
+                        }
+                        configDevice.InstanceCreation = instanceCreationList.ToArray();
+                    }
+                    else
+                    {
+                        configDevice.InstanceCreation = null;
+                    }
                 }
             }
         }
 
         public void RemoveDevice(ConfigLocation location, IDevice device)
         {
-            var configuration = configurations[location];
-            if (configuration != null)
+            lock (_loadObject)
             {
-                var isVirtual = device.Connections.Any(d => d.ConnectionType == DeviceConnectionType.Virtual);
-                // The match requires the same serial number and the same virtual or non-virtual
-                // kind. SingleOrDefault throws InvalidOperationException if several stored entries
-                // qualify.
-                var configDevice = configuration.Devices.SingleOrDefault(d => d.SerialNumber == device.SerialNumber && isVirtual == d.IsDeviceVirtual());
-                if (configDevice != null)
-                    configuration.RemoveDevice(configDevice);
+                var configuration = configurations[location];
+                if (configuration != null)
+                {
+                    var isVirtual = device.Connections.Any(d => d.ConnectionType == DeviceConnectionType.Virtual);
+                    // The match requires the same serial number and the same virtual or non-virtual
+                    // kind. SingleOrDefault throws InvalidOperationException if several stored entries
+                    // qualify.
+                    var configDevice = configuration.Devices.SingleOrDefault(d => d.SerialNumber == device.SerialNumber && isVirtual == d.IsDeviceVirtual());
+                    if (configDevice != null)
+                        configuration.RemoveDevice(configDevice);
+                }
             }
         }
 
         public void RemoveVirtualInformation(ConfigLocation location, IDevice device)
         {
-            var configuration = configurations[location];
-            if (configuration != null)
+            lock (_loadObject)
             {
-                // The device's own entry, as FindConfigDevice tells it apart from an entry of the
-                // same serial number that is virtual (or not).
-                var configDevice = FindConfigDevice(configuration, device);
-                if (configDevice != null && configDevice.Virtual != null)
+                var configuration = configurations[location];
+                if (configuration != null)
                 {
-                    configDevice.Virtual = null;
+                    // The device's own entry, as FindConfigDevice tells it apart from an entry of the
+                    // same serial number that is virtual (or not).
+                    var configDevice = FindConfigDevice(configuration, device);
+                    if (configDevice != null && configDevice.Virtual != null)
+                    {
+                        configDevice.Virtual = null;
+                    }
                 }
             }
         }

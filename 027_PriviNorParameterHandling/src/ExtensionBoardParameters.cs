@@ -48,6 +48,7 @@ namespace PriviNor.ParameterHandling
     unsafe private void ExtensionBoardParameters_Destruct()
         {
             PriviNor.ParameterHandling.NativeMethods.ExtensionBoardParameters_Del(m_data);
+            m_data = null;
         }
 
 

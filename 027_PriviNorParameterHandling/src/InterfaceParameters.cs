@@ -61,6 +61,7 @@ namespace PriviNor.ParameterHandling
         unsafe private void InterfaceParameters_Destruct()
         {
             PriviNor.ParameterHandling.NativeMethods.InterfaceParameters_Del(m_data);
+            m_data = null;
         }
 
         /// <summary>

@@ -140,6 +140,7 @@ namespace PriviNor.ParameterHandling
         unsafe private void VCIParameter_Destruct()
         {
             PriviNor.ParameterHandling.NativeMethods.VCIParameter_Del(m_data);
+            m_data = null;
         }
 
 
@@ -381,6 +382,7 @@ namespace PriviNor.ParameterHandling
         unsafe private void ParameterHandling_destruct()
         {
             PriviNor.ParameterHandling.NativeMethods.ParameterHandling_Del(m_data);
+            m_data = null;
         }
         
 

@@ -46,6 +46,7 @@ namespace PriviNor.ParameterHandling
         unsafe private void VCIParameterVisibilty_destruct()
         {
             PriviNor.ParameterHandling.NativeMethods.VCIParameterVisibility_Del(m_data);
+            m_data = null;
         }
         
         

@@ -55,6 +55,7 @@ namespace PriviNor.ParameterHandling.MitarixPara
         unsafe private void MitarixParaNode_destruct()
         {
             PriviNor.ParameterHandling.NativeMethods.MitarixParaNode_Del(m_data);
+            m_data = null;
         }
 
         /// <summary>  
