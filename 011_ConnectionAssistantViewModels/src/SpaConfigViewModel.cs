@@ -130,23 +130,11 @@ namespace ConnectionAssistant.ViewModels
                     _device.SpaInstanceCreation.Clear();
                     foreach (var element in CreateFromSpaFileElements)
                     {
-                        if (String.IsNullOrEmpty(element.File))
-                        {
-                            FileMissingMessageVisible = true;
-                            return;
-                        }
-
                         _device.SpaInstanceCreation.Add(element);
                     }
 
                     foreach (var element in ApplySpaFileElements)
                     {
-                        if (String.IsNullOrEmpty(element.File))
-                        {
-                            FileMissingMessageVisible = true;
-                            return;
-                        }
-
                         _device.SpaInstanceCreation.Add(element);
                     }
 
