@@ -70,7 +70,7 @@ namespace ConnectionAssistant
             // an exception of another thread is handed over.
             if (!Dispatcher.CheckAccess())
             {
-                Dispatcher.Invoke((Action)(() => CurrentDomainOnUnhandledException(sender, unhandledExceptionEventArgs)));
+                Dispatcher.Invoke(() => CurrentDomainOnUnhandledException(sender, unhandledExceptionEventArgs));
                 return;
             }
             var window = new UnhandledExceptionWindow
@@ -158,12 +158,12 @@ namespace ConnectionAssistant
         {
             // Marshalled to the UI thread because scanning state and Shutdown must be touched
             // there; Invoke blocks the caller until this completes.
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
             {
                 mainViewModel.StopScan();
                 mainViewModel.ShowErrorList = false;
                 this.Shutdown();
-            }));
+            });
         }
 
         /// <summary>

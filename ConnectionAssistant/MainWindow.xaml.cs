@@ -128,11 +128,11 @@ namespace ConnectionAssistant
 			// is.
 			if ((bool) dependencyPropertyChangedEventArgs.NewValue)
 			{
-				((dependencyObject as MainWindow).NothingFoundWindow).Show();
+				(dependencyObject as MainWindow).NothingFoundWindow.Show();
 			}
 			else
 			{
-				((dependencyObject as MainWindow).NothingFoundWindow).Hide();
+				(dependencyObject as MainWindow).NothingFoundWindow.Hide();
 				(dependencyObject as MainWindow).Show();
 			}
 		}

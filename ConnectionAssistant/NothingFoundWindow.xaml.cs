@@ -42,7 +42,7 @@ namespace ConnectionAssistant
 
         //------------------------------------------------------------------------------------------
         // Event handler
-        private void button1_Click(object sender, RoutedEventArgs e)
+        private void closeButton_Click(object sender, RoutedEventArgs e)
         {
             // Marks the click handled so no parent element also reacts, then closes every window
             // through the App, not just this one.

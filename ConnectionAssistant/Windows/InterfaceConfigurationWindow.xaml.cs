@@ -17,8 +17,7 @@ namespace ConnectionAssistant.Windows
         {
             get
             {
-                var viewModel = (DataContext as InterfaceConfigurationViewModel).MainViewModel;
-                return viewModel;
+                return (DataContext as InterfaceConfigurationViewModel).MainViewModel;
             }
         }
 

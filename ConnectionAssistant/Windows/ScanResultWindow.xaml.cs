@@ -34,7 +34,7 @@ namespace ConnectionAssistant.Windows
 
         private void warningImage_MouseEnter(object sender, MouseEventArgs e)
         {
-            var vm = (DataContext as ScanResultViewModel);
+            var vm = DataContext as ScanResultViewModel;
             vm.OnShowErrorList(new EventArgs());
         }
 
@@ -60,7 +60,7 @@ namespace ConnectionAssistant.Windows
                 }
             }
 
-            var vm = (DataContext as ScanResultViewModel);
+            var vm = DataContext as ScanResultViewModel;
             
             // Items are split by IsAvailable so each group is sorted on its own. Online items are
             // appended first and offline items after them.

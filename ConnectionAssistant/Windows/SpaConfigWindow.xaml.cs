@@ -20,13 +20,13 @@ namespace ConnectionAssistant.Windows
             // longer close this window and does not keep it referenced.
             if (e.OldValue is SpaConfigViewModel)
             {
-                var oldVm = (e.OldValue as SpaConfigViewModel);
+                var oldVm = e.OldValue as SpaConfigViewModel;
                 oldVm.CloseSpaConfig -= CloseSpaConfig;
             }
 
             if (e.NewValue is SpaConfigViewModel)
             {
-                var vm = (e.NewValue as SpaConfigViewModel);
+                var vm = e.NewValue as SpaConfigViewModel;
                 vm.CloseSpaConfig += CloseSpaConfig;
             }
         }
