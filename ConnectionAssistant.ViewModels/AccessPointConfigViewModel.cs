@@ -38,7 +38,7 @@ namespace ConnectionAssistant.ViewModels
         /// {2} the channel. Any literal curly brace added here must be doubled, or string.Format
         /// will throw. The file has to use "\n" line ends only, as its own header says.
         /// </summary>
-        private string _hostAppCfgFormat =
+        private string _hostapdCfgFormat =
             "\n" +
             "#\n" +
             "# FILE MAY NOT CONTAIN ANY \r !!!\n" +
@@ -386,7 +386,7 @@ namespace ConnectionAssistant.ViewModels
                     // _moreParameters. Changing the order of those Add calls changes which value
                     // this check reads. Only the minimum length is checked here. A passphrase of 7
                     // characters shows the warning and nothing is written.
-                    if (_moreParameters[1].Values[0].Value.Length < (int)PASSWORD_MIN_LENGTH)
+                    if (_moreParameters[1].Values[0].Value.Length < PASSWORD_MIN_LENGTH)
                     {
                         ShowPasswordWarning = true;
                         // One-shot timer that hides the warning 10 seconds (10000 ms) later and
@@ -412,7 +412,7 @@ namespace ConnectionAssistant.ViewModels
                     {
                         // The network name, passphrase and channel go into the settings file only.
                         // They are not in _parametersToWrite.
-                        string toLoad = string.Format(_hostAppCfgFormat, _ssidParam.Values[0].Value, _passphraseParam.Values[0].Value, _channelParam.Values[0].Value);
+                        string toLoad = string.Format(_hostapdCfgFormat, _ssidParam.Values[0].Value, _passphraseParam.Values[0].Value, _channelParam.Values[0].Value);
                         // Keeps the line end added by WriteLine as "\n" rather than "\r\n", so the
                         // written file never contains '\r'.
                         writer.NewLine = "\n";
