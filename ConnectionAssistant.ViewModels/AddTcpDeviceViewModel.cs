@@ -28,9 +28,9 @@ namespace ConnectionAssistant.ViewModels
         /// </summary>
         private int _runningSeconds;
 
-        private EventHandler closeWindow;
+        public event EventHandler CloseWindow;
 
-        private EventHandler startManualIPScan;
+        public event EventHandler StartManualIPScan;
 
         private string _hostName;
 
@@ -45,63 +45,6 @@ namespace ConnectionAssistant.ViewModels
         private uint _serialNumber;
 
         private bool _searching;
-
-        public event EventHandler CloseWindow
-        {
-            add
-            {
-                // Lock-free add: retries until no other thread replaced the delegate between the
-                // read and the CompareExchange.
-                EventHandler originalHandler;
-                EventHandler handler = this.closeWindow;
-                do
-                {
-                    originalHandler = handler;
-                    EventHandler newHandler = (EventHandler)Delegate.Combine(originalHandler, value);
-                    handler = Interlocked.CompareExchange(ref this.closeWindow, newHandler, originalHandler);
-                } while (handler != originalHandler);
-            }
-
-            remove
-            {
-                // Same lock-free retry loop as the add accessor, removing the handler instead.
-                EventHandler originalHandler;
-                EventHandler handler = this.closeWindow;
-                do
-                {
-                    originalHandler = handler;
-                    EventHandler newHandler = (EventHandler)Delegate.Remove(originalHandler, value);
-                    handler = Interlocked.CompareExchange(ref this.closeWindow, newHandler, originalHandler);
-                } while (handler != originalHandler);
-            }
-        }
-
-        public event EventHandler StartManualIPScan
-        {
-            add
-            {
-                EventHandler originalHandler;
-                EventHandler handler = this.startManualIPScan;
-                do
-                {
-                    originalHandler = handler;
-                    EventHandler newHandler = (EventHandler)Delegate.Combine(originalHandler, value);
-                    handler = Interlocked.CompareExchange(ref this.startManualIPScan, newHandler, originalHandler);
-                } while (handler != originalHandler);
-            }
-
-            remove
-            {
-                EventHandler originalHandler;
-                EventHandler handler = this.startManualIPScan;
-                do
-                {
-                    originalHandler = handler;
-                    EventHandler newHandler = (EventHandler)Delegate.Remove(originalHandler, value);
-                    handler = Interlocked.CompareExchange(ref this.startManualIPScan, newHandler, originalHandler);
-                } while (handler != originalHandler);
-            }
-        }
 
         #region properties
 
@@ -298,9 +241,9 @@ namespace ConnectionAssistant.ViewModels
             this.DeviceInfos.CollectionChanged += this.DeviceAdded;
 
             this.InterfaceCommunication.AddManualIp(this.IpAddress);
-            if (this.startManualIPScan != null)
+            if (this.StartManualIPScan != null)
             {
-                this.startManualIPScan(this, new EventArgs());
+                this.StartManualIPScan(this, new EventArgs());
             }
 
             this._runningSeconds = 0;
@@ -529,7 +472,7 @@ namespace ConnectionAssistant.ViewModels
         {
             // Copied to a local so a concurrent unsubscribe cannot null it between the check and
             // the call.
-            EventHandler handler = this.closeWindow;
+            EventHandler handler = this.CloseWindow;
 
             if (handler != null)
             {
