@@ -115,10 +115,10 @@ namespace ConnectionAssistant.ApplicationConfigViewModels
     {
       // This relative path resolves against the process working directory, so the shipped file is
       // found only when the program is started from the folder that holds it.
-      string pathOfCurrentExecutable = "ApplicationConfiguration.xml";
-      if (System.IO.File.Exists(pathOfCurrentExecutable))
+      string applicationConfigurationPath = "ApplicationConfiguration.xml";
+      if (System.IO.File.Exists(applicationConfigurationPath))
       {
-        ApplicationConfigurationXML = LoadXmlSafely(pathOfCurrentExecutable);
+        ApplicationConfigurationXML = LoadXmlSafely(applicationConfigurationPath);
         LoadApplicationConfiguration(ApplicationConfigurationXML, false);
       }
     }
@@ -127,11 +127,11 @@ namespace ConnectionAssistant.ApplicationConfigViewModels
     {
       // The user file keeps the same name as the shipped one, and its applications are added after
       // the shipped ones, so the list can hold two entries with the same IdName.
-      string pathOfCurrentExecutable = ConfigImporter.GetConfigDirectoryPath(ConfigLocation.Local) + "\\ApplicationConfiguration.xml";
+      string applicationConfigurationPath = ConfigImporter.GetConfigDirectoryPath(ConfigLocation.Local) + "\\ApplicationConfiguration.xml";
 
-      if (System.IO.File.Exists(pathOfCurrentExecutable))
+      if (System.IO.File.Exists(applicationConfigurationPath))
       {
-        UserDefinedApplicationConfigurationXML = LoadXmlSafely(pathOfCurrentExecutable);
+        UserDefinedApplicationConfigurationXML = LoadXmlSafely(applicationConfigurationPath);
         LoadApplicationConfiguration(UserDefinedApplicationConfigurationXML, true);
       }
     }

@@ -377,10 +377,8 @@ namespace ConnectionAssistant.ApplicationConfigViewModels
             }
             else
             {
-              var configImporter = ConfigImporter;
-              
               //Get the global application settings and check if they has values
-              var apps = configImporter.GetGlobalApplicationSettings();
+              var apps = ConfigImporter.GetGlobalApplicationSettings();
               Dictionary<string, string> appSettings;
               // Existing global values for this application are kept and overwritten key by key,
               // the same way as for a device.
@@ -393,7 +391,7 @@ namespace ConnectionAssistant.ApplicationConfigViewModels
               if (appSettings.Any())
               {
                 apps[SelectedApplication.IdName] = appSettings;
-                configImporter.SetGlobalApplicationSettings(apps);
+                ConfigImporter.SetGlobalApplicationSettings(apps);
               }
             }
 
