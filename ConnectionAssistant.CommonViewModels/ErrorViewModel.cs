@@ -269,8 +269,8 @@ namespace ConnectionAssistant.CommonViewModels
                     }
                     // First throws if a message has no ID element, and Convert.ToInt32 throws on a
                     // non-numeric ID, which aborts the whole load.
-                    XElement number1 = node.Descendants("ID").First(subNode => true);
-                    int messageId = Convert.ToInt32(number1.Value);
+                    XElement idElement = node.Descendants("ID").First(subNode => true);
+                    int messageId = Convert.ToInt32(idElement.Value);
                     // On duplicate IDs the first entry wins, and later ones are ignored.
                     if (_errorMessages.ContainsKey(messageId) == false)
                     {

@@ -270,9 +270,7 @@ namespace ConnectionAssistant.CommonViewModels
             // So two spellings of the same number in different formats count as a change.
             get
             {
-                string temp = this.valueToString();
-                bool changed = temp != _originalValue;
-                return changed;
+                return this.valueToString() != _originalValue;
             }
         }
 
@@ -397,7 +395,7 @@ namespace ConnectionAssistant.CommonViewModels
                         array[index + counter] = (byte)x;
                         counter++;
                     }
-                    array[index + counter] = (byte)0;
+                    array[index + counter] = 0;
                     return counter + 1;
                 case ValueTypes.Block:
                     {
@@ -1286,8 +1284,7 @@ namespace ConnectionAssistant.CommonViewModels
         {
             get
             {
-                string temp = _value;
-                if (String.IsNullOrEmpty(temp))
+                if (String.IsNullOrEmpty(_value))
                 {
                     return base.TypedValue;
                 }

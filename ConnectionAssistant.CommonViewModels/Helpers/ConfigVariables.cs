@@ -213,10 +213,10 @@ namespace ConnectionAssistant.CommonViewModels.Helpers
 
                 // Jeder muss die Datei löschen dürfen. Das bezieht sich hier hauptsächlich
                 // auf eine ev. vorhandene, obsolete Datei im ProgramData-Verzeichnis.
-                var secId2 = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+                var everyoneSid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
                 // Grants the Delete right to the Everyone group, so another user can later remove
                 // this file.
-                var ruleForOthers = new FileSystemAccessRule(secId2, FileSystemRights.Delete, AccessControlType.Allow);
+                var ruleForOthers = new FileSystemAccessRule(everyoneSid, FileSystemRights.Delete, AccessControlType.Allow);
                 var fsec = File.GetAccessControl(ConfigPath);
                 fsec.AddAccessRule(ruleForOthers);
                 File.SetAccessControl(ConfigPath, fsec);
@@ -243,7 +243,7 @@ namespace ConnectionAssistant.CommonViewModels.Helpers
         /// <returns>Die serialisierten Informationen.</returns>
         private XElement XmlSerialize()
         {
-            XElement element = new XElement(RootElementName,
+            return new XElement(RootElementName,
                                     new XElement("ShowCompactView", ShowCompactView),
                                     new XElement("SplashWaitTime", SplashWaitTime),
                                     new XElement("ExpertMode", ExpertMode),
@@ -264,7 +264,6 @@ namespace ConnectionAssistant.CommonViewModels.Helpers
                                     new XElement("WindowHeight", WindowHeight),
                                     new XElement("Language", Language)
                                     );
-            return element;
         }
 
         /// <summary>

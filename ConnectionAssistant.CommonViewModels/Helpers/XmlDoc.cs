@@ -101,16 +101,9 @@ namespace ConnectionAssistant.CommonViewModels.Helpers
             if (!string.IsNullOrEmpty(directoryName)
                 && !Directory.Exists(directoryName))
             {
-                try
-                {
-                    Directory.CreateDirectory(directoryName);
-                }
-                catch (Exception)
-                {
-                    // If the directory cannot be created, nothing is written and the caller learns
-                    // of it.
-                    throw;
-                }
+                // If the directory cannot be created, nothing is written and the caller learns of
+                // it.
+                Directory.CreateDirectory(directoryName);
             }
             // Encoding is set to a new UTF8Encoding(), which writes no byte-order mark.
             XmlWriter wr = XmlWriter.Create(fullPath, settings);
