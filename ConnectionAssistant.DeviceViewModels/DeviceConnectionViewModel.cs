@@ -70,7 +70,7 @@ namespace ConnectionAssistant.DeviceViewModels
 
       public bool IsSelected
       {
-         get { return (Connection.IsSelected); }
+         get { return Connection.IsSelected; }
          set
          {
             Connection.IsSelected = value;

@@ -76,12 +76,12 @@ namespace ConnectionAssistant.DeviceViewModels
             Dispatcher = dispatcher;
             // The collections are created on the dispatcher thread because they are bound to the
             // view, and the constructor may run on another thread.
-            Dispatcher.Invoke((Action)(() =>
+            Dispatcher.Invoke(() =>
             {
                 Parameters = new ObservableCollection<ParameterViewModel>();
                 UsedApplications = new ObservableCollection<ApplicationViewModel>();
                 DeviceConnectionInfos = new ObservableCollection<DeviceConnectionViewModel>();
-            }));
+            });
             this.InterfaceCommunication = interfaceCommunication;
             this.ConfigImporter = configImporter;
             this.ConfigVariables = configVariables;
@@ -109,7 +109,7 @@ namespace ConnectionAssistant.DeviceViewModels
         /// </summary>
         private void InitializeConnections()
         {
-            Dispatcher.Invoke((Action)(() =>
+            Dispatcher.Invoke(() =>
             {
                 DeviceConnectionInfos.Clear();
                 foreach (var item in Device.Connections)
@@ -130,7 +130,7 @@ namespace ConnectionAssistant.DeviceViewModels
                     SelectedDeviceConnectionInfo = DeviceConnectionInfos[0];
                     SelectedDeviceTCPAddress = DeviceConnectionInfos[0].TCPAddress;
                 }
-            }));
+            });
 
         }
 
@@ -708,10 +708,10 @@ namespace ConnectionAssistant.DeviceViewModels
 
             // The dialog is shown on the dispatcher thread; an empty string is returned when the
             // user cancels.
-            Dispatcher.Invoke((System.Action)(() => {
+            Dispatcher.Invoke(() => {
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     res = dlg.FileName;
-            }));
+            });
 
             return res;
         }

@@ -25,7 +25,7 @@ namespace ConnectionAssistant.DeviceViewModels
                 if (comparator(element, collection[i])  < 0)
                 {
                     // Skipping named entries keeps the unnamed block after every named device.
-                    if ( string.IsNullOrEmpty( ( (object)collection[i] as DeviceViewModel ).Name ) )
+                    if ( string.IsNullOrEmpty( ( collection[i] as DeviceViewModel ).Name ) )
                     {
                         collection.Insert(i, element);
                         inserted = true;
