@@ -49,7 +49,7 @@ namespace ConnectionAssistant.LanguageSupports
 
                     // Add throws if the same translation name appears twice for one language, so a
                     // duplicate in the file stops loading.
-                    _languages[key].Add(trans, lang.Value.ToString());
+                    _languages[key].Add(trans, lang.Value);
                 }
             }
         }
