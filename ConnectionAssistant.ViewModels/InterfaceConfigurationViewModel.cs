@@ -175,7 +175,7 @@ namespace ConnectionAssistant.ViewModels
                     DeviceViewModel device = CurrentInterface;
                     Progress = 0;
                     OnShowProgressBar(EventArgs.Empty);
-                    device.FlashFirmware().ContinueWith((Task<bool> flash) => Dispatcher.Invoke((Action)delegate
+                    device.FlashFirmware().ContinueWith((Task<bool> flash) => Dispatcher.Invoke(delegate
                     {
                         if (flash.Result)
                         {

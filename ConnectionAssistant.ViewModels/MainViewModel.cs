@@ -409,7 +409,7 @@ namespace ConnectionAssistant.ViewModels
                                     // and the window switched before the command returns; the
                                     // parameter collections are bound to the UI and must be
                                     // changed on the dispatcher thread.
-                                    Dispatcher.Invoke((Action) delegate
+                                    Dispatcher.Invoke(delegate
                                      {
                                          Console.Write("Config interface\n");
                                          // Parameters from an earlier configuration session are
@@ -577,23 +577,23 @@ namespace ConnectionAssistant.ViewModels
         
         public void LoadELDAVANConfig()
         {
-            string newSelectItemdPath = ConfigImporter.GetConfigPath(ConfigLocation.Application);
+            string configPath = ConfigImporter.GetConfigPath(ConfigLocation.Application);
 
-            ConfigImporter.LoadConfigAsync(ConfigLocation.Application, newSelectItemdPath);
+            ConfigImporter.LoadConfigAsync(ConfigLocation.Application, configPath);
         }
 
         public void LoadLocalConfig()
         {
-            string newSelectItemdPath = ConfigImporter.GetConfigPath(ConfigLocation.Local);
+            string configPath = ConfigImporter.GetConfigPath(ConfigLocation.Local);
 
-            ConfigImporter.LoadConfigAsync(ConfigLocation.Local, newSelectItemdPath);
+            ConfigImporter.LoadConfigAsync(ConfigLocation.Local, configPath);
         }
 
         public void SaveELDAVANConfig()
         {
-            string newSelectItemdPath = ConfigImporter.GetConfigPath(ConfigLocation.Application);
+            string configPath = ConfigImporter.GetConfigPath(ConfigLocation.Application);
 
-            ConfigImporter.SaveConfigToAsync(ConfigLocation.Application, newSelectItemdPath);
+            ConfigImporter.SaveConfigToAsync(ConfigLocation.Application, configPath);
         }
 
         public void AddError(int i, string str)
@@ -720,7 +720,7 @@ namespace ConnectionAssistant.ViewModels
             // taken the value.
             InterfaceCommunication.SetProgressDelegate(delegate(double d, string str)
             {
-                Dispatcher.Invoke((Action) delegate
+                Dispatcher.Invoke(delegate
                 {
                     InterfaceConfigurationViewModel.Progress = d;
                     WorkingMessage = str;
@@ -892,10 +892,10 @@ namespace ConnectionAssistant.ViewModels
         {
             // Both partitions are taken before the collection is cleared, because Clear would
             // otherwise lose the items.
-            List<DeviceViewModel> availableDevices = DeviceInfos.Where(item => item.IsAvailable).ToList<DeviceViewModel>();
-            List<DeviceViewModel> unavailableDevices = DeviceInfos.Where(item => item.IsAvailable == false).ToList<DeviceViewModel>();
+            List<DeviceViewModel> availableDevices = DeviceInfos.Where(item => item.IsAvailable).ToList();
+            List<DeviceViewModel> unavailableDevices = DeviceInfos.Where(item => item.IsAvailable == false).ToList();
 
-            Dispatcher.Invoke((Action)delegate
+            Dispatcher.Invoke(delegate
             {
 
                 DeviceInfos.Clear();
@@ -927,7 +927,7 @@ namespace ConnectionAssistant.ViewModels
         public void TryToSaveChanges()
         {
             // A copy is iterated because sortDevices and saving may change DeviceInfos.
-            List<DeviceViewModel> devices = DeviceInfos.ToList<DeviceViewModel>();
+            List<DeviceViewModel> devices = DeviceInfos.ToList();
             foreach (DeviceViewModel device in devices)
             {
                 if(device.DeviceChanged)

@@ -235,7 +235,7 @@ namespace ConnectionAssistant.ViewModels
         /// </summary>
         private void InterfaceCommunication_DevicesUpdated(object sender, DevicesUpdatedEventArgs e)
         {
-            Dispatcher.Invoke((Action)delegate
+            Dispatcher.Invoke(delegate
             {
                 foreach (IDevice device in e.NewDevices)
                 {
