@@ -66,18 +66,18 @@ namespace ConnectionAssistant.WLANConfigViewModels
             // each parameter only once, because each parameter is tested once.
             var filteredParameters = (from p in this.Parameters
                                       where ((p.MitarixPara_Id == 1300020) ||
-                                           (p.MitarixPara_Id == 1300300) ||
+                                           (p.MitarixPara_Id == (uint)TmcGeoCom.RpcPar.DEV_RF_WLAN_ACCESSPOINT_SSID) ||
                                            (p.MitarixPara_Id == 1300390) ||
                                            (p.MitarixPara_Id == 1300090) ||
                                            (p.MitarixPara_Id == 1300040) ||
-                                           (p.MitarixPara_Id == 1300000) ||
-                                           (p.MitarixPara_Id == 1300160) ||
-                                           (p.MitarixPara_Id == 1300074) ||
-                                           (p.MitarixPara_Id == 1300070) ||
-                                           (p.MitarixPara_Id == 1300050) ||
-                                           (p.MitarixPara_Id == 1300050) ||
-                                           (p.MitarixPara_Id == 1300310) ||
-                                           (p.MitarixPara_Id == 1300320) ||
+                                           (p.MitarixPara_Id == (uint)TmcGeoCom.RpcPar.DEV_RF_WLAN_CLIENT_SSID) ||
+                                           (p.MitarixPara_Id == (uint)TmcGeoCom.RpcPar.RF_WLAN_INTENNA_AUTO) ||
+                                           (p.MitarixPara_Id == (uint)TmcGeoCom.RpcPar.DEV_RF_WLAN_MODULE_IP_SUBNET_MASK) ||
+                                           (p.MitarixPara_Id == (uint)TmcGeoCom.RpcPar.DEV_RF_WLAN_MODULE_IP_ADDRESS) ||
+                                           (p.MitarixPara_Id == (uint)TmcGeoCom.RpcPar.DEV_RF_WLAN_ADDRESSING_AUTO) ||
+                                           (p.MitarixPara_Id == (uint)TmcGeoCom.RpcPar.DEV_RF_WLAN_ADDRESSING_AUTO) ||
+                                           (p.MitarixPara_Id == (uint)TmcGeoCom.RpcPar.DEV_RF_WLAN_ACCESSPOINT_CHANNEL) ||
+                                           (p.MitarixPara_Id == (uint)TmcGeoCom.RpcPar.DEV_RF_WLAN_ACCESSPOINT_WSEC_AUTH_OPEN) ||
                                            (p.MitarixPara_Id == 1300330) ||
                                            (p.MitarixPara_Id == 1300331) ||
                                            (p.MitarixPara_Id == 1300332) ||
