@@ -10,7 +10,7 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// A zero count returns null without allocating. A failed allocation calls dak and returns null.
+  /// A zero count returns null without allocating. A failed allocation calls ReportBadAlloc and returns null.
   /// </summary>
   internal static unsafe byte* AllocateBytes(uint _Count, byte* hint)
   {
@@ -20,7 +20,7 @@ internal partial class Module1
       buffer = @new(_Count);
       if (buffer == null)
       {
-        dak();
+        ReportBadAlloc();
         return null;
       }
     }
@@ -133,14 +133,14 @@ internal partial class Module1
     return (byte*)memmove((void*)_Dest, (void*)_First, count) + count;
   }
 
-  internal static unsafe void ReleaseSharedPointer(boost.ko* pointer)
+  internal static unsafe void ReleaseSharedPointer(boost.shared_ptr_IConnectionObserverWaiter* pointer)
   {
     // The second 32-bit word holds the counter block; a zero there means an empty pointer with
     // nothing to release.
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -149,7 +149,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -158,7 +158,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -167,7 +167,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -176,7 +176,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -185,7 +185,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -194,7 +194,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -203,7 +203,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -212,7 +212,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -221,7 +221,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -240,7 +240,7 @@ internal partial class Module1
     return reference;
   }
 
-  internal static unsafe eldavan_1_2_58_0.connectionHandling.ConnectionObserver* GetRawPointer(boost.kq* pointer)
+  internal static unsafe eldavan_1_2_58_0.connectionHandling.ConnectionObserver* GetRawPointer(boost.shared_ptr_ConnectionObserver* pointer)
   {
     return *(eldavan_1_2_58_0.connectionHandling.ConnectionObserver**)pointer;
   }
@@ -248,7 +248,7 @@ internal partial class Module1
   /// <summary>
   /// A normal (strong) handle keeps the observer alive until DestroyObserverRoot frees it.
   /// </summary>
-  internal static unsafe oy* CreateObserverRoot(oy* root, PriviNor.ConnectionHandling.ConnectionObserver t)
+  internal static unsafe gcroot_ConnectionObserver* CreateObserverRoot(gcroot_ConnectionObserver* root, PriviNor.ConnectionHandling.ConnectionObserver t)
   {
     IntPtr handle = (IntPtr)GCHandle.Alloc(t);
     *(void**)root = handle.ToPointer();
@@ -258,7 +258,7 @@ internal partial class Module1
   /// <summary>
   /// Makes a separate strong handle to the same target, so each root is freed on its own.
   /// </summary>
-  internal static unsafe oy* CreateObserverRoot(oy* root, oy* r)
+  internal static unsafe gcroot_ConnectionObserver* CreateObserverRoot(gcroot_ConnectionObserver* root, gcroot_ConnectionObserver* r)
   {
     GCHandle source = GCHandle.FromIntPtr(new IntPtr(*(void**)r));
     IntPtr handle = (IntPtr)GCHandle.Alloc(source.Target);
@@ -268,7 +268,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void DestroyObserverRoot(oy* root)
+  internal static unsafe void DestroyObserverRoot(gcroot_ConnectionObserver* root)
   {
     // Frees the handle and clears the slot; calling this again on the cleared slot would rebuild a
     // handle from a null pointer.
@@ -278,7 +278,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe PriviNor.ConnectionHandling.ConnectionObserver GetObserverFromRoot(oy* root)
+  internal static unsafe PriviNor.ConnectionHandling.ConnectionObserver GetObserverFromRoot(gcroot_ConnectionObserver* root)
   {
     GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)root));
     return (PriviNor.ConnectionHandling.ConnectionObserver)handle.Target;
@@ -287,41 +287,41 @@ internal partial class Module1
   /// <summary>
   /// Both words zero make an empty shared pointer with no object and no counter block.
   /// </summary>
-  internal static unsafe boost.ko* InitSharedPointer(boost.ko* pointer)
+  internal static unsafe boost.shared_ptr_IConnectionObserverWaiter* InitSharedPointer(boost.shared_ptr_IConnectionObserverWaiter* pointer)
   {
     ((int*)pointer)[0] = 0;
     ((int*)pointer)[1] = 0;
     return pointer;
   }
 
-  internal static unsafe eldavan_1_2_58_0.connectionHandling.IConnectionObserverWaiter* GetRawPointer(boost.ko* pointer)
+  internal static unsafe eldavan_1_2_58_0.connectionHandling.IConnectionObserverWaiter* GetRawPointer(boost.shared_ptr_IConnectionObserverWaiter* pointer)
   {
     return *(eldavan_1_2_58_0.connectionHandling.IConnectionObserverWaiter**)pointer;
   }
 
   internal static unsafe void DestroySafeBool(pl* value)
   {
-    daj((Safe_Bool_Base*)value);
+    DestroySafeBoolBase((Safe_Bool_Base*)value);
   }
 
   internal static unsafe pl* InitSafeBool(pl* value)
   {
-    daw((Safe_Bool_Base*)value);
+    InitSafeBoolBase((Safe_Bool_Base*)value);
     return value;
   }
 
-  internal static unsafe boost.kq* InitSharedPointer(boost.kq* pointer)
+  internal static unsafe boost.shared_ptr_ConnectionObserver* InitSharedPointer(boost.shared_ptr_ConnectionObserver* pointer)
   {
     ((int*)pointer)[0] = 0;
     ((int*)pointer)[1] = 0;
     return pointer;
   }
 
-  internal static unsafe void IgnoreOwner(boost.an*** owner)
+  internal static unsafe void IgnoreOwner(boost.shared_ptr_AutoConnection*** owner)
   {
   }
 
-  internal static unsafe void IgnoreOwner(boost.ko*** owner)
+  internal static unsafe void IgnoreOwner(boost.shared_ptr_IConnectionObserverWaiter*** owner)
   {
   }
 
@@ -329,7 +329,7 @@ internal partial class Module1
   /// Swaps both words: the raw object pointer first, then the counter block. Both must move
   /// together or each pointer would hold the other's count.
   /// </summary>
-  internal static unsafe void SwapSharedPointers(boost.ko* pointer, boost.ko* other)
+  internal static unsafe void SwapSharedPointers(boost.shared_ptr_IConnectionObserverWaiter* pointer, boost.shared_ptr_IConnectionObserverWaiter* other)
   {
     eldavan_1_2_58_0.connectionHandling.IConnectionObserverWaiter* target = *(eldavan_1_2_58_0.connectionHandling.IConnectionObserverWaiter**)pointer;
     *(eldavan_1_2_58_0.connectionHandling.IConnectionObserverWaiter**)pointer = *(eldavan_1_2_58_0.connectionHandling.IConnectionObserverWaiter**)other;
@@ -366,11 +366,11 @@ internal partial class Module1
   /// <summary>
   /// Hooks up shared-from-this only when the object provides a base for it; pe is null otherwise.
   /// </summary>
-  internal static unsafe void EnableSharedFromThis(boost.kq* ppx, PriviNor.ConnectionHandling.InternalConnectionObserverHandler* py, boost.nz* pe)
+  internal static unsafe void EnableSharedFromThis(boost.shared_ptr_ConnectionObserver* ppx, PriviNor.ConnectionHandling.InternalConnectionObserverHandler* py, boost.nz* pe)
   {
     if (pe != null)
     {
-      cby(pe, ppx, py);
+      InternalAcceptOwner(pe, ppx, py);
     }
   }
 
@@ -384,12 +384,12 @@ internal partial class Module1
     return null;
   }
 
-  internal static unsafe void ReleaseSharedPointer(boost.qh* pointer)
+  internal static unsafe void ReleaseSharedPointer(boost.shared_ptr_ConnectionObserverDoubleBuffered* pointer)
   {
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -405,14 +405,14 @@ internal partial class Module1
     return reference;
   }
 
-  internal static unsafe qj* CreateObserverRoot(qj* root, PriviNor.ConnectionHandling.ConnectionObserverDoubleBuffered t)
+  internal static unsafe gcroot_ConnectionObserverDoubleBuffered* CreateObserverRoot(gcroot_ConnectionObserverDoubleBuffered* root, PriviNor.ConnectionHandling.ConnectionObserverDoubleBuffered t)
   {
     IntPtr handle = (IntPtr)GCHandle.Alloc(t);
     *(void**)root = handle.ToPointer();
     return root;
   }
 
-  internal static unsafe qj* CreateObserverRoot(qj* root, qj* r)
+  internal static unsafe gcroot_ConnectionObserverDoubleBuffered* CreateObserverRoot(gcroot_ConnectionObserverDoubleBuffered* root, gcroot_ConnectionObserverDoubleBuffered* r)
   {
     GCHandle source = GCHandle.FromIntPtr(new IntPtr(*(void**)r));
     IntPtr handle = (IntPtr)GCHandle.Alloc(source.Target);
@@ -422,7 +422,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void DestroyObserverRoot(qj* root)
+  internal static unsafe void DestroyObserverRoot(gcroot_ConnectionObserverDoubleBuffered* root)
   {
     GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)root));
     handle.Free();
@@ -430,20 +430,20 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe PriviNor.ConnectionHandling.ConnectionObserverDoubleBuffered GetObserverFromRoot(qj* root)
+  internal static unsafe PriviNor.ConnectionHandling.ConnectionObserverDoubleBuffered GetObserverFromRoot(gcroot_ConnectionObserverDoubleBuffered* root)
   {
     GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)root));
     return (PriviNor.ConnectionHandling.ConnectionObserverDoubleBuffered)handle.Target;
   }
 
-  internal static unsafe boost.qh* InitSharedPointer(boost.qh* pointer)
+  internal static unsafe boost.shared_ptr_ConnectionObserverDoubleBuffered* InitSharedPointer(boost.shared_ptr_ConnectionObserverDoubleBuffered* pointer)
   {
     ((int*)pointer)[0] = 0;
     ((int*)pointer)[1] = 0;
     return pointer;
   }
 
-  internal static unsafe void SwapSharedPointers(boost.qh* pointer, boost.qh* other)
+  internal static unsafe void SwapSharedPointers(boost.shared_ptr_ConnectionObserverDoubleBuffered* pointer, boost.shared_ptr_ConnectionObserverDoubleBuffered* other)
   {
     eldavan_1_2_58_0.connectionHandling.ConnectionObserverDoubleBuffered* target = *(eldavan_1_2_58_0.connectionHandling.ConnectionObserverDoubleBuffered**)pointer;
     *(eldavan_1_2_58_0.connectionHandling.ConnectionObserverDoubleBuffered**)pointer = *(eldavan_1_2_58_0.connectionHandling.ConnectionObserverDoubleBuffered**)other;
@@ -464,11 +464,11 @@ internal partial class Module1
     *_Right = temp;
   }
 
-  internal static unsafe void EnableSharedFromThis(boost.qh* ppx, eldavan_1_2_58_0.connectionHandling.ConnectionObserverDoubleBuffered* py, boost.nz* pe)
+  internal static unsafe void EnableSharedFromThis(boost.shared_ptr_ConnectionObserverDoubleBuffered* ppx, eldavan_1_2_58_0.connectionHandling.ConnectionObserverDoubleBuffered* py, boost.nz* pe)
   {
     if (pe != null)
     {
-      cds(pe, ppx, py);
+      InternalAcceptOwner(pe, ppx, py);
     }
   }
 
@@ -487,11 +487,11 @@ internal partial class Module1
     return null;
   }
 
-  internal static unsafe void EnableSharedFromThis(boost.qh* ppx, PriviNor.ConnectionHandling.InternalConnectionObserverDoubleBuffered* py, boost.nz* pe)
+  internal static unsafe void EnableSharedFromThis(boost.shared_ptr_ConnectionObserverDoubleBuffered* ppx, PriviNor.ConnectionHandling.InternalConnectionObserverDoubleBuffered* py, boost.nz* pe)
   {
     if (pe != null)
     {
-      cec(pe, ppx, py);
+      InternalAcceptOwner(pe, ppx, py);
     }
   }
 
@@ -523,13 +523,13 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe PriviNor.ConnectionHandling.Connection GetConnectionFromRoot(nv* root)
+  internal static unsafe PriviNor.ConnectionHandling.Connection GetConnectionFromRoot(gcroot_Connection* root)
   {
     GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)root));
     return (PriviNor.ConnectionHandling.Connection)handle.Target;
   }
 
-  internal static unsafe eldavan_1_2_58_0.connectionHandling.UDPServer* GetRawPointer(boost.rh* pointer)
+  internal static unsafe eldavan_1_2_58_0.connectionHandling.UDPServer* GetRawPointer(boost.shared_ptr_UDPServer* pointer)
   {
     return *(eldavan_1_2_58_0.connectionHandling.UDPServer**)pointer;
   }
@@ -547,16 +547,16 @@ internal partial class Module1
     TidyVector(vector);
   }
 
-  internal static unsafe void ReleaseSharedPointer(boost.rh* pointer)
+  internal static unsafe void ReleaseSharedPointer(boost.shared_ptr_UDPServer* pointer)
   {
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
-  internal static unsafe boost.rh* InitSharedPointer(boost.rh* pointer)
+  internal static unsafe boost.shared_ptr_UDPServer* InitSharedPointer(boost.shared_ptr_UDPServer* pointer)
   {
     ((int*)pointer)[0] = 0;
     ((int*)pointer)[1] = 0;
@@ -571,7 +571,7 @@ internal partial class Module1
   {
     if (*(void**)vector != null)
     {
-      dav((std._Container_base0*)vector);
+      OrphanAll((std._Container_base0*)vector);
       delete(*(void**)vector);
       ((int*)vector)[0] = 0;
       ((int*)vector)[1] = 0;
@@ -595,7 +595,7 @@ internal partial class Module1
     return vector;
   }
 
-  internal static unsafe void SwapSharedPointers(boost.rh* pointer, boost.rh* other)
+  internal static unsafe void SwapSharedPointers(boost.shared_ptr_UDPServer* pointer, boost.shared_ptr_UDPServer* other)
   {
     eldavan_1_2_58_0.connectionHandling.UDPServer* target = *(eldavan_1_2_58_0.connectionHandling.UDPServer**)pointer;
     *(eldavan_1_2_58_0.connectionHandling.UDPServer**)pointer = *(eldavan_1_2_58_0.connectionHandling.UDPServer**)other;
@@ -617,26 +617,26 @@ internal partial class Module1
     return _Arg;
   }
 
-  internal static unsafe void EnableSharedFromThis(boost.rh* ppx, eldavan_1_2_58_0.connectionHandling.UDPServer* py, boost.rj* pe)
+  internal static unsafe void EnableSharedFromThis(boost.shared_ptr_UDPServer* ppx, eldavan_1_2_58_0.connectionHandling.UDPServer* py, boost.enable_shared_from_this_UDPServer* pe)
   {
     if (pe != null)
     {
-      cgv(pe, ppx, py);
+      InternalAcceptOwner(pe, ppx, py);
     }
   }
 
-  internal static unsafe void DisposeServer(boost.detail.rk* counter)
+  internal static unsafe void DisposeServer(boost.detail.sp_counted_impl_p_UDPServer* counter)
   {
     // The server pointer is stored 12 bytes into the counter block.
     DeleteServer(*(eldavan_1_2_58_0.connectionHandling.UDPServer**)((byte*)counter + 12));
   }
 
-  internal static unsafe void* GetDeleter(boost.detail.rk* counter, type_info* type)
+  internal static unsafe void* GetDeleter(boost.detail.sp_counted_impl_p_UDPServer* counter, type_info* type)
   {
     return null;
   }
 
-  internal static unsafe void* GetUntypedDeleter(boost.detail.rk* counter)
+  internal static unsafe void* GetUntypedDeleter(boost.detail.sp_counted_impl_p_UDPServer* counter)
   {
     return null;
   }
@@ -648,7 +648,7 @@ internal partial class Module1
   {
     if (x != null)
     {
-      ddc(x);
+      DestroyServer(x);
       delete((void*)x);
     }
   }
@@ -659,7 +659,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void* ScalarDeletingDestroy(eldavan_1_2_58_0.connectionHandling.UDPServer* server, uint flags)
   {
-    ddc(server);
+    DestroyServer(server);
     if ((flags & 1u) != 0u)
     {
       delete((void*)server);
@@ -671,10 +671,10 @@ internal partial class Module1
   /// Copies the object pointer, then builds the weak count from the shared count at offset 4 so the
   /// two stay paired.
   /// </summary>
-  internal static unsafe boost.rm* InitWeakPointer(boost.rm* weak, boost.rh* r)
+  internal static unsafe boost.weak_ptr_UDPServer* InitWeakPointer(boost.weak_ptr_UDPServer* weak, boost.shared_ptr_UDPServer* r)
   {
     *(eldavan_1_2_58_0.connectionHandling.UDPServer**)weak = *(eldavan_1_2_58_0.connectionHandling.UDPServer**)r;
-    brz((boost.detail.weak_count*)((byte*)weak + 4), (boost.detail.shared_count*)((byte*)r + 4));
+    InitWeakCount((boost.detail.weak_count*)((byte*)weak + 4), (boost.detail.shared_count*)((byte*)r + 4));
     return weak;
   }
 
@@ -688,7 +688,7 @@ internal partial class Module1
   /// </summary>
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe ru* CreateScanServiceRoot(ru* root)
+  internal static unsafe gcroot_VCIScanService* CreateScanServiceRoot(gcroot_VCIScanService* root)
   {
     IntPtr handle = (IntPtr)GCHandle.Alloc(null);
     *(void**)root = handle.ToPointer();
@@ -697,7 +697,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void DestroyScanServiceRoot(ru* root)
+  internal static unsafe void DestroyScanServiceRoot(gcroot_VCIScanService* root)
   {
     GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)root));
     handle.Free();
@@ -706,7 +706,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe ru* AssignScanServiceRoot(ru* root, PriviNor.ConnectionHandling.Scan.VCIScanService t)
+  internal static unsafe gcroot_VCIScanService* AssignScanServiceRoot(gcroot_VCIScanService* root, PriviNor.ConnectionHandling.Scan.VCIScanService t)
   {
     // Replaces the target of the existing handle in place, so the root's stored pointer stays the
     // same.
@@ -716,7 +716,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe PriviNor.ConnectionHandling.Scan.VCIScanService GetScanServiceFromRoot(ru* root)
+  internal static unsafe PriviNor.ConnectionHandling.Scan.VCIScanService GetScanServiceFromRoot(gcroot_VCIScanService* root)
   {
     GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)root));
     return (PriviNor.ConnectionHandling.Scan.VCIScanService)handle.Target;
@@ -735,7 +735,7 @@ internal partial class Module1
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -746,28 +746,28 @@ internal partial class Module1
     return pointer;
   }
 
-  internal static unsafe eldavan_1_2_58_0.connectionHandling.MappedProperty* GetRawPointer(boost.ry* pointer)
+  internal static unsafe eldavan_1_2_58_0.connectionHandling.MappedProperty* GetRawPointer(boost.shared_ptr_MappedProperty* pointer)
   {
     return *(eldavan_1_2_58_0.connectionHandling.MappedProperty**)pointer;
   }
 
-  internal static unsafe void ReleaseSharedPointer(boost.ry* pointer)
+  internal static unsafe void ReleaseSharedPointer(boost.shared_ptr_MappedProperty* pointer)
   {
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
-  internal static unsafe boost.ry* InitSharedPointer(boost.ry* pointer)
+  internal static unsafe boost.shared_ptr_MappedProperty* InitSharedPointer(boost.shared_ptr_MappedProperty* pointer)
   {
     ((int*)pointer)[0] = 0;
     ((int*)pointer)[1] = 0;
     return pointer;
   }
 
-  internal static unsafe void SwapSharedPointers(boost.ry* pointer, boost.ry* other)
+  internal static unsafe void SwapSharedPointers(boost.shared_ptr_MappedProperty* pointer, boost.shared_ptr_MappedProperty* other)
   {
     eldavan_1_2_58_0.connectionHandling.MappedProperty* target = *(eldavan_1_2_58_0.connectionHandling.MappedProperty**)pointer;
     *(eldavan_1_2_58_0.connectionHandling.MappedProperty**)pointer = *(eldavan_1_2_58_0.connectionHandling.MappedProperty**)other;
@@ -789,7 +789,7 @@ internal partial class Module1
     return _Arg;
   }
 
-  internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.ry* source)
+  internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.shared_ptr_MappedProperty* source)
   {
     return anyPointer;
   }
@@ -809,12 +809,12 @@ internal partial class Module1
     return null;
   }
 
-  internal static unsafe eldavan_1_2_58_0.connectionHandling.UDPScanner* GetRawPointer(boost.si* pointer)
+  internal static unsafe eldavan_1_2_58_0.connectionHandling.UDPScanner* GetRawPointer(boost.shared_ptr_UDPScanner* pointer)
   {
     return *(eldavan_1_2_58_0.connectionHandling.UDPScanner**)pointer;
   }
 
-  internal static unsafe std.sj* InitVector(std.sj* vector)
+  internal static unsafe std.vector_shared_ptr_MappedProperty* InitVector(std.vector_shared_ptr_MappedProperty* vector)
   {
     ((int*)vector)[0] = 0;
     ((int*)vector)[1] = 0;
@@ -822,21 +822,21 @@ internal partial class Module1
     return vector;
   }
 
-  internal static unsafe void DestroyVector(std.sj* vector)
+  internal static unsafe void DestroyVector(std.vector_shared_ptr_MappedProperty* vector)
   {
-    cka(vector);
+    TidyVector(vector);
   }
 
-  internal static unsafe void ReleaseSharedPointer(boost.si* pointer)
+  internal static unsafe void ReleaseSharedPointer(boost.shared_ptr_UDPScanner* pointer)
   {
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
-  internal static unsafe boost.si* InitSharedPointer(boost.si* pointer)
+  internal static unsafe boost.shared_ptr_UDPScanner* InitSharedPointer(boost.shared_ptr_UDPScanner* pointer)
   {
     ((int*)pointer)[0] = 0;
     ((int*)pointer)[1] = 0;
@@ -848,23 +848,23 @@ internal partial class Module1
   /// last.
   /// </summary>
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool IsInside(std.sj* vector, boost.ry* _Ptr)
+  internal static unsafe bool IsInside(std.vector_shared_ptr_MappedProperty* vector, boost.shared_ptr_MappedProperty* _Ptr)
   {
-    boost.ry* first = ((boost.ry**)vector)[0];
-    boost.ry* last = ((boost.ry**)vector)[1];
+    boost.shared_ptr_MappedProperty* first = ((boost.shared_ptr_MappedProperty**)vector)[0];
+    boost.shared_ptr_MappedProperty* last = ((boost.shared_ptr_MappedProperty**)vector)[1];
     return _Ptr < last && _Ptr >= first;
   }
 
-  internal static unsafe void OrphanRange(std.sj* vector, boost.ry* first, boost.ry* last)
+  internal static unsafe void OrphanRange(std.vector_shared_ptr_MappedProperty* vector, boost.shared_ptr_MappedProperty* first, boost.shared_ptr_MappedProperty* last)
   {
   }
 
-  internal static unsafe std.sk* InitAllocator(std.sk* allocator)
+  internal static unsafe std.allocator_shared_ptr_MappedProperty* InitAllocator(std.allocator_shared_ptr_MappedProperty* allocator)
   {
     return allocator;
   }
 
-  internal static unsafe std.sl* InitVector(std.sl* vector, std.sk* allocator)
+  internal static unsafe std._Vector_alloc_shared_ptr_MappedProperty* InitVector(std._Vector_alloc_shared_ptr_MappedProperty* vector, std.allocator_shared_ptr_MappedProperty* allocator)
   {
     ((int*)vector)[0] = 0;
     ((int*)vector)[1] = 0;
@@ -872,29 +872,29 @@ internal partial class Module1
     return vector;
   }
 
-  internal static unsafe std.sm* GetAllocator(std.sl* vector, std.sm* allocator)
+  internal static unsafe std._Wrap_alloc_shared_ptr_MappedProperty* GetAllocator(std._Vector_alloc_shared_ptr_MappedProperty* vector, std._Wrap_alloc_shared_ptr_MappedProperty* allocator)
   {
     return allocator;
   }
 
-  internal static unsafe uint UnusedCapacity(std.sj* vector)
+  internal static unsafe uint UnusedCapacity(std.vector_shared_ptr_MappedProperty* vector)
   {
     // The vector is three 32-bit words: first, last, end of storage. Differences are divided by 8
     // because each element is 8 bytes, so a 40-byte gap is 5 elements.
     return (uint)((((int*)vector)[2] - ((int*)vector)[1]) >> 3);
   }
 
-  internal static unsafe uint Size(std.sj* vector)
+  internal static unsafe uint Size(std.vector_shared_ptr_MappedProperty* vector)
   {
     return (uint)((((int*)vector)[1] - ((int*)vector)[0]) >> 3);
   }
 
-  internal static unsafe uint MaxSize(std.sj* vector)
+  internal static unsafe uint MaxSize(std.vector_shared_ptr_MappedProperty* vector)
   {
     return 536870911u;
   }
 
-  internal static unsafe uint GrowTo(std.sj* vector, uint _Count)
+  internal static unsafe uint GrowTo(std.vector_shared_ptr_MappedProperty* vector, uint _Count)
   {
     uint capacity = (uint)((((int*)vector)[2] - ((int*)vector)[0]) >> 3);
     // Grows by half the current capacity, as in 10 -> 15; if that would pass the 536870911 element
@@ -920,12 +920,12 @@ internal partial class Module1
     return newCapacity;
   }
 
-  internal static unsafe std.sm* InitAllocator(std.sm* allocator)
+  internal static unsafe std._Wrap_alloc_shared_ptr_MappedProperty* InitAllocator(std._Wrap_alloc_shared_ptr_MappedProperty* allocator)
   {
     return allocator;
   }
 
-  internal static unsafe void Deallocate(std.sm* allocator, boost.ry* _Ptr, uint _Count)
+  internal static unsafe void Deallocate(std._Wrap_alloc_shared_ptr_MappedProperty* allocator, boost.shared_ptr_MappedProperty* _Ptr, uint _Count)
   {
     delete((void*)_Ptr);
   }
@@ -938,17 +938,17 @@ internal partial class Module1
     return vector;
   }
 
-  internal static unsafe uint Capacity(std.sj* vector)
+  internal static unsafe uint Capacity(std.vector_shared_ptr_MappedProperty* vector)
   {
     return (uint)((((int*)vector)[2] - ((int*)vector)[0]) >> 3);
   }
 
-  internal static unsafe void Deallocate(std.sk* allocator, boost.ry* _Ptr, uint count)
+  internal static unsafe void Deallocate(std.allocator_shared_ptr_MappedProperty* allocator, boost.shared_ptr_MappedProperty* _Ptr, uint count)
   {
     delete((void*)_Ptr);
   }
 
-  internal static unsafe boost.ry* Allocate(std.sm* allocator, uint _Count)
+  internal static unsafe boost.shared_ptr_MappedProperty* Allocate(std._Wrap_alloc_shared_ptr_MappedProperty* allocator, uint _Count)
   {
     void* buffer = null;
     if (_Count != 0u)
@@ -957,56 +957,56 @@ internal partial class Module1
       // counts are rejected before the shift could wrap.
       if (_Count > 536870911u)
       {
-        dak();
+        ReportBadAlloc();
         return null;
       }
       // Each element is 8 bytes (two 32-bit words), so 3 elements request 24 bytes.
       buffer = @new(_Count << 3);
       if (buffer == null)
       {
-        dak();
+        ReportBadAlloc();
         return null;
       }
     }
-    return (boost.ry*)buffer;
+    return (boost.shared_ptr_MappedProperty*)buffer;
   }
 
-  internal static unsafe uint MaxSize(std.sm* allocator)
+  internal static unsafe uint MaxSize(std._Wrap_alloc_shared_ptr_MappedProperty* allocator)
   {
     return 536870911u;
   }
 
-  internal static unsafe boost.ry* Allocate(std.sk* allocator, uint _Count)
+  internal static unsafe boost.shared_ptr_MappedProperty* Allocate(std.allocator_shared_ptr_MappedProperty* allocator, uint _Count)
   {
     void* buffer = null;
     if (_Count != 0u)
     {
       if (_Count > 536870911u)
       {
-        dak();
+        ReportBadAlloc();
         return null;
       }
       buffer = @new(_Count << 3);
       if (buffer == null)
       {
-        dak();
+        ReportBadAlloc();
         return null;
       }
     }
-    return (boost.ry*)buffer;
+    return (boost.shared_ptr_MappedProperty*)buffer;
   }
 
-  internal static unsafe uint MaxSizeOfAllocator(std.sk* _Al)
+  internal static unsafe uint MaxSizeOfAllocator(std.allocator_shared_ptr_MappedProperty* _Al)
   {
     return 536870911u;
   }
 
-  internal static unsafe uint MaxSize(std.sk* allocator)
+  internal static unsafe uint MaxSize(std.allocator_shared_ptr_MappedProperty* allocator)
   {
     return 536870911u;
   }
 
-  internal static unsafe boost.ry* MoveMappedProperty(boost.ry* _Val)
+  internal static unsafe boost.shared_ptr_MappedProperty* MoveMappedProperty(boost.shared_ptr_MappedProperty* _Val)
   {
     return _Val;
   }
@@ -1015,39 +1015,39 @@ internal partial class Module1
   /// Walks the range in 8-byte steps and releases the counter of each element that has one; empty
   /// elements are skipped.
   /// </summary>
-  internal static unsafe void DestroyRange(boost.ry* _First, boost.ry* _Last, std.sm* _Al)
+  internal static unsafe void DestroyRange(boost.shared_ptr_MappedProperty* _First, boost.shared_ptr_MappedProperty* _Last, std._Wrap_alloc_shared_ptr_MappedProperty* _Al)
   {
-    for (boost.ry* current = _First; current != _Last; current = (boost.ry*)((byte*)current + 8))
+    for (boost.shared_ptr_MappedProperty* current = _First; current != _Last; current = (boost.shared_ptr_MappedProperty*)((byte*)current + 8))
     {
       uint counter = ((uint*)current)[1];
       if (counter != 0u)
       {
-        bdk(counter);
+        ReleaseCounter(counter);
       }
     }
   }
 
-  internal static unsafe boost.ry* AllocateMappedProperties(uint _Count, boost.ry* hint)
+  internal static unsafe boost.shared_ptr_MappedProperty* AllocateMappedProperties(uint _Count, boost.shared_ptr_MappedProperty* hint)
   {
     void* buffer = null;
     if (_Count != 0u)
     {
       if (_Count > 536870911u)
       {
-        dak();
+        ReportBadAlloc();
         return null;
       }
       buffer = @new(_Count << 3);
       if (buffer == null)
       {
-        dak();
+        ReportBadAlloc();
         return null;
       }
     }
-    return (boost.ry*)buffer;
+    return (boost.shared_ptr_MappedProperty*)buffer;
   }
 
-  internal static unsafe void SwapSharedPointers(boost.si* pointer, boost.si* other)
+  internal static unsafe void SwapSharedPointers(boost.shared_ptr_UDPScanner* pointer, boost.shared_ptr_UDPScanner* other)
   {
     eldavan_1_2_58_0.connectionHandling.UDPScanner* target = *(eldavan_1_2_58_0.connectionHandling.UDPScanner**)pointer;
     *(eldavan_1_2_58_0.connectionHandling.UDPScanner**)pointer = *(eldavan_1_2_58_0.connectionHandling.UDPScanner**)other;
@@ -1057,40 +1057,40 @@ internal partial class Module1
     ((boost.detail.sp_counted_base**)pointer)[1] = counter;
   }
 
-  internal static unsafe boost.ry* ForwardMappedProperty(boost.ry* _Arg)
+  internal static unsafe boost.shared_ptr_MappedProperty* ForwardMappedProperty(boost.shared_ptr_MappedProperty* _Arg)
   {
     return _Arg;
   }
 
-  internal static unsafe boost.ry* UnfancyMappedProperty(boost.ry* _Arg)
+  internal static unsafe boost.shared_ptr_MappedProperty* UnfancyMappedProperty(boost.shared_ptr_MappedProperty* _Arg)
   {
     return _Arg;
   }
 
-  internal static unsafe std._Nonscalar_ptr_iterator_tag GetIteratorCategory(boost.ry* first, boost.ry* last)
+  internal static unsafe std._Nonscalar_ptr_iterator_tag GetIteratorCategory(boost.shared_ptr_MappedProperty* first, boost.shared_ptr_MappedProperty* last)
   {
     return default(std._Nonscalar_ptr_iterator_tag);
   }
 
-  internal static unsafe void DestroyRange(boost.ry* _First, boost.ry* _Last, std.sm* _Al, std._Nonscalar_ptr_iterator_tag category)
+  internal static unsafe void DestroyRange(boost.shared_ptr_MappedProperty* _First, boost.shared_ptr_MappedProperty* _Last, std._Wrap_alloc_shared_ptr_MappedProperty* _Al, std._Nonscalar_ptr_iterator_tag category)
   {
-    for (; _First != _Last; _First = (boost.ry*)((byte*)_First + 8))
+    for (; _First != _Last; _First = (boost.shared_ptr_MappedProperty*)((byte*)_First + 8))
     {
       uint counter = ((uint*)_First)[1];
       if (counter != 0u)
       {
-        bdk(counter);
+        ReleaseCounter(counter);
       }
     }
   }
 
   /// <summary>
-  /// Passes a null hint and the nonscalar category so clz takes the element-by-element path.
+  /// Passes a null hint and the nonscalar category so UninitializedMove takes the element-by-element path.
   /// </summary>
-  internal static unsafe boost.ry* UninitializedMove(boost.ry* _First, boost.ry* _Last, boost.ry* _Dest, std.sm* _Al)
+  internal static unsafe boost.shared_ptr_MappedProperty* UninitializedMove(boost.shared_ptr_MappedProperty* _First, boost.shared_ptr_MappedProperty* _Last, boost.shared_ptr_MappedProperty* _Dest, std._Wrap_alloc_shared_ptr_MappedProperty* _Al)
   {
     std._Nonscalar_ptr_iterator_tag category = default(std._Nonscalar_ptr_iterator_tag);
-    return clz(_First, _Last, _Dest, _Al, null, category);
+    return UninitializedMove(_First, _Last, _Dest, _Al, null, category);
   }
 
   internal static unsafe void SwapPointers(eldavan_1_2_58_0.connectionHandling.UDPScanner** _Left, eldavan_1_2_58_0.connectionHandling.UDPScanner** _Right)
@@ -1100,16 +1100,16 @@ internal partial class Module1
     *_Right = temp;
   }
 
-  internal static unsafe void DestroyElement(std.sm* allocator, boost.ry* _Ptr)
+  internal static unsafe void DestroyElement(std._Wrap_alloc_shared_ptr_MappedProperty* allocator, boost.shared_ptr_MappedProperty* _Ptr)
   {
     uint counter = ((uint*)_Ptr)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
-  internal static unsafe boost.ry* NullMappedPropertyPointer(boost.ry* value)
+  internal static unsafe boost.shared_ptr_MappedProperty* NullMappedPropertyPointer(boost.shared_ptr_MappedProperty* value)
   {
     return null;
   }
@@ -1119,7 +1119,7 @@ internal partial class Module1
     return _Arg;
   }
 
-  internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.si* source)
+  internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.shared_ptr_UDPScanner* source)
   {
     return anyPointer;
   }
@@ -1129,12 +1129,12 @@ internal partial class Module1
     return anyPointer;
   }
 
-  internal static unsafe void DestroyElementWithAllocator(std.sk* _Al, boost.ry* _Ptr)
+  internal static unsafe void DestroyElementWithAllocator(std.allocator_shared_ptr_MappedProperty* _Al, boost.shared_ptr_MappedProperty* _Ptr)
   {
     uint counter = ((uint*)_Ptr)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
@@ -1148,16 +1148,16 @@ internal partial class Module1
     return null;
   }
 
-  internal static unsafe void DestroyElement(std.sk* allocator, boost.ry* _Ptr)
+  internal static unsafe void DestroyElement(std.allocator_shared_ptr_MappedProperty* allocator, boost.shared_ptr_MappedProperty* _Ptr)
   {
     uint counter = ((uint*)_Ptr)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
   }
 
-  internal static unsafe boost.ry* ForwardMappedPropertyArgument(boost.ry* _Arg)
+  internal static unsafe boost.shared_ptr_MappedProperty* ForwardMappedPropertyArgument(boost.shared_ptr_MappedProperty* _Arg)
   {
     return _Arg;
   }
@@ -1165,12 +1165,12 @@ internal partial class Module1
   /// <summary>
   /// Releases the held count, then frees the storage only when bit 0 of flags is set.
   /// </summary>
-  internal static unsafe void* ScalarDeletingDestroy(boost.ry* pointer, uint flags)
+  internal static unsafe void* ScalarDeletingDestroy(boost.shared_ptr_MappedProperty* pointer, uint flags)
   {
     uint counter = ((uint*)pointer)[1];
     if (counter != 0u)
     {
-      bdk(counter);
+      ReleaseCounter(counter);
     }
     if ((flags & 1u) != 0u)
     {
@@ -1189,6 +1189,6 @@ internal partial class Module1
 
   internal static unsafe void DestroyVector(std.fc* vector)
   {
-    cnh(vector);
+    TidyVector(vector);
   }
 }

@@ -372,7 +372,7 @@ namespace PriviNor.FirmwareHandling
             // native call. The call gets the int stored 8 bytes into this object's native data and
             // an address 4 bytes into the policy's, so both objects still need their native data
             // here.
-            global::Module1.bil(*(int*)((byte*)this.m_data + 8), (boost.eq*)((byte*)policy.m_data + 4));
+            global::Module1.SetUpdatePolicy(*(int*)((byte*)this.m_data + 8), (boost.shared_ptr_UpdatePolicy*)((byte*)policy.m_data + 4));
         }
         
         private void Destruct()

@@ -42,7 +42,7 @@ namespace PriviNor.ConnectionHandling
         internal void Inform(bool connected)
         {
             Connected = connected;
-            Connection connection = Module1.GetConnectionFromRoot((global::nv*)Root);
+            Connection connection = Module1.GetConnectionFromRoot((global::gcroot_Connection*)Root);
             if (connection != null)
             {
                 connection.OnConnectionEvent(new ConnectionEventArgs(connected));
@@ -77,7 +77,7 @@ namespace PriviNor.ConnectionHandling
             {
                 Monitor.PulseAll(lock_);
             }
-            Module1.GetObserverFromRoot((global::oy*)Root).OnConnectionStateChanged(connected);
+            Module1.GetObserverFromRoot((global::gcroot_ConnectionObserver*)Root).OnConnectionStateChanged(connected);
         }
 
         internal bool WaitFor(bool connected, uint milliseconds)
@@ -105,7 +105,7 @@ namespace PriviNor.ConnectionHandling
     internal unsafe class SimSelector
     {
         // gcroot to the managed ComfortDeviceSelector
-        internal global::ls Root;
+        internal global::gcroot_ComfortDeviceSelector Root;
     }
 
     internal class SimAutoConnection
@@ -270,7 +270,7 @@ namespace PriviNor.ConnectionHandling
         {
             SimObserver observer = new SimObserver { Connection = NativeObjects.Get<SimConnection>(connectionHandle) };
             observer.Root = (void*)Marshal.AllocHGlobal(IntPtr.Size);
-            Module1.CreateObserverRoot((global::oy*)observer.Root, owner);
+            Module1.CreateObserverRoot((global::gcroot_ConnectionObserver*)observer.Root, owner);
             observer.Connection.Observers.Add(observer);
             return NativeObjects.New<ConnectionObserverNativeExternal>(observer, 4);
         }
@@ -283,7 +283,7 @@ namespace PriviNor.ConnectionHandling
             }
             SimObserver observer = NativeObjects.Get<SimObserver>(data, 4);
             observer.Connection.Observers.Remove(observer);
-            Module1.DestroyObserverRoot((global::oy*)observer.Root);
+            Module1.DestroyObserverRoot((global::gcroot_ConnectionObserver*)observer.Root);
             Marshal.FreeHGlobal((IntPtr)observer.Root);
             NativeObjects.Delete(data);
         }
@@ -305,9 +305,9 @@ namespace PriviNor.ConnectionHandling
         {
             SimSelector selector = new SimSelector();
             VCFUSBConfigNativeExternal* data = NativeObjects.New<VCFUSBConfigNativeExternal>(selector, 4);
-            fixed (global::ls* root = &selector.Root)
+            fixed (global::gcroot_ComfortDeviceSelector* root = &selector.Root)
             {
-                Module1.blh(root, owner);
+                Module1.CreateSelectorRoot(root, owner);
             }
             return data;
         }
@@ -318,9 +318,9 @@ namespace PriviNor.ConnectionHandling
             {
                 return;
             }
-            fixed (global::ls* root = &NativeObjects.Get<SimSelector>(data, 4).Root)
+            fixed (global::gcroot_ComfortDeviceSelector* root = &NativeObjects.Get<SimSelector>(data, 4).Root)
             {
-                Module1.bli(root);
+                Module1.DestroySelectorRoot(root);
             }
             NativeObjects.Delete(data);
         }
@@ -477,8 +477,8 @@ namespace PriviNor.ConnectionHandling.Scan
         {
             SimScanService service = new SimScanService();
             service.Root = (void*)Marshal.AllocHGlobal(IntPtr.Size);
-            Module1.CreateScanServiceRoot((global::ru*)service.Root);
-            Module1.AssignScanServiceRoot((global::ru*)service.Root, owner);
+            Module1.CreateScanServiceRoot((global::gcroot_VCIScanService*)service.Root);
+            Module1.AssignScanServiceRoot((global::gcroot_VCIScanService*)service.Root, owner);
             service.Scanners.AddRange(scanners);
             return NativeObjects.New<VCFVCIScanService>(service, 0);
         }
@@ -488,7 +488,7 @@ namespace PriviNor.ConnectionHandling.Scan
             if (data != null)
             {
                 SimScanService service = NativeObjects.Get<SimScanService>(data, 0);
-                Module1.DestroyScanServiceRoot((global::ru*)service.Root);
+                Module1.DestroyScanServiceRoot((global::gcroot_VCIScanService*)service.Root);
                 Marshal.FreeHGlobal((IntPtr)service.Root);
                 NativeObjects.Delete(data);
             }
@@ -573,7 +573,7 @@ namespace PriviNor.ConnectionHandling.Scan
             List<VCIDeviceInformation> newDevices = found.Values.Where(d => !service.Found.ContainsKey(d.SerialNumber)).ToList();
             List<VCIDeviceInformation> removedDevices = service.Found.Values.Where(d => !found.ContainsKey(d.SerialNumber)).ToList();
             service.Found = found;
-            Module1.GetScanServiceFromRoot((global::ru*)service.Root).OnDeviceInformationUpdated(
+            Module1.GetScanServiceFromRoot((global::gcroot_VCIScanService*)service.Root).OnDeviceInformationUpdated(
                 new DeviceInformationUpdatedEventArgs(found.Values.ToList(), newDevices, removedDevices));
         }
 

@@ -79,7 +79,7 @@ namespace PriviNor.FirmwareHandling
         }
 
         /// <summary>
-        /// The comfort's update policy, set through Module1.bil.
+        /// The comfort's update policy, set through Module1.SetUpdatePolicy.
         /// </summary>
         internal static void SetUpdatePolicy(int comfort, int policy)
         {

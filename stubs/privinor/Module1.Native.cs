@@ -1,8 +1,8 @@
 // Stand-in (stubs/privinor): the C and C++ runtime functions that the <Module> helpers of the
 // PriviNor wrappers (Module1) call: memory, narrow and wide strings, shared counters, exception
-// and marshalling buffers, and the firmware comfort's policy setter (bil). The memory functions
-// do the real work on the process heap; the destructors of objects that own nothing in the
-// stand-in have nothing to release.
+// and marshalling buffers, and the firmware comfort's policy setter (SetUpdatePolicy). The memory
+// functions do the real work on the process heap; the destructors of objects that own nothing in
+// the stand-in have nothing to release.
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -39,7 +39,7 @@ internal partial class Module1
     /// <summary>
     /// The allocators' report that memory ran out or a count was too large.
     /// </summary>
-    internal static void dak()
+    internal static void ReportBadAlloc()
     {
         throw new OutOfMemoryException();
     }
@@ -47,7 +47,7 @@ internal partial class Module1
     /// <summary>
     /// Allocates a marshalling buffer of _Size bytes.
     /// </summary>
-    internal static unsafe NativeBuffer dbs(uint _Size)
+    internal static unsafe NativeBuffer AllocateMarshalBuffer(uint _Size)
     {
         return new NativeBuffer { Pointer = @new(_Size) };
     }
@@ -55,7 +55,7 @@ internal partial class Module1
     /// <summary>
     /// Frees a marshalling buffer.
     /// </summary>
-    internal static unsafe void dar(void* _Ptr)
+    internal static unsafe void FreeMarshalBuffer(void* _Ptr)
     {
         delete(_Ptr);
     }
@@ -86,7 +86,7 @@ internal partial class Module1
     /// <summary>
     /// Copies the iterator _Right into _This and registers it with the same container.
     /// </summary>
-    internal static unsafe void bbj(global::std._Iterator_base12* _This, global::std._Iterator_base12* _Right)
+    internal static unsafe void AssignIterator(global::std._Iterator_base12* _This, global::std._Iterator_base12* _Right)
     {
         _This->_Myproxy = _Right->_Myproxy;
     }
@@ -94,23 +94,23 @@ internal partial class Module1
     /// <summary>
     /// Destructor of std::exception; the stand-in's exceptions own no text.
     /// </summary>
-    internal static unsafe void dau(global::std.exception* _This)
+    internal static unsafe void DestroyException(global::std.exception* _This)
     {
     }
 
     /// <summary>
     /// Destructor and constructors of the safe-bool base; it holds no state.
     /// </summary>
-    internal static unsafe void daj(global::Safe_Bool_Base* _This)
+    internal static unsafe void DestroySafeBoolBase(global::Safe_Bool_Base* _This)
     {
     }
 
-    internal static unsafe global::Safe_Bool_Base* daw(global::Safe_Bool_Base* _This)
+    internal static unsafe global::Safe_Bool_Base* InitSafeBoolBase(global::Safe_Bool_Base* _This)
     {
         return _This;
     }
 
-    internal static unsafe global::Safe_Bool_Base* daw(global::Safe_Bool_Base* _This, global::Safe_Bool_Base* _Right)
+    internal static unsafe global::Safe_Bool_Base* InitSafeBoolBase(global::Safe_Bool_Base* _This, global::Safe_Bool_Base* _Right)
     {
         return _This;
     }
@@ -119,18 +119,18 @@ internal partial class Module1
     /// Releases one owner of a shared counter. The stand-in's native objects belong to their
     /// wrappers, which free them, so a counter owns nothing to release.
     /// </summary>
-    internal static unsafe void bdk(global::boost.detail.sp_counted_base* _Counter)
+    internal static unsafe void ReleaseCounter(global::boost.detail.sp_counted_base* _Counter)
     {
     }
 
-    internal static void bdk(uint _Counter)
+    internal static void ReleaseCounter(uint _Counter)
     {
     }
 
     /// <summary>
     /// Takes a second reference to the error info container.
     /// </summary>
-    internal static unsafe void bfe(global::boost.exception_detail.dm* _This, global::boost.exception_detail.error_info_container* _Px)
+    internal static unsafe void AdoptErrorInfoContainer(global::boost.exception_detail.refcount_ptr_error_info_container* _This, global::boost.exception_detail.error_info_container* _Px)
     {
         _This->px = _Px;
     }
@@ -138,7 +138,7 @@ internal partial class Module1
     /// <summary>
     /// Frees a narrow string's heap buffer (when built) and leaves _Newsize characters inline.
     /// </summary>
-    internal static unsafe void bfh(global::std.cn* _This, bool _Built, uint _Newsize)
+    internal static unsafe void TidyString(global::std.basic_string_char* _This, bool _Built, uint _Newsize)
     {
         if (_Built && 15 < _This->_Myres)
         {
@@ -152,7 +152,7 @@ internal partial class Module1
     /// <summary>
     /// The same for a wide string, which holds 7 characters inline.
     /// </summary>
-    internal static unsafe void bfq(global::std.cy* _This, bool _Built, uint _Newsize)
+    internal static unsafe void TidyString(global::std.basic_string_wchar_t* _This, bool _Built, uint _Newsize)
     {
         if (_Built && 7 < _This->_Myres)
         {
@@ -166,9 +166,9 @@ internal partial class Module1
     /// <summary>
     /// Assigns _Count narrow characters.
     /// </summary>
-    internal static unsafe global::std.cn* bfg(global::std.cn* _This, sbyte* _Ptr, uint _Count)
+    internal static unsafe global::std.basic_string_char* AssignString(global::std.basic_string_char* _This, sbyte* _Ptr, uint _Count)
     {
-        bfh(_This, true, 0u);
+        TidyString(_This, true, 0u);
         if (15 < _Count)
         {
             _This->_Bx._Ptr = (sbyte*)@new(_Count + 1);
@@ -184,20 +184,20 @@ internal partial class Module1
     /// <summary>
     /// Assigns at most _Count characters of _Right from _Roff on.
     /// </summary>
-    internal static unsafe global::std.cn* bfg(global::std.cn* _This, global::std.cn* _Right, uint _Roff, uint _Count)
+    internal static unsafe global::std.basic_string_char* AssignString(global::std.basic_string_char* _This, global::std.basic_string_char* _Right, uint _Roff, uint _Count)
     {
         sbyte* source = 15 < _Right->_Myres ? _Right->_Bx._Ptr : (sbyte*)_Right;
-        return bfg(_This, source + _Roff, Math.Min(_Count, _Right->_Mysize - _Roff));
+        return AssignString(_This, source + _Roff, Math.Min(_Count, _Right->_Mysize - _Roff));
     }
 
     /// <summary>
     /// Assigns at most _Count wide characters of _Right from _Roff on.
     /// </summary>
-    internal static unsafe global::std.cy* bgh(global::std.cy* _This, global::std.cy* _Right, uint _Roff, uint _Count)
+    internal static unsafe global::std.basic_string_wchar_t* AssignString(global::std.basic_string_wchar_t* _This, global::std.basic_string_wchar_t* _Right, uint _Roff, uint _Count)
     {
         char* source = 7 < _Right->_Myres ? _Right->_Bx._Ptr : (char*)_Right;
         uint count = Math.Min(_Count, _Right->_Mysize - _Roff);
-        bfq(_This, true, 0u);
+        TidyString(_This, true, 0u);
         if (7 < count)
         {
             _This->_Bx._Ptr = (char*)@new((count + 1) * 2);
@@ -213,11 +213,11 @@ internal partial class Module1
     /// <summary>
     /// Frees the elements of a vector of strings and its array.
     /// </summary>
-    internal static unsafe void bno(global::std.lz* _This)
+    internal static unsafe void TidyVector(global::std.vector_basic_string_char* _This)
     {
-        for (global::std.cn* s = _This->_Myfirst; s != _This->_Mylast; s++)
+        for (global::std.basic_string_char* s = _This->_Myfirst; s != _This->_Mylast; s++)
         {
-            bfh(s, true, 0u);
+            TidyString(s, true, 0u);
         }
         if (_This->_Myfirst != null)
         {
@@ -229,7 +229,7 @@ internal partial class Module1
     /// <summary>
     /// Frees the array of a vector of shared pointers.
     /// </summary>
-    internal static unsafe void bnr(global::std.lt* _This)
+    internal static unsafe void TidyVector(global::std.lt* _This)
     {
         if (_This->_Myfirst != null)
         {
@@ -241,12 +241,12 @@ internal partial class Module1
     /// <summary>
     /// Frees a vector's array (the first word of the vector).
     /// </summary>
-    internal static unsafe void cka(global::std.sj* _Vector)
+    internal static unsafe void TidyVector(global::std.vector_shared_ptr_MappedProperty* _Vector)
     {
         FreeVectorArray(_Vector);
     }
 
-    internal static unsafe void cnh(global::std.fc* _Vector)
+    internal static unsafe void TidyVector(global::std.fc* _Vector)
     {
         FreeVectorArray(_Vector);
     }
@@ -263,21 +263,21 @@ internal partial class Module1
     /// <summary>
     /// Orphans the iterators of a container; the stand-in's containers keep no iterator list.
     /// </summary>
-    internal static unsafe void dav(global::std._Container_base0* _This)
+    internal static unsafe void OrphanAll(global::std._Container_base0* _This)
     {
     }
 
     /// <summary>
     /// Destructor of the native UDP server; the stand-in's server is closed by UDPServer.Stop.
     /// </summary>
-    internal static unsafe void ddc(global::eldavan_1_2_58_0.connectionHandling.UDPServer* _This)
+    internal static unsafe void DestroyServer(global::eldavan_1_2_58_0.connectionHandling.UDPServer* _This)
     {
     }
 
     /// <summary>
     /// A weak count taken from a shared count points to the same counter.
     /// </summary>
-    internal static unsafe void brz(global::boost.detail.weak_count* _This, global::boost.detail.shared_count* _Right)
+    internal static unsafe void InitWeakCount(global::boost.detail.weak_count* _This, global::boost.detail.shared_count* _Right)
     {
         *(void**)_This = _Right->pi_;
     }
@@ -286,22 +286,22 @@ internal partial class Module1
     /// enable_shared_from_this: the object learns the shared pointer that owns it (its first
     /// words).
     /// </summary>
-    internal static unsafe void cby(global::boost.nz* _Pe, global::boost.kq* _Ppx, global::PriviNor.ConnectionHandling.InternalConnectionObserverHandler* _Py)
+    internal static unsafe void InternalAcceptOwner(global::boost.nz* _Pe, global::boost.shared_ptr_ConnectionObserver* _Ppx, global::PriviNor.ConnectionHandling.InternalConnectionObserverHandler* _Py)
     {
         AcceptOwner(_Pe, _Ppx);
     }
 
-    internal static unsafe void cds(global::boost.nz* _Pe, global::boost.qh* _Ppx, global::eldavan_1_2_58_0.connectionHandling.ConnectionObserverDoubleBuffered* _Py)
+    internal static unsafe void InternalAcceptOwner(global::boost.nz* _Pe, global::boost.shared_ptr_ConnectionObserverDoubleBuffered* _Ppx, global::eldavan_1_2_58_0.connectionHandling.ConnectionObserverDoubleBuffered* _Py)
     {
         AcceptOwner(_Pe, _Ppx);
     }
 
-    internal static unsafe void cec(global::boost.nz* _Pe, global::boost.qh* _Ppx, global::PriviNor.ConnectionHandling.InternalConnectionObserverDoubleBuffered* _Py)
+    internal static unsafe void InternalAcceptOwner(global::boost.nz* _Pe, global::boost.shared_ptr_ConnectionObserverDoubleBuffered* _Ppx, global::PriviNor.ConnectionHandling.InternalConnectionObserverDoubleBuffered* _Py)
     {
         AcceptOwner(_Pe, _Ppx);
     }
 
-    internal static unsafe void cgv(global::boost.rj* _Pe, global::boost.rh* _Ppx, global::eldavan_1_2_58_0.connectionHandling.UDPServer* _Py)
+    internal static unsafe void InternalAcceptOwner(global::boost.enable_shared_from_this_UDPServer* _Pe, global::boost.shared_ptr_UDPServer* _Ppx, global::eldavan_1_2_58_0.connectionHandling.UDPServer* _Py)
     {
         AcceptOwner(_Pe, _Ppx);
     }
@@ -317,11 +317,11 @@ internal partial class Module1
     /// <summary>
     /// Moves the shared pointers of [_First, _Last) to _Dest, 8 bytes each.
     /// </summary>
-    internal static unsafe global::boost.ry* clz(global::boost.ry* _First, global::boost.ry* _Last, global::boost.ry* _Dest, global::std.sm* _Al, void* _Hint, global::std._Nonscalar_ptr_iterator_tag _Category)
+    internal static unsafe global::boost.shared_ptr_MappedProperty* UninitializedMove(global::boost.shared_ptr_MappedProperty* _First, global::boost.shared_ptr_MappedProperty* _Last, global::boost.shared_ptr_MappedProperty* _Dest, global::std._Wrap_alloc_shared_ptr_MappedProperty* _Al, void* _Hint, global::std._Nonscalar_ptr_iterator_tag _Category)
     {
         uint count = (uint)((byte*)_Last - (byte*)_First);
         memmove(_Dest, _First, count);
-        return (global::boost.ry*)((byte*)_Dest + count);
+        return (global::boost.shared_ptr_MappedProperty*)((byte*)_Dest + count);
     }
 }
 
@@ -331,7 +331,7 @@ internal partial class Module1
     /// Sets the update policy of a firmware comfort: the policy's handle lies in its shared
     /// pointer.
     /// </summary>
-    internal static unsafe void bil(int _Comfort, global::boost.eq* _Policy)
+    internal static unsafe void SetUpdatePolicy(int _Comfort, global::boost.shared_ptr_UpdatePolicy* _Policy)
     {
         PriviNor.FirmwareHandling.FirmwareHandlingNativeExternal.SetUpdatePolicy(_Comfort, *(int*)_Policy);
     }

@@ -67,7 +67,7 @@ namespace boost
 {
     public struct MappedPropertyPtr { }
     public struct ScanAcceptorPtr { }
-    public unsafe struct an
+    public unsafe struct shared_ptr_AutoConnection
     {
         public void* px;
         public global::boost.detail.sp_counted_base* pi_;
@@ -78,14 +78,14 @@ namespace boost
         public global::eldavan_1_2_58_0.utilities.ELDAVANIndication* px;
         public global::boost.detail.sp_counted_base* pi_;
     }
-    public unsafe struct dh
+    public unsafe struct shared_ptr_Connection
     {
         public global::eldavan_1_2_58_0.connectionHandling.Connection* px;
         public global::boost.detail.sp_counted_base* pi_;
     }
-    public struct eq { }
-    public struct ko { }
-    public unsafe struct kq
+    public struct shared_ptr_UpdatePolicy { }
+    public struct shared_ptr_IConnectionObserverWaiter { }
+    public unsafe struct shared_ptr_ConnectionObserver
     {
         public void* px;
         public global::boost.detail.sp_counted_base* pi_;
@@ -95,7 +95,7 @@ namespace boost
         public void* px;
         public global::boost.detail.sp_counted_base* pi_;
     }
-    public unsafe struct ln
+    public unsafe struct shared_ptr_Comfort
     {
         public global::eldavan_1_2_58_0.connectionHandling.Comfort* px;
         public global::boost.detail.sp_counted_base* pi_;
@@ -120,13 +120,13 @@ namespace boost
     public struct ph { }
     public struct pi { }
     public struct pj { }
-    public struct qh { }
-    public struct rh { }
-    public struct rj { }
-    public struct rm { }
+    public struct shared_ptr_ConnectionObserverDoubleBuffered { }
+    public struct shared_ptr_UDPServer { }
+    public struct enable_shared_from_this_UDPServer { }
+    public struct weak_ptr_UDPServer { }
     public struct rv { }
-    public struct ry { }
-    public struct si { }
+    public struct shared_ptr_MappedProperty { }
+    public struct shared_ptr_UDPScanner { }
 }
 
 namespace boost.detail
@@ -135,7 +135,7 @@ namespace boost.detail
     public struct pw { }
     public struct ql { }
     public struct qm { }
-    public struct rk { }
+    public struct sp_counted_impl_p_UDPServer { }
     public struct rz { }
     public unsafe struct shared_count
     {
@@ -149,7 +149,7 @@ namespace boost.detail
 
 namespace boost.exception_detail
 {
-    public unsafe struct dm
+    public unsafe struct refcount_ptr_error_info_container
     {
         public global::boost.exception_detail.error_info_container* px;
     }
@@ -184,11 +184,11 @@ namespace eldavan_1_2_58_0.utilities
 
 namespace msclr.interop.details
 {
-    public unsafe struct lu
+    public unsafe struct char_buffer_wchar_t
     {
         public char* m_pPtr;
     }
-    public unsafe struct lv
+    public unsafe struct char_buffer_char
     {
         public sbyte* m_pPtr;
     }
@@ -206,13 +206,13 @@ namespace std
     public struct _Nonscalar_ptr_iterator_tag { }
     public struct _Scalar_ptr_iterator_tag { }
     public struct cm { }
-    public unsafe struct cn
+    public unsafe struct basic_string_char
     {
         public NarrowBuffer _Bx;
         public uint _Mysize;
         public uint _Myres;
     }
-    public unsafe struct cy
+    public unsafe struct basic_string_wchar_t
     {
         public WideBuffer _Bx;
         public uint _Mysize;
@@ -233,29 +233,29 @@ namespace std
     public struct exception { }
     public struct exception_ptr { }
     public struct fc { }
-    public struct fh { }
-    public unsafe struct fi
+    public struct allocator_char { }
+    public unsafe struct _String_alloc_char
     {
         public NarrowBuffer _Bx;
         public uint _Mysize;
         public uint _Myres;
     }
-    public struct fj { }
-    public unsafe struct fm
+    public struct _Wrap_alloc_char { }
+    public unsafe struct _String_val_char
     {
         public NarrowBuffer _Bx;
         public uint _Mysize;
         public uint _Myres;
     }
-    public struct fn { }
-    public unsafe struct fo
+    public struct allocator_wchar_t { }
+    public unsafe struct _String_alloc_wchar_t
     {
         public WideBuffer _Bx;
         public uint _Mysize;
         public uint _Myres;
     }
-    public struct fp { }
-    public unsafe struct fs
+    public struct _Wrap_alloc_wchar_t { }
+    public unsafe struct _String_val_wchar_t
     {
         public WideBuffer _Bx;
         public uint _Mysize;
@@ -267,11 +267,11 @@ namespace std
         public global::boost.lq* _Mylast;
         public global::boost.lq* _Myend;
     }
-    public unsafe struct lz
+    public unsafe struct vector_basic_string_char
     {
-        public global::std.cn* _Myfirst;
-        public global::std.cn* _Mylast;
-        public global::std.cn* _Myend;
+        public global::std.basic_string_char* _Myfirst;
+        public global::std.basic_string_char* _Mylast;
+        public global::std.basic_string_char* _Myend;
     }
     public struct od { }
     public struct of { }
@@ -279,10 +279,10 @@ namespace std
     public struct oj { }
     public struct ri { }
     public struct runtime_error { }
-    public struct sj { }
-    public struct sk { }
-    public struct sl { }
-    public struct sm { }
+    public struct vector_shared_ptr_MappedProperty { }
+    public struct allocator_shared_ptr_MappedProperty { }
+    public struct _Vector_alloc_shared_ptr_MappedProperty { }
+    public struct _Wrap_alloc_shared_ptr_MappedProperty { }
     public struct sp { }
     public struct system_error { }
 }
@@ -292,7 +292,7 @@ namespace std.ios_base
     public struct failure { }
 }
 
-public unsafe struct ls
+public unsafe struct gcroot_ComfortDeviceSelector
 {
     public void* m_pPtr;
 }
@@ -302,10 +302,10 @@ public struct lo { }
 public struct fe { }
 public struct dd { }
 public struct pl { }
-public struct nv { }
-public struct oy { }
-public struct qj { }
-public struct ru { }
+public struct gcroot_Connection { }
+public struct gcroot_ConnectionObserver { }
+public struct gcroot_ConnectionObserverDoubleBuffered { }
+public struct gcroot_VCIScanService { }
 public struct type_info { }
 public struct Safe_Bool_Base { }
 public struct ap { }
