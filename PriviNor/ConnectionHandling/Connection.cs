@@ -28,44 +28,44 @@ namespace PriviNor.ConnectionHandling
         /// <summary>
         /// Raises the <see cref="ConnectionEvent"/> event.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        /// <param name="value1">The value1.</param>
-        protected void raise_ConnectionEvent(object value0, ConnectionEventArgs value1)
+        /// <param name="sender">The sender.</param>
+        /// <param name="e">The event data.</param>
+        protected void raise_ConnectionEvent(object sender, ConnectionEventArgs e)
         {	
             // Copying the delegate first means a handler removed on another thread between the
             // null check and the call cannot turn the call into a null dereference.
             var evt = ConnectionEvent;
             if (evt != null)
             {
-                evt(value0, value1);
+                evt(sender, e);
             }           
         }
 
         /// <summary>
         /// Raises the <see cref="Connected"/> event.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        /// <param name="value1">The value1.</param>
-        protected void raise_Connected(object value0, EventArgs value1)
+        /// <param name="sender">The sender.</param>
+        /// <param name="e">The event data.</param>
+        protected void raise_Connected(object sender, EventArgs e)
         {
             var evt = Connected;
             if (evt != null)
             {
-                evt(value0, value1);
+                evt(sender, e);
             }
         }
 
         /// <summary>
         /// Raises the <see cref="ConnectionLost"/> event.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        /// <param name="value1">The value1.</param>
-        protected void raise_ConnectionLost(object value0, EventArgs value1)
+        /// <param name="sender">The sender.</param>
+        /// <param name="e">The event data.</param>
+        protected void raise_ConnectionLost(object sender, EventArgs e)
         {
             var evt = ConnectionLost;
             if (evt != null)
             {
-                evt(value0, value1);
+                evt(sender, e);
             }
         }
 
@@ -182,9 +182,7 @@ namespace PriviNor.ConnectionHandling
         {
             get
             {
-                {
-                    return (ConnectionHandlingNativeExternal.GetConnectionBufferSize());
-                }
+                return (ConnectionHandlingNativeExternal.GetConnectionBufferSize());
             }
             set
             {

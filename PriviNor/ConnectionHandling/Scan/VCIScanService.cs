@@ -21,15 +21,15 @@ namespace PriviNor.ConnectionHandling.Scan
         /// <summary>
         /// Raises the <see cref="DeviceInformationUpdated"/> event.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        /// <param name="value1">The value1.</param>
-        protected void raise_DeviceInformationUpdated(object value0, DeviceInformationUpdatedEventArgs value1)
+        /// <param name="sender">The sender.</param>
+        /// <param name="e">The event data.</param>
+        protected void raise_DeviceInformationUpdated(object sender, DeviceInformationUpdatedEventArgs e)
         {
             // The local copy keeps a concurrent unsubscribe from nulling the delegate between
             // check and call.
             var evt = DeviceInformationUpdated;
             if (evt != null){
-                evt(value0, value1);
+                evt(sender, e);
             }
         }
 
