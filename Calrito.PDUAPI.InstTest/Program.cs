@@ -20,13 +20,14 @@ namespace Calrito.PDUAPI.InstTest
         static bool debugBuild_ = false;   // cache the config info.
 
         /// <summary>
-        /// Returns 50 when no module is given, otherwise the eTestResult of the test as an int.
+        /// Returns SystemError (50) when no module is given, otherwise the eTestResult of the test as
+        /// an int.
         /// </summary>
         public static int Main(string[] args)
         {
             isDebugBuild();
             if (!handleCmdLine())
-                return 50;   // not enough arguments :-(
+                return (int)eTestResult.SystemError;   // not enough arguments :-(
 
             // The command-line entry always runs with an empty category path. Only PerformTest
             // supplies one.
@@ -43,14 +44,14 @@ namespace Calrito.PDUAPI.InstTest
         }
 
         /// <summary>
-        /// Entry for callers that pass a path and a module. It returns 50 on bad arguments, like
-        /// Main.
+        /// Entry for callers that pass a path and a module. It returns SystemError (50) on bad
+        /// arguments, like Main.
         /// </summary>
         public static int PerformTest(string[] args)
         {
             isDebugBuild();
             if (!handleArgs(args))
-                return 50;   // not enough arguments :-(
+                return (int)eTestResult.SystemError;   // not enough arguments :-(
 
             InstTest run = new InstTest(path_, vendorModuleName_);
             eTestResult retVal = run.Run();  // do it!
