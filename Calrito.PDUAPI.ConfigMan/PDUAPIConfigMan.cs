@@ -53,7 +53,7 @@ namespace Calrito.PDUAPI.ConfigMan
         /// </summary>
         protected bool initialized_ = false;
 
-		protected Calrito.PDUAPI.ConfigData.PDUAPI psuApi_;
+		protected Calrito.PDUAPI.ConfigData.PDUAPI pduApi_;
         #endregion local members
 
         /// <summary>
