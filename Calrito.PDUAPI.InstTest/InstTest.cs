@@ -236,7 +236,7 @@ namespace Calrito.PDUAPI.InstTest
                         resultException = lastError;
                     }
 
-                    if (30 <= (int)errorCode) // module, level errors
+                    if (eInternalTestResult.NoLicenceAvailable <= errorCode) // module, level errors
                         throw;
                     log_.Log(string.Format("Aborted handling for one protocol: Info := '{0}'", ex.Message));
                 }
@@ -263,19 +263,19 @@ namespace Calrito.PDUAPI.InstTest
         /// </summary>
         internal static eTestResult MapInternalResult(eInternalTestResult internalResult)
         {
-            if (70 <= (int)internalResult) // system/unknown/unexpected error
+            if (eInternalTestResult.FailedToCreateLogicalLink <= internalResult) // system/unknown/unexpected error
                 return eTestResult.SystemError;
-            else if (60 <= (int)internalResult) // API, module error/not available) 
+            else if (eInternalTestResult.FailedToConstructDPduApi <= internalResult) // API, module error/not available) 
                 return eTestResult.FailedToLoadInterface;
-            else if (50 <= (int)internalResult) // module error/not available
+            else if (eInternalTestResult.ProtocolModuleNotAvailable <= internalResult) // module error/not available
                 return eTestResult.ModuleNotAvailable;
-            else if (40 <= (int)internalResult) // module error/not available
+            else if (eInternalTestResult.ProtocolModuleInUseAlready <= internalResult) // module error/not available
                 return eTestResult.ModuleInUseAlready;
-            else if (30 <= (int)internalResult)
+            else if (eInternalTestResult.NoLicenceAvailable <= internalResult)
                 return eTestResult.NoLicenceAvailable;
-            else if (20 <= (int)internalResult)
+            else if (eInternalTestResult.BusError <= internalResult)
                 return eTestResult.BusError;
-            else if (10 <= (int)internalResult)
+            else if (eInternalTestResult.NoResponse <= internalResult)
                 return eTestResult.NoResponse;
             else
                 return eTestResult.NoError;
