@@ -79,9 +79,9 @@ namespace PriviNor.FileHandling
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				// The finally disposes the CommandProcessor Comfort base even when releasing this
 				// class's native data throws.

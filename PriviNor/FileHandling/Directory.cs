@@ -27,9 +27,9 @@ namespace PriviNor.FileHandling
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 // The finally still runs base.Dispose(true) if ReleaseManaged throws, so the
                 // FileSystemEntry base is disposed as well.
@@ -43,8 +43,8 @@ namespace PriviNor.FileHandling
                     base.Dispose(true);
                 }
             }
-            // When A_0 is false, this releases native data only, then disposes the base with
-            // false.
+            // When disposing is false, this releases native data only, then disposes the base
+            // with false.
             try
             {
                 this.ReleaseNative();

@@ -51,9 +51,9 @@ namespace PriviNor.FileHandling
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 // If ReleaseManaged throws, the finally still hands disposal on to FileSystemEntry
                 // with true.
@@ -67,8 +67,8 @@ namespace PriviNor.FileHandling
                     base.Dispose(true);
                 }
             }
-            // When A_0 is false, this frees this file's native data before disposing the base with
-            // false.
+            // When disposing is false, this frees this file's native data before disposing the
+            // base with false.
             try
             {
                 this.ReleaseNative();

@@ -29,10 +29,10 @@ namespace PriviNor.FileHandling
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			// Either value of A_0 leads straight to ReleaseNative.
-			if (A_0)
+			// Either value of disposing leads straight to ReleaseNative.
+			if (disposing)
 			{
 				this.ReleaseNative();
 				return;

@@ -113,11 +113,11 @@ namespace PriviNor.FileHandling
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			// Both branches end in ReleaseNative; A_0 only decides whether the call goes through
-			// ReleaseManaged.
-			if (A_0)
+			// Both branches end in ReleaseNative; disposing only decides whether the call goes
+			// through ReleaseManaged.
+			if (disposing)
 			{
 				this.ReleaseManaged();
 				return;
