@@ -9,7 +9,7 @@ namespace PriviNor.FirmwareHandling
 {
     public abstract partial class BasicPolicy : IDisposable
     {
-        internal unsafe ap* m_data;
+        internal unsafe NativeBasicPolicy* m_data;
 
         protected unsafe BasicPolicy()
         {
@@ -59,17 +59,17 @@ namespace PriviNor.FirmwareHandling
         {
             this.Dispose(true);
             // This is skipped if Dispose throws, so the finalizer still gets a chance to release.
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
     public partial class BasicUpdater : IDisposable
     {
-        internal unsafe jh* m_data;
+        internal unsafe NativeBasicUpdater* m_data;
 
         /// <summary>
         /// The native side creates the updater of a flash and hands it to the policy.
         /// </summary>
-        internal unsafe BasicUpdater(jh* data)
+        internal unsafe BasicUpdater(NativeBasicUpdater* data)
         {
             m_data = data;
         }
@@ -143,7 +143,7 @@ namespace PriviNor.FirmwareHandling
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
     public enum PolicyUpdatePart
@@ -160,11 +160,11 @@ namespace PriviNor.FirmwareHandling
     }
     public partial class UpdatePolicyIfNew : BasicPolicy
     {
-        private unsafe km* m_data;
+        private unsafe NativeUpdatePolicyIfNew* m_data;
 
         public unsafe UpdatePolicyIfNew()
         {
-            m_data = (km*)base.m_data;
+            m_data = (NativeUpdatePolicyIfNew*)base.m_data;
         }
 
         /// <summary>
@@ -236,11 +236,11 @@ namespace PriviNor.FirmwareHandling
     }
     public partial class UpdatePolicyAlways : BasicPolicy
     {
-        private unsafe kn* m_data;
+        private unsafe NativeUpdatePolicyAlways* m_data;
 
         public unsafe UpdatePolicyAlways()
         {
-            m_data = (kn*)base.m_data;
+            m_data = (NativeUpdatePolicyAlways*)base.m_data;
         }
 
         /// <summary>
@@ -304,10 +304,10 @@ namespace PriviNor.FirmwareHandling
     public partial class Comfort : global::PriviNor.CommandProcessor.Comfort
     {
         /// <summary>
-        /// This hides the inherited m_data, so this.m_data in SetUpdatePolicy means this kq*
-        /// pointer.
+        /// This hides the inherited m_data, so this.m_data in SetUpdatePolicy means this
+        /// NativeFirmwareComfort* pointer.
         /// </summary>
-        private unsafe kq* m_data;
+        private unsafe NativeFirmwareComfort* m_data;
 
         /// <summary>
         /// Flashes firmware into the VCI the open connection leads to, under an update policy.
@@ -382,7 +382,7 @@ namespace PriviNor.FirmwareHandling
     }
     public partial class FirmwareHandling : IDisposable
     {
-        private unsafe mn* m_data;
+        private unsafe NativeFirmwareHandling* m_data;
 
         /// <summary>
         /// A firmware image (*.sfh) and the parts it holds.
@@ -439,7 +439,7 @@ namespace PriviNor.FirmwareHandling
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
 }

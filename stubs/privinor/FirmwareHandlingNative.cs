@@ -44,20 +44,20 @@ namespace PriviNor.FirmwareHandling
             NativeObjects.Delete(data);
         }
 
-        internal static unsafe ap* NewPolicy(BasicPolicy owner)
+        internal static unsafe NativeBasicPolicy* NewPolicy(BasicPolicy owner)
         {
-            return NativeObjects.New<ap>(new SimPolicy { Owner = owner }, 4);
+            return NativeObjects.New<NativeBasicPolicy>(new SimPolicy { Owner = owner }, 4);
         }
 
-        internal static unsafe kq* NewComfort(int connection)
+        internal static unsafe NativeFirmwareComfort* NewComfort(int connection)
         {
-            return NativeObjects.New<kq>(new SimComfort { Connection = connection }, 8);
+            return NativeObjects.New<NativeFirmwareComfort>(new SimComfort { Connection = connection }, 8);
         }
 
         /// <summary>
         /// Reads a firmware image; an unreadable line or file makes it throw.
         /// </summary>
-        internal static unsafe mn* NewImage(string file)
+        internal static unsafe NativeFirmwareHandling* NewImage(string file)
         {
             SimImage image = new SimImage();
             foreach (string line in File.ReadAllLines(file).Where(l => l.Trim().Length > 0))
@@ -65,7 +65,7 @@ namespace PriviNor.FirmwareHandling
                 string[] fields = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 image.Parts.Add(new KeyValuePair<PolicyUpdatePart, Version>((PolicyUpdatePart)Enum.Parse(typeof(PolicyUpdatePart), fields[0]), new Version(fields[1])));
             }
-            return NativeObjects.New<mn>(image, 4);
+            return NativeObjects.New<NativeFirmwareHandling>(image, 4);
         }
 
         internal static PolicyUpdatePart[] ImageParts(int image)
@@ -99,7 +99,7 @@ namespace PriviNor.FirmwareHandling
             }
             BasicPolicy policy = NativeObjects.Get<SimPolicy>(c.Policy).Owner;
             SimUpdate update = new SimUpdate { Connection = c.Connection, Vci = ConnectionHandlingNativeExternal.ConnectedVci(c.Connection), Image = NativeObjects.Get<SimImage>(image) };
-            using (BasicUpdater updater = new BasicUpdater(NativeObjects.New<jh>(update, 4)))
+            using (BasicUpdater updater = new BasicUpdater(NativeObjects.New<NativeBasicUpdater>(update, 4)))
             {
                 foreach (KeyValuePair<PolicyUpdatePart, Version> part in update.Image.Parts)
                 {

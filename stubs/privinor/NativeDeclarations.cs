@@ -308,12 +308,12 @@ public struct gcroot_ConnectionObserverDoubleBuffered { }
 public struct gcroot_VCIScanService { }
 public struct type_info { }
 public struct Safe_Bool_Base { }
-public struct ap { }
-public struct jh { }
-public struct km { }
-public struct kn { }
-public struct kq { }
-public struct mn { }
+public struct NativeBasicPolicy { }
+public struct NativeBasicUpdater { }
+public struct NativeUpdatePolicyIfNew { }
+public struct NativeUpdatePolicyAlways { }
+public struct NativeFirmwareComfort { }
+public struct NativeFirmwareHandling { }
 
 namespace std
 {
