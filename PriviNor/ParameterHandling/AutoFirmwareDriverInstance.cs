@@ -14,7 +14,7 @@ namespace PriviNor.ParameterHandling
             m_data = PriviNor.ParameterHandling.NativeMethods.AutoFirmwareDriverInstance_New();
         }
 
-        private unsafe void m_my_Dispose()
+        private unsafe void DisposeNative()
         {
             PriviNor.ParameterHandling.NativeMethods.AutoFirmwareDriverInstance_Del(m_data);
             m_data = null;
@@ -22,7 +22,7 @@ namespace PriviNor.ParameterHandling
 
         private void Destroy()
         {
-            m_my_Dispose();
+            DisposeNative();
         }
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
@@ -32,11 +32,11 @@ namespace PriviNor.ParameterHandling
             // finalization clean up identically.
             if (disposing)
             {
-                m_my_Dispose();
+                DisposeNative();
             }
             else
             {
-                m_my_Dispose();
+                DisposeNative();
             }
         }
 
