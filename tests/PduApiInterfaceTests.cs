@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The wrapper of the native D-PDU API (017): its ComParam fields.
+    /// The wrapper of the native D-PDU API (Calrito.PDUAPI.Interface): its ComParam fields.
     /// </summary>
     public class PduApiInterfaceTests
     {
