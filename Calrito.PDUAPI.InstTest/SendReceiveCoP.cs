@@ -19,7 +19,7 @@ namespace Calrito.PDUAPI.InstTest
 		{
 			// The caller's array is copied, so later changes to it do not affect the primitive.
 			// Null leaves data_ unset.
-			ctrl_ = new CoPCtrlData((UInt32)0, 1, 1, T_PDU_TX_FLAG.PDU_TX_NO_FLAGS, null);
+			ctrl_ = new CoPCtrlData(0, 1, 1, T_PDU_TX_FLAG.PDU_TX_NO_FLAGS, null);
 			if (null != data)
 			{
 				data_ = new byte[data.Length];

@@ -25,7 +25,7 @@ namespace Calrito.PDUAPI.InstTest
 
         protected virtual void OnConstructCoP(byte[] data)
         {
-            ctrl_ = new CoPCtrlData((UInt32)0, 1, 1, T_PDU_TX_FLAG.PDU_TX_NO_FLAGS, null);
+            ctrl_ = new CoPCtrlData(0, 1, 1, T_PDU_TX_FLAG.PDU_TX_NO_FLAGS, null);
             if (null != data)
             {
                 data_ = new byte[data.Length];
